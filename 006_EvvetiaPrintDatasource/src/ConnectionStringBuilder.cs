@@ -1,0 +1,74 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using Evvetia.Common.Helper;
+
+namespace Evvetia.Print.Datasource
+{
+    public class ConnectionStringBuilder
+    {
+        private const string DataSource = @"(LocalDb)\MSSQLLocalDB";
+
+        public static string Build()
+        {
+            var dbName = GetDateBaseName();
+            var dbFile = GetAttachedDbFile(dbName);
+
+            var builder = new SqlConnectionStringBuilder
+            {
+                DataSource = DataSource,
+                InitialCatalog = dbName,
+                IntegratedSecurity = true,
+                Enlist = true,
+                MultipleActiveResultSets = true,
+                AttachDBFilename = dbFile
+            };
+            return builder.ConnectionString;
+        }
+
+        private static string GetDateBaseName()
+        {
+            var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+            var appTitle = assembly.GetCustomAttribute<AssemblyTitleAttribute>().Title;
+            // The version is part of the name, so each version gets its own database and file.
+            return appTitle + "_DB_" + VersionHelper.ApplicationVersionForDB(assembly);
+        }
+
+        private static string GetAttachedDbFile(string dbName)
+        {
+            try
+            {
+                var attachedDbDir = Environment.ExpandEnvironmentVariables(ConfigurationManager.AppSettings["AppPath"]);
+                if (!Directory.Exists(attachedDbDir))
+                {
+                    Directory.CreateDirectory(attachedDbDir);
+                }
+                return Path.Combine(attachedDbDir, dbName + ".mdf");
+            }
+            catch
+            {
+                // A missing AppPath setting or a folder that cannot be created ends here, leaving
+                // no file to attach.
+                return string.Empty;
+            }
+        }
+
+        public static string[] GetDbFiles()
+        {
+            var dbFileNameStartFormat = GetDateBaseName();
+            var folder = Environment.ExpandEnvironmentVariables(ConfigurationManager.AppSettings["AppPath"] ?? string.Empty);
+            if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
+            {
+                // Callers get null, not an empty array, when AppPath is unset or its folder is
+                // absent.
+                return null;
+            }
+
+            // "*.*df" matches both the .mdf data file and the .ldf log file whose names start with
+            // the current database name.
+            return Directory.GetFiles(folder, dbFileNameStartFormat + @"*.*df", SearchOption.TopDirectoryOnly);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+
+namespace Scanner.Engine.Dto
+{
+    /// <summary>
+    /// Handle is a native window handle, passed as IntPtr.
+    /// </summary>
+    public class ExportParams
+    {
+        public string Path { get; set; }
+        public Station Station { get; set; }
+        public ExamView Exam { get; set; }
+        
+        public List<Auditory> Auditories { get; set; }
+        
+        public IntPtr Handle { get; set; }
+    }
+}
