@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Evvetia.Common.Configurations;
-using Evvetia.Common.ErrorHandlers;
 using Evvetia.Common.MVP.Wizard;
 using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
@@ -46,7 +45,7 @@ namespace Clients.Common.ContainerControls
         [ExtenderProvidedProperty()]
         public string GetAlternativeText(Control extendee)
         {
-            return "";
+            return _selected.TryGetValue(extendee, out var text) ? text : "";
         }
     }
 }

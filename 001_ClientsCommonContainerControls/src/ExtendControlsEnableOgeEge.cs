@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Evvetia.Common.Configurations;
-using Evvetia.Common.ErrorHandlers;
 using Evvetia.Common.MVP.Wizard;
 
 namespace Clients.Common.ContainerControls
@@ -27,13 +26,13 @@ namespace Clients.Common.ContainerControls
 
         public void SetTechnology(Control extendee, UiTechnology value)
         {
-            // In design mode nothing is stored and the control keeps its own Enabled state.
+            // Stored even in design mode, so the designer shows the chosen value through
+            // GetTechnology; in design mode the control keeps its own Enabled state.
+            _selected[extendee] = value;
             if (DesignTimeHelper.IsInDesignMode)
             {
                 return;
             }
-
-            _selected[extendee] = value;
 
             // Only tagged controls are watched; None never changes Enabled, since SetEnable acts
             // only on Ege or Oge.

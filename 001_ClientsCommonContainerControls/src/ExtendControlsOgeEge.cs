@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Evvetia.Common.Configurations;
-using Evvetia.Common.ErrorHandlers;
 using Evvetia.Common.MVP.Wizard;
 
 namespace Clients.Common.ContainerControls

@@ -1,6 +1,6 @@
 using System;
 using System.Configuration;
-using System.Data.SqlClient;
+using MySql.Data.MySqlClient;
 using System.IO;
 using System.Reflection;
 using Evvetia.Common.Helper;
@@ -9,21 +9,19 @@ namespace Evvetia.Print.Datasource
 {
     public class ConnectionStringBuilder
     {
-        private const string DataSource = @"(LocalDb)\MSSQLLocalDB";
-
         public static string Build()
         {
             var dbName = GetDateBaseName();
             var dbFile = GetAttachedDbFile(dbName);
 
-            var builder = new SqlConnectionStringBuilder
+            var builder = new MySqlConnectionStringBuilder
             {
-                DataSource = DataSource,
-                InitialCatalog = dbName,
-                IntegratedSecurity = true,
-                Enlist = true,
-                MultipleActiveResultSets = true,
-                AttachDBFilename = dbFile
+                Server = ConfigurationManager.AppSettings["DbServer"],
+                Database = dbName,
+                UserID = ConfigurationManager.AppSettings["DbUser"],
+                Password = ConfigurationManager.AppSettings["DbPassword"],
+                SslMode = MySqlSslMode.None,
+                AllowUserVariables = true
             };
             return builder.ConnectionString;
         }

@@ -5,6 +5,7 @@ using Evvetia.Print.Datasource.Loggers;
 
 namespace Evvetia.Print.Datasource
 {
+    [DbConfigurationType(typeof(MySql.Data.Entity.MySqlEFConfiguration))]
     public class EFDbContext : System.Data.Entity.DbContext
     {
         /// <summary>

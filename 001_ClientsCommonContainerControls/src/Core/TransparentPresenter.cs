@@ -1,5 +1,4 @@
 using System;
-using Evvetia.Common.ErrorHandlers;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Voice.Client.Wizard.Base;
 

@@ -14,7 +14,7 @@ namespace Evvetia.Print.Datasource.Data
         public static string GetRegionName(this AuditoriumInfo examInfo)
             => GetRegionName(examInfo.RegionCode);
 
-        public static string GetRegionName(int regionCode)
+        public static string GetRegionName(this int regionCode)
         {
             var region = AutofacBuilder.Get<RegionRepository>().Get(regionCode);
             if (region is null)
@@ -37,7 +37,7 @@ namespace Evvetia.Print.Datasource.Data
         public static string GetSubjectName(this ExamInfo examInfo)
             => GetSubjectName(examInfo.SubjectCode);
 
-        public static string GetSubjectName(int subjectCode)
+        public static string GetSubjectName(this int subjectCode)
         {
             var subject = AutofacBuilder.Get<SubjectRepository>().Get(subjectCode);
             if (subject is null)

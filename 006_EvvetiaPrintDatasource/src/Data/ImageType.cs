@@ -14,6 +14,23 @@ namespace Evvetia.Print.Datasource.Data
         Bad,
         Find,
         DecryptError,
-        Breaked
+        Breaked,
+        ArmEvvetia,
+        LosfEvvetia,
+        Dev,
+        Error,
+        EvvetiaNoCompatible,
+        EvvetiaNotFound,
+        Failed,
+        Inprogress,
+        Ready,
+        NotReady,
+        None,
+        Normal,
+        NotBing,
+        Printing,
+        Success,
+        Text,
+        Unloaded
     }
 }

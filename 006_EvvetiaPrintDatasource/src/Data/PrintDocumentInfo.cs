@@ -40,6 +40,13 @@ namespace Evvetia.Print.Datasource.Data
         }
 
         /// <summary>
+        /// A standard document has KIM number 1.
+        /// </summary>
+        public PrintDocumentInfo(string printerName) : this(printerName, 1)
+        {
+        }
+
+        /// <summary>
         /// Both timestamps use the same local clock. The PDF starts as an empty array, and a new
         /// Guid makes this object distinct for Equals.
         /// </summary>

@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using Evvetia.Common.Infrastructure.Enums;
 using Evvetia.Entities;
-using Evvetia.Entity;
 using System.Xml.Serialization;
 
 namespace Evvetia.Print.Datasource.Data

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Evvetia.Entities;
-using Evvetia.Entity;
 
 namespace Evvetia.Print.Datasource.Data
 {

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Evvetia.Entities;
-using Evvetia.Entity;
 using Scheduler.Core.Enums;
 
 namespace Evvetia.Print.Datasource.Data

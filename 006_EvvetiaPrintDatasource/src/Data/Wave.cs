@@ -1,5 +1,4 @@
 using Evvetia.Entities;
-using Evvetia.Entity;
 
 namespace Evvetia.Print.Datasource.Data
 {

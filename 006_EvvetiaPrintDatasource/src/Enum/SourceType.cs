@@ -14,6 +14,9 @@ namespace Evvetia.Print.Datasource.Enum
         [Description("Флеш-накопитель")]
         Flash,
         [Description("Интернет")]
-        Internet
+        Internet,
+        [Description("Интернет")]
+        PerpetrationInternet = Internet,
+        OGE_20
     }
 }

@@ -12,7 +12,7 @@ namespace Evvetia.Print.Datasource.Loggers
     /// Log entry for one workstation action, stamped at creation with the local IPv4 address, host
     /// name and local time.
     /// </summary>
-    public class LoggerLournal : Data.GuidEntity
+    public class LoggerLournal : GuidEntity
     {
         public LoggerLournal()
         {

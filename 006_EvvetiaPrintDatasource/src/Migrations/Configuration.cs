@@ -25,6 +25,7 @@ namespace Evvetia.Print.Datasource.Migrations
             // prompt.
             AutomaticMigrationDataLossAllowed = true;
             ContextKey = "Evvetia.Print.Datasource.Migrations.Configuration";
+            SetHistoryContextFactory(MySql.Data.Entity.MySqlProviderInvariantName.ProviderName, (connection, schema) => new PrintHistoryContext(connection, schema));
         }
 
         protected override void Seed(EFDbContext context)

@@ -15,12 +15,12 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        DocumentKey = c.Guid(nullable: false),
-                        StrValue = c.Int(nullable: false),
-                        StdkValue = c.Int(),
-                        SignValue = c.Int(nullable: false),
-                        AsignValue = c.Int(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        Id = c.Guid(nullable: false),
+                        Reason = c.Int(nullable: false),
+                        ParticipantsCount = c.Int(),
+                        PrintedCount = c.Int(nullable: false),
+                        ExamGlobalId = c.Int(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
 
@@ -29,14 +29,14 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         ExamInfoId = c.Guid(nullable: false),
-                        StNum = c.Int(nullable: false),
-                        AudNum = c.Int(nullable: false),
-                        AudSortIndex = c.Int(nullable: false),
-                        StStkCount = c.Int(nullable: false),
-                        CountExported = c.Int(nullable: false),
-                        IsPackageReceived = c.Boolean(nullable: false),
-                        PrintCount = c.Int(nullable: false),
-                        IsAudPckRetrived = c.Boolean(nullable: false),
+                        RegionCode = c.Int(nullable: false),
+                        MsuCode = c.Int(nullable: false),
+                        StationCode = c.Int(nullable: false),
+                        AuditoriumCode = c.Int(nullable: false),
+                        PositionNumber = c.Int(nullable: false),
+                        IsReserve = c.Boolean(nullable: false),
+                        Source = c.Int(nullable: false),
+                        ScanInAuditory = c.Boolean(nullable: false),
                     })
                 .PrimaryKey(t => t.ExamInfoId)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId)
@@ -47,38 +47,38 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        ExamName = c.String(maxLength: 100),
-                        StationNum = c.String(maxLength: 4),
-                        ExamDays = c.Boolean(),
-                        ExamTimes = c.Boolean(nullable: false),
-                        StationTime = c.String(maxLength: 4),
-                        base_exam_id = c.Int(nullable: false),
-                        StationCount = c.Int(nullable: false),
-                        DayNumber = c.Int(nullable: false),
-                        PacketNum = c.String(maxLength: 10),
-                        SeriaType = c.String(maxLength: 1),
-                        IsArchive = c.Boolean(nullable: false),
-                        Stage = c.Int(nullable: false),
-                        IsOpenEvvetia = c.Boolean(nullable: false),
-                        ExamYear = c.Int(nullable: false),
-                        IsExportingPrintData = c.Boolean(),
-                        CheckPrintGiaType = c.String(maxLength: 2),
-                        IsItemsClosedInEvvetia = c.Boolean(nullable: false),
-                        IsExportPrintDataForGTI = c.Boolean(nullable: false),
-                        IsExportPrintDataForTeacher = c.Boolean(nullable: false),
-                        IsPrintDataReceived = c.Boolean(nullable: false),
-                        ExamDate = c.String(maxLength: 20),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        IsPackagesSeparated = c.Boolean(nullable: false),
-                        RegionCode = c.String(maxLength: 4),
-                        IsRecollected = c.Boolean(),
-                        StartDateTime = c.DateTime(),
-                        Wait = c.Single(nullable: false),
-                        Description = c.String(maxLength: 500),
-                        StopDateTime = c.DateTime(),
-                        SeparateDateTime = c.DateTime(),
-                        RecolectingDateTime = c.DateTime(),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        AppVersion = c.String(),
+                        CurrentWizardStep = c.String(),
+                        CryptoInstalled = c.Boolean(),
+                        IsConfirmedCspContainer = c.Boolean(nullable: false),
+                        KeyFileName = c.String(),
+                        WaveCode = c.Int(nullable: false),
+                        SubjectCode = c.Int(nullable: false),
+                        ExamGlobalId = c.Int(nullable: false),
+                        SelectedPrinter = c.String(),
+                        SelectedCdRom = c.String(),
+                        ConfirmEquipment = c.Boolean(nullable: false),
+                        ParticipantsCount = c.Int(nullable: false),
+                        ProtocolPrinted = c.Boolean(nullable: false),
+                        CdRom = c.Int(nullable: false),
+                        SystemDateSuccess = c.Boolean(),
+                        CdRomSelected = c.String(),
+                        AuditoriumInfoComplete = c.Boolean(nullable: false),
+                        IsOrganizatorStarted = c.Boolean(nullable: false),
+                        PrintEvvetiaCompleted = c.Boolean(nullable: false),
+                        AdditionalPrintComplete = c.Boolean(nullable: false),
+                        StartEvvetiaPrintTime = c.String(),
+                        EndEvvetiaPrintTime = c.String(),
+                        IsCompleteExam = c.Boolean(nullable: false),
+                        ProtocolMessageStatus = c.String(),
+                        SuccessListeningCheck = c.Boolean(),
+                        DateListeningCheck = c.DateTime(),
+                        ListeningVolume = c.Single(nullable: false),
+                        ListeningDevice = c.String(),
+                        FirstPlaybackTime = c.DateTime(),
+                        LastPlaybackTime = c.DateTime(),
+                        StopPlaybackTime = c.DateTime(),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
             
@@ -87,15 +87,14 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         ExamInfoId = c.Guid(nullable: false),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        SubjectId = c.Int(nullable: false),
-                        StationCount = c.Int(nullable: false),
-                        CreationDateUTC = c.DateTime(nullable: false),
-                        Number = c.Int(nullable: false),
-                        Stage = c.Int(nullable: false),
-                        SubjectCode = c.String(maxLength: 20),
-                        PackageSeria = c.String(maxLength: 20),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        FullPackageFileName = c.String(),
+                        RegionCode = c.Int(nullable: false),
+                        ExamDate = c.DateTime(nullable: false),
+                        SubjectCode = c.Int(nullable: false),
+                        PackageCount = c.Int(nullable: false),
+                        DataMd5Hash = c.String(),
+                        FileMd5Hash = c.String(),
+                        LoadDate = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.ExamInfoId)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId)
@@ -106,36 +105,36 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         ExamInfoId = c.Guid(nullable: false),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        ExamCode = c.String(maxLength: 14),
-                        CreationDate = c.String(maxLength: 14),
-                        Id = c.String(maxLength: 30),
-                        BeginTime = c.String(maxLength: 10),
-                        EndTime = c.String(maxLength: 10),
-                        ControlSum = c.String(maxLength: 50),
-                        OrgName = c.String(maxLength: 800),
-                        OrgCoding = c.String(maxLength: 16),
-                        OrgStateType = c.String(maxLength: 20),
-                        RegionCode = c.String(maxLength: 4),
-                        District = c.String(maxLength: 200),
-                        SettlmentType = c.String(maxLength: 20),
-                        SettlmentName = c.String(maxLength: 800),
-                        CatoCode = c.String(maxLength: 20),
-                        TerritorialDepartment = c.String(maxLength: 500),
-                        Address = c.String(maxLength: 800),
-                        PostIndex = c.String(maxLength: 10),
-                        Email = c.String(maxLength: 100),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
-                        WebSite = c.String(maxLength: 300),
-                        Stage = c.Int(nullable: false),
-                        IsArchive = c.Boolean(nullable: false),
-                        IsSigned = c.Boolean(nullable: false),
-                        IsSent = c.Boolean(nullable: false),
-                        Yname = c.String(maxLength: 600),
-                        Yname2 = c.String(maxLength: 600),
-                        Yname2Second = c.String(maxLength: 600),
-                        Fio = c.String(maxLength: 400),
-                        Phone = c.String(maxLength: 400),
+                        RegionCode = c.String(),
+                        StationCode = c.String(),
+                        AuditoriumCode = c.String(),
+                        PositionNumber = c.String(),
+                        IsReserve = c.String(),
+                        SubjectCode = c.String(),
+                        SubjectName = c.String(),
+                        ExamDate = c.String(),
+                        PrintersNames = c.String(),
+                        KeyUploadTime = c.String(),
+                        StartPrintTime = c.String(),
+                        EndPrintTime = c.String(),
+                        ProcessedKimsCount = c.String(),
+                        UsedCount = c.String(),
+                        KimsDelayedCount = c.String(),
+                        NotPrintedKimsCount = c.String(),
+                        KimsDamagedCount = c.String(),
+                        KimsOtherCount = c.String(),
+                        KimsDefectedCount = c.String(),
+                        Date = c.DateTime(nullable: false),
+                        DocumentCreate = c.String(),
+                        Reason = c.Int(nullable: false),
+                        ShowReservePacks = c.Boolean(nullable: false),
+                        IsScanAllowed = c.Boolean(nullable: false),
+                        IsEge = c.Boolean(nullable: false),
+                        MsuCode = c.String(),
+                        ParticipantCount = c.String(),
+                        HightParticipantCount = c.String(),
+                        EndAdditionalPrintTime = c.String(),
+                        StartAdditionalPrintTime = c.String(),
                     })
                 .PrimaryKey(t => t.ExamInfoId)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId)
@@ -147,12 +146,12 @@ namespace Evvetia.Print.Datasource.Migrations
                     {
                         Key = c.Guid(nullable: false),
                         EvvetiaProtocolDataKey = c.Guid(nullable: false),
-                        IsInOurArm = c.Boolean(nullable: false),
-                        IsInEvvetia = c.Boolean(nullable: false),
-                        SeriaNumber = c.String(maxLength: 800),
-                        ShortName = c.String(maxLength: 10),
-                        StageCoding = c.String(maxLength: 10),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        StartTr = c.Boolean(nullable: false),
+                        EndTr = c.Boolean(nullable: false),
+                        EvvetiaName = c.String(),
+                        TimePrint = c.String(),
+                        IsBad = c.String(),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.EvvetiaProtokolDatas", t => t.EvvetiaProtocolDataKey, cascadeDelete: true)
@@ -164,10 +163,10 @@ namespace Evvetia.Print.Datasource.Migrations
                     {
                         Key = c.Guid(nullable: false),
                         EvvetiaProtocolDataKey = c.Guid(nullable: false),
-                        PackageSeria = c.String(maxLength: 800),
-                        SubjectShortName = c.String(maxLength: 10),
-                        SubjectStageCoding = c.String(maxLength: 10),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        UploadDate = c.String(),
+                        Name = c.String(),
+                        Used = c.String(),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.EvvetiaProtokolDatas", t => t.EvvetiaProtocolDataKey, cascadeDelete: true)
@@ -179,14 +178,14 @@ namespace Evvetia.Print.Datasource.Migrations
                     {
                         Key = c.Int(nullable: false, identity: true),
                         ExamInfoId = c.Guid(nullable: false),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        SubjectId = c.Int(nullable: false),
-                        StationCount = c.Int(nullable: false),
-                        Number = c.Int(nullable: false),
-                        SubjectCode = c.String(maxLength: 20),
-                        PackageSeria = c.String(maxLength: 20),
-                        Stage = c.Int(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        PackageFileName = c.String(),
+                        PackageType = c.Int(nullable: false),
+                        RegionCode = c.Int(nullable: false),
+                        SubjectCode = c.Int(nullable: false),
+                        PackageNumber = c.String(),
+                        PackageHash = c.String(),
+                        EvvetiaCount = c.Int(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId, cascadeDelete: true)
@@ -198,9 +197,9 @@ namespace Evvetia.Print.Datasource.Migrations
                     {
                         Key = c.Guid(nullable: false),
                         ExamInfoId = c.Guid(nullable: false),
-                        DocumentName = c.String(maxLength: 300),
-                        Type = c.Int(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        PrinterName = c.String(),
+                        Action = c.Int(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId, cascadeDelete: true)
@@ -211,27 +210,27 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Int(nullable: false, identity: true),
-                        ParentLocalCode = c.String(maxLength: 20),
+                        PrinterName = c.String(),
+                        Id = c.Guid(nullable: false),
                         PrintedDocument_Key = c.Guid(nullable: false),
-                        ItemGuid = c.Guid(nullable: false),
-                        Active = c.Boolean(nullable: false),
+                        IsAdditionalPrint = c.Boolean(nullable: false),
+                        Reason = c.Int(),
+                        DocumentName = c.String(),
+                        EvvetiaNumber = c.Int(nullable: false),
+                        BlankRegistrationNumber = c.String(),
+                        StatusMessage = c.String(),
+                        PagesCount = c.Int(nullable: false),
+                        PrintDocumentStatus = c.Int(nullable: false),
+                        PrintDate = c.DateTime(nullable: false),
+                        IsPdf = c.Boolean(nullable: false),
+                        ImageType = c.Int(nullable: false),
+                        ComputerUniqueValue = c.String(),
+                        ComputerUniqueHash = c.String(),
+                        ContainerName = c.String(),
+                        ContainerSerialNumber = c.String(),
+                        CertificateSubject = c.String(),
                         PackageId = c.Int(),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        ExamYear = c.Int(nullable: false),
-                        ClassOrGroup = c.String(maxLength: 20),
-                        Subject = c.String(maxLength: 20),
-                        AudNum = c.Int(nullable: false),
-                        AudSortIndex = c.Int(nullable: false),
-                        PrintDateUTC = c.DateTime(nullable: false),
-                        IsPrinted = c.Boolean(nullable: false),
-                        PrintCount = c.Int(nullable: false),
-                        PackageSeria = c.String(maxLength: 20),
-                        Barcode = c.String(maxLength: 20),
-                        SubjectCode = c.String(maxLength: 20),
-                        StationNum = c.String(maxLength: 4),
-                        SeriaNumber = c.String(maxLength: 800),
-                        VariantNumber = c.Int(),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.Packages", t => t.PackageId)
@@ -244,10 +243,14 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         ExamInfoId = c.Guid(nullable: false),
-                        ProviderName = c.String(maxLength: 150),
-                        ContainerName = c.String(maxLength: 150),
-                        CertificateThumbprint = c.String(maxLength: 150),
-                        SignPublicKey = c.Binary(),
+                        Title = c.String(),
+                        Provider = c.String(),
+                        Container = c.String(),
+                        UNIQUE_CONTAINER = c.String(),
+                        Pfx = c.Binary(),
+                        RegNumber = c.String(),
+                        SerialNumber = c.String(),
+                        Thumbprint = c.String(),
                     })
                 .PrimaryKey(t => t.ExamInfoId)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId)
@@ -258,10 +261,10 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         ExamInfoId = c.Guid(nullable: false),
-                        SymmetricEcryptKey = c.Binary(),
-                        DateCreated = c.DateTime(nullable: false),
-                        InitializationVector = c.Binary(),
-                        KeyHash = c.Binary(),
+                        SymmetricKey = c.Binary(),
+                        KeyUploadTime = c.DateTime(nullable: false),
+                        KeyPassword = c.Binary(),
+                        PasswordDecoded = c.Binary(),
                     })
                 .PrimaryKey(t => t.ExamInfoId)
                 .ForeignKey("dbo.ExamInfoes", t => t.ExamInfoId)
@@ -272,14 +275,14 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        Stage = c.Int(nullable: false),
-                        Year = c.Int(nullable: false),
-                        StationCount = c.Int(nullable: false),
-                        ExamDate = c.String(maxLength: 20),
-                        StartDateTime = c.DateTime(),
-                        DayNumber = c.Int(nullable: false),
-                        ExamMonth = c.Int(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        ExamGlobalId = c.Int(nullable: false),
+                        WaveCode = c.Int(nullable: false),
+                        SubjectCode = c.Int(nullable: false),
+                        ExamDate = c.String(),
+                        AlternativeExamDate = c.DateTime(),
+                        __ExamGlobalId = c.Int(nullable: false),
+                        __SubjectCode = c.Int(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
             
@@ -288,14 +291,14 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        Stage = c.Int(nullable: false),
+                        __Action = c.Int(nullable: false),
                         CurrentExamKey = c.Guid(),
-                        Source = c.Int(nullable: false),
-                        ComputerName = c.String(maxLength: 100),
-                        ExamLocalCode = c.String(maxLength: 20),
-                        TextMessage = c.String(maxLength: 500),
-                        CreationDateUTC = c.DateTime(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        Action = c.Int(nullable: false),
+                        Content = c.String(),
+                        Ip = c.String(),
+                        HostName = c.String(),
+                        DateTimeAction = c.DateTime(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key)
                 .ForeignKey("dbo.ExamInfoes", t => t.CurrentExamKey)
@@ -306,9 +309,9 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        Id = c.Int(nullable: false),
-                        Name = c.String(maxLength: 200),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        RegionCode = c.Int(nullable: false),
+                        RegionName = c.String(),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
             
@@ -317,12 +320,12 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Id = c.Guid(nullable: false, identity: true),
-                        TestingDateId = c.Int(nullable: false),
-                        SubjectId = c.Int(nullable: false),
-                        StationNum = c.Int(nullable: false),
-                        StationTime = c.Int(nullable: false),
-                        IsStationTimeSpecified = c.Boolean(nullable: false),
-                        IsPublikunStationExist = c.Boolean(nullable: false),
+                        RegionCode = c.Int(nullable: false),
+                        MsuCode = c.Int(nullable: false),
+                        StationCode = c.Int(nullable: false),
+                        PositionNumber = c.Int(nullable: false),
+                        IsReserve = c.Boolean(nullable: false),
+                        IsLocked = c.Boolean(nullable: false),
                     })
                 .PrimaryKey(t => t.Id);
             
@@ -331,10 +334,10 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        Id = c.Int(nullable: false),
-                        Name = c.String(maxLength: 300),
-                        Code = c.Int(nullable: false),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        SubjectCode = c.Int(nullable: false),
+                        SubjectName = c.String(),
+                        TechnologyCode = c.Int(nullable: false),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
             
@@ -343,14 +346,9 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Id = c.Guid(nullable: false, identity: true),
-                        Email = c.String(maxLength: 150),
-                        UserCount = c.Int(nullable: false),
-                        Login = c.String(maxLength: 150),
-                        RegionId = c.Int(nullable: false),
-                        Year = c.Int(nullable: false),
-                        CapiceConstant = c.Binary(),
-                        ExpireDate = c.String(maxLength: 300),
-                        OgeToken = c.String(maxLength: 300),
+                        OgeTokenConatiner_OgeToken = c.String(),
+                        OgeTokenConatiner_CapiceConstant = c.Binary(),
+                        OgeTokenFileName = c.String(),
                     })
                 .PrimaryKey(t => t.Id);
             
@@ -359,9 +357,9 @@ namespace Evvetia.Print.Datasource.Migrations
                 c => new
                     {
                         Key = c.Guid(nullable: false),
-                        Id = c.Int(nullable: false),
-                        Name = c.String(maxLength: 200),
-                        RowDeletedDateUTC = c.DateTime(nullable: false),
+                        WaveCode = c.Int(nullable: false),
+                        WaveName = c.String(),
+                        Date = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.Key);
             

@@ -354,7 +354,7 @@ namespace Evvetia.Print.Datasource.Repository
                         var logers = c.LoggerLournals.Where(x => x.CurrentExam.Key == exam.Key).ToList();
                         var prints = c.PrintedDocuments.Include(p => p.Printings)
                             .Include("Printings.Package")
-                            .Where(p => p.Key == exam.Key);
+                            .Where(p => p.ExamInfoId == exam.Key);
                         var protocols = c.ProtocolData.Include(p => p.AllKims).Include(p => p.AllPackages).Where(p=> p.ExamInfoId==exam.Key);
 
                         // Logger entries, printings, documents and protocols are removed before

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using Evvetia.Common.Infrastructure.Enums;
 using Scanner.Engine.Core;
 
 namespace Scanner.Engine.Dto
@@ -25,7 +26,7 @@ namespace Scanner.Engine.Dto
         /// <summary>
         /// здесь храним чтоб не считать количество бо сложно достать
         /// </summary>
-        public int? EndExamReason { get; set; }
+        public EndExamReason? EndExamReason { get; set; }
 
         public bool ProtocolWasSaved { get; set; }
 

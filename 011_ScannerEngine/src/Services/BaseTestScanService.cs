@@ -71,11 +71,8 @@ namespace Scanner.Engine.Services
 
         protected virtual void SetRootState(TreeViewNode root, CheckRuleResult defaultState)
         {
-            // When every child already has a non-zero state, the root takes the given default
-            // rather than the worst child state. So "Бланки и формы" becomes Red whenever all its
-            // children are set, and "Особые ситуации" becomes Green whenever all its children are
-            // set, even if a child is Red or Yellow.
-            if (root.Nodes.All(n => n.State != 0))
+            // When no child has a state yet, the root takes the given default.
+            if (root.Nodes.All(n => n.State == 0))
             {
                 root.State = defaultState;
                 return;

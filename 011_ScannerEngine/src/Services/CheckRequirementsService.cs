@@ -54,12 +54,7 @@ namespace Scanner.Engine.Services
             var checkList = await GetCheckList(exam.Id);
             checkList.TestScanCompleted = null;
             checkList.ProtocolSaved = null;
-            // The calibration flag is cleared only when the mapped checklist is the calibration
-            // variant.
-            if (checkList is ExamCheckListWithCalibration chkListWithCalib)
-            {
-                chkListWithCalib.ScannerCalibrationCompleted = null;
-            }
+            checkList.ScannerCalibrationCompleted = null;
 
             return await Save(checkList);
         }
@@ -144,10 +139,7 @@ namespace Scanner.Engine.Services
             checkList.ScannerName = null;
             checkList.TestScanCompleted = null;
             checkList.ProtocolSaved = null;
-            if (checkList is ExamCheckListWithCalibration chkListWithCalib)
-            {
-                chkListWithCalib.ScannerCalibrationCompleted = null;
-            }
+            checkList.ScannerCalibrationCompleted = null;
 
             return await Save(checkList);
         }
@@ -198,11 +190,13 @@ namespace Scanner.Engine.Services
                         }
 
                         // Test scans belong to the auditorium with code 10000 for this exam. If
-                        // that auditorium does not exist, the checklist reset is returned without
-                        // a Commit call.
+                        // that auditorium does not exist, only the checklist reset is committed.
                         var testAuditory = await c.Auditories.FirstOrDefaultAsync(a => a.ExamId == exam.Id && a.Code == 10000);
                         if (testAuditory == null)
+                        {
+                            tran.Commit();
                             return _mapper.Map<ExamCheckList>(chkList);
+                        }
 
 
                         // Images are loaded with the scans so they are removed together with them.

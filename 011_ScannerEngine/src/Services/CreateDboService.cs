@@ -7,7 +7,6 @@ using Evvetia.Print.PdfHelper;
 using Scanner.Engine.Dto;
 using Scanner.Engine.Interfaces;
 using Scheduler.Core.Enums;
-using ExamType = Scanner.Engine.Dto.ExamType;
 
 namespace Scanner.Engine.Services
 {

@@ -265,7 +265,7 @@ namespace Scanner.Engine.Services
         /// <param name="dbo2Key"></param>
         /// <param name="nums"></param>
         /// <returns></returns>
-        private async Task WriteStatistic(Core.Entities.Dbo2Key dbo2Key, string[] nums)
+        private async Task WriteStatistic(Dbo2Key dbo2Key, string[] nums)
         {
             await _scanDb.ExecuteAsync(async t =>
             {
@@ -397,7 +397,7 @@ namespace Scanner.Engine.Services
                         BlankKind = x.Key.BlankKind,
                         Count = x.Select(n => n).Count(),
                         Numbers = String.Join(", ", x.Select(n => n)),
-                        Status = x.Key.Status
+                        Status = (PrintStatus)x.Key.Status
                     })
                     .ToArray());
         }

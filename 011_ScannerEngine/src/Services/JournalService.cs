@@ -16,6 +16,9 @@ using Scanner.Core.Entities;
 using Scanner.Engine.Data;
 using Scanner.Engine.Dto;
 using Scanner.Engine.Interfaces;
+using Station = Scanner.Engine.Dto.Station;
+using Auditory = Scanner.Engine.Dto.Auditory;
+using AuditoryStatistic = Scanner.Engine.Dto.AuditoryStatistic;
 
 namespace Scanner.Engine.Services
 {

@@ -33,6 +33,7 @@ using Scanner.Engine.Interfaces.Report;
 using Scheduler.Core.Enums;
 using Evvetia.Print.PdfHelper.Adapter;
 using Evvetia.Print.PdfHelper.Reports.Journals;
+using BarcodeInfo = Evvetia.ProtocolEntities.Items.BarcodeInfo;
 
 namespace Scanner.Engine.Services
 {
@@ -584,7 +585,7 @@ namespace Scanner.Engine.Services
                     WaveCode = exam.Wave.Id,
                     SubjectName = exam.Subject.Name,
                     ExamDate = exam.ExamDate,
-                    NoScanReason = (int)reason,
+                    NoScanReason = (NoScanReason)reason,
                     IsReserve = station.IsReserve,
                     PositionNumber = station.ComputerNumber ?? 0,
                     SoftVersion = VersionHelper.ApplicationVersionFull(Assembly.GetEntryAssembly()),

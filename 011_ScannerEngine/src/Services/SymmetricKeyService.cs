@@ -17,6 +17,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
 using Evvetia.Serializer.Serializer;
+using Station = Scanner.Engine.Dto.Station;
+using Auditory = Scanner.Core.Entities.Auditory;
+using AuditoryStatistic = Scanner.Core.Entities.AuditoryStatistic;
 
 namespace Scanner.Engine.Services
 {
@@ -152,11 +155,11 @@ namespace Scanner.Engine.Services
         /// </summary>
         public async Task<IEnumerable<EvvetiaValidatorMessage>> LoadKeyByPasswordAsync(ExamView exam, BlankSetType blankSetType, string fileName)
         {
+            // The wrong-file message depends on exam type: 401 for independent exams,
+            // otherwise 102.
+            var wrongFileCode = _configService.ExamType == ExamType.IndependentExam ? 401 : 102;
             try
             {
-                // The wrong-file message depends on exam type: 401 for independent exams,
-                // otherwise 102.
-                var wrongFileCode = _configService.ExamType == ExamType.IndependentExam ? 401 : 102;
                 await DeleteSymmetricKeyAsync(exam.Id);
                 if (!IsPasswordFile(fileName))
                 {
@@ -171,7 +174,7 @@ namespace Scanner.Engine.Services
             catch (Exception ex)
             {
                 _logger.Error(ex.Message, ex);
-                return new[] { EvvetiaValidatorMessage.GetByCode(102) };
+                return new[] { EvvetiaValidatorMessage.GetByCode(wrongFileCode) };
             }
         }
 
@@ -242,9 +245,9 @@ namespace Scanner.Engine.Services
                     catch (Exception ex)
                     {
                         tran.Rollback();
-                        // The error is logged but not rethrown, so LoadKeyAsync still reports
-                        // success after a failed save.
+                        // Logged and rethrown, so the load reports the key as not loaded.
                         _logger.Error("Ошибка при сохранении ключа доступа.", ex);
+                        throw;
                     }
                 }
             });

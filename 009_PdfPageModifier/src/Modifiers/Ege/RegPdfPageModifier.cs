@@ -64,8 +64,8 @@ namespace PdfPageModifier.Modifiers.Ege
 
         private byte[] WriteBarcodes(byte[] pdf)
         {
-            // The second barcode is rotated 90 degrees and always shows its digits; the first
-            // shows them only when WithDigitOnBarcode is false.
+            // The second barcode is rotated 90 degrees and never shows its digits; the first
+            // shows them only when WithDigitOnBarcode is true.
             var list = new List<BarcodeToPdf>
                        {
                            WriteBarcodesToPdf(

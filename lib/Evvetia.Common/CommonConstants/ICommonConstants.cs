@@ -1,0 +1,9 @@
+namespace Evvetia.Common.CommonConstants
+{
+	/// <summary>
+	/// Константы технологии экзамена.
+	/// </summary>
+	public interface ICommonConstants
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Evvetia.Common.CommonConstants
+{
+	/// <summary>
+	/// Константы ОГЭ.
+	/// </summary>
+	public class OgeConstants : ICommonConstants
+	{
+	}
+}

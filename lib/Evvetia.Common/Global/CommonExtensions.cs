@@ -1,0 +1,6 @@
+/// <summary>
+/// Общие расширения (подключается через using static).
+/// </summary>
+public static class CommonExtensions
+{
+}

@@ -1,0 +1,7 @@
+namespace Evvetia.Common.Infrastructure.Enums
+{
+	public enum StationType
+	{
+		ExamStation = 0
+	}
+}

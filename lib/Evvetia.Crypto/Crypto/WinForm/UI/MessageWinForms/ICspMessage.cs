@@ -1,0 +1,7 @@
+namespace Evvetia.Crypto.WinForm.UI.MessageWinForms
+{
+	public interface ICspMessage
+	{
+		void ShowError(string message);
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Scheduler.Core.Entities;
+
+namespace Scheduler.Core
+{
+    public interface ISubjectSource
+    {
+        List<Subject> GetSubjects();
+    }
+}
