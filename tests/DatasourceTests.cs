@@ -56,6 +56,8 @@ namespace Tests
 		/// <summary>Database start-up as 007's Configurator.InitDb runs it.</summary>
 		public void Start()
 		{
+			// The seed runs once per process; each start here stands for a new process.
+			typeof(Configuration).GetField("_seedAlreadyCalled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			var database = new CustomMigrateDatabaseToLatestVersion();
 			Database.SetInitializer(database);
 			database.InitializeDatabase(new EFDbContext(ConnectionStringBuilder.Build()));
@@ -97,9 +99,6 @@ namespace Tests
 				c.Region.Remove(c.Region.Single(r => r.RegionCode == 77));
 				c.Exams.Remove(c.Exams.Single(e => e.WaveCode == 1 && e.SubjectCode == 2 && e.ExamDate == "21.04.2027"));
 			});
-			// The seed runs once per process; a second start of the program is a new process.
-			typeof(Configuration).GetField("_seedAlreadyCalled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-
 			_fixture.Start();
 
 			Assert.Equal(32, _db.Execute(c => c.Region.Count()));

@@ -5,6 +5,9 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
+// The tests share one MariaDB server, one CUPS queue and the static Autofac container.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	public class SmallPartsTests

@@ -9,7 +9,6 @@ using Evvetia.Creator.FullPackages;
 using Evvetia.Creator.Package;
 using Evvetia.Entities.Packages;
 using KeyLoadStatus = Evvetia.Crypto.Interfaces.KeyLoadStatus;
-using Evvetia.Print.Client.Core.Core.Entities;
 using System.Collections;
 using Evvetia.Print.Client.Core.Core.KeyFullPackageValidators;
 

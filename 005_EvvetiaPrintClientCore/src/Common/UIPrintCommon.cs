@@ -113,7 +113,7 @@ namespace Evvetia.Print.Client.Core.Common
 			info.PrintDate = info.PrintStatusDate = DateTime.Now;
 			info.IsAdditionalPrint = addpi != null;
 			info.Reason = addpi?.Reason;
-			Events.LogPrintDone(ActionEnum.StudentPrinted, info);
+			Events.LogPrintDone(ActionEnum.PrintEvvetia, info);
 
 			AutofacBuilder.Get<LoggerLournalRepository>()
 							.Add(LoggerLournal.Set(addpi == null ? ActionEnum.StudentPrinted : ActionEnum.StudentAdditionalPrinted, info));
@@ -130,7 +130,7 @@ namespace Evvetia.Print.Client.Core.Common
 		public static void LogPrintDone(string kimname)
 		{
 			// Loads the stored info for this document name and journals it again with fresh dates.
-			var info = Events.GetPrintDocumentInfo(ActionEnum.StudentPrinted, kimname);
+			var info = Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, kimname);
 			info.PrintDate = info.PrintStatusDate = DateTime.Now;
 			info.DocumentName = kimname;
 			LogPrintDone(info);

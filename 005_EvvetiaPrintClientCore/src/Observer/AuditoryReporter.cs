@@ -2,8 +2,10 @@ using System;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Common.Observer;
 using Evvetia.Print.Client.Core.Core;
+using Loggers = Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
+using Auditory = Scanner.Engine.Dto.Auditory;
 
 namespace Evvetia.Print.Client.Core.Observer
 {

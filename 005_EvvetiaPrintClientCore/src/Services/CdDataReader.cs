@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Evvetia.Common;
+using AutofacImpl = Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Creator;
 using Evvetia.Entities.Entity;

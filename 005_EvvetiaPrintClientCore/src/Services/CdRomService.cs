@@ -2,30 +2,24 @@ namespace Evvetia.Print.Client.Core.Services
 {
     using System;
     using System.Windows.Forms;
+    using System.Collections.Generic;
+    using System.Linq;
     using Evvetia.Common.AutofacImpl;
-    using Evvetia.Common.Enums;
     using Evvetia.Common.Extensions;
     using Evvetia.Common.Infrastructure;
     using Evvetia.Common.MVP.UI.Dialogs;
     using Evvetia.Print.Client.Core.Core;
     using Evvetia.Print.Client.Core.Core.Common;
-    using Evvetia.Print.Client.Core.Core.Common.Hardwares.MVP;
-    using Evvetia.Print.Client.Core.Core.Common.Loggers;
-    using Evvetia.Print.Client.Core.Core.Common.Utils;
     using Evvetia.Print.Client.Core.Services.EvvetiaManager;
     using Evvetia.Print.Client.Core.Wizard.Configuration;
-    using Evvetia.Print.Client.Core.Wizard.Data;
     using Evvetia.Print.Client.Core.Wizard.Dialogs;
-    using Evvetia.Print.Client.Core.Wizard.MessageManager.Messanges;
     using Evvetia.Print.Datasource.Loggers;
     using Evvetia.Print.Datasource.Repository;
     using Evvetia.Common.WMI;
     using Ookii.Dialogs.WinForms;
     using Evvetia.Common.WMI.Entities;
-    using Evvetia.Print.Client.Core.Core.Common.Crypto;
     using System.Management;
     using Evvetia.Common.WMI.Algorithm;
-    using Evvetia.Print.Datasource.Entities;
 using Evvetia.Crypto.Infrastructure.KeyExchangeItems.KeyExchangeEntities;
 using Evvetia.Crypto.Infrastructure.Extensions;
 using Evvetia.Serializer.Serializer;
@@ -52,4 +46,31 @@ using Evvetia.Serializer.Serializer;
         }
     }
       
+
+    /// <summary>
+    /// Lists the drives the materials are read from: the optical drives holding a disc, or the
+    /// removable (USB) drives when the exam's source is a flash drive.
+    /// </summary>
+    public class CdRomService : ICdRomService
+    {
+        private readonly IWmiService _wmiService;
+
+        public CdRomService(IWmiService wmiService)
+        {
+            _wmiService = wmiService;
+        }
+
+        public List<string> GetCdRomes()
+        {
+            return Core.Loggers.Events.IsUsb() ? GetUsbFlash() : _wmiService.FindRealCdDrivesLetters();
+        }
+
+        public static List<string> GetUsbFlash()
+        {
+            return System.IO.DriveInfo.GetDrives()
+                .Where(x => x.DriveType == System.IO.DriveType.Removable && x.IsReady)
+                .Select(x => x.RootDirectory.FullName)
+                .ToList();
+        }
+    }
 }

@@ -109,13 +109,13 @@ namespace Evvetia.Print.Client.Core.Services {
         public void ModificationCdRom(Action<bool> action) {
             ManagementEventWatcher eventWatcherw = null;
             WqlEventQuery query = null;
-            var options = new ConnectionOptions {
-                EnablePrivileges = true
-            };
-            var scope = new ManagementScope(@"root\CIMV2", options);
             try {
-                // The catch below only sees errors thrown while the task is being scheduled.
-                // Errors inside the task body do not reach it.
+                var options = new ConnectionOptions {
+                    EnablePrivileges = true
+                };
+                var scope = new ManagementScope(@"root\CIMV2", options);
+                // The catch below only sees errors thrown while the scope is made and the task is
+                // scheduled. Errors inside the task body do not reach it.
                 Evvetia.Common.Services.TaskPool.RunTask(() => {
                     var eventType = "__InstanceModificationEvent";
                     query = new WqlEventQuery {

@@ -11,10 +11,9 @@ namespace Evvetia.Print.Client.Core.Services
     using Evvetia.Common.WMI;
     using Evvetia.Common.WMI.Entities;
     using Evvetia.Print.Client.Core.Core;
+    using Loggers = Evvetia.Print.Client.Core.Core.Loggers;
     using Evvetia.Print.Client.Core.Core.Common;
     using Evvetia.Print.Client.Core.Services.EvvetiaManager;
-    using Evvetia.Print.Client.Core.Wizard.Controls.UserPanel.Dialogs;
-    using Evvetia.Print.Client.Core.Wizard.Data;
     using Evvetia.Print.Client.Core.Wizard.Dialogs;
     using UICommon;
 

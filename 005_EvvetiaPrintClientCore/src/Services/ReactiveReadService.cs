@@ -1,6 +1,5 @@
 using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Entitis;
-using Evvetia.Common.Extension;
 using Evvetia.Common.Helper;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Common.Services;

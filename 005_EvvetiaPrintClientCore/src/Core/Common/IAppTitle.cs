@@ -5,7 +5,7 @@ namespace Evvetia.Print.Client.Core.Core.Common
     /// </summary>
     public interface IAppTitle
     {
-         string GetTitle(bool? organizatorStep);
+         string GetTitle(bool? organizatorStep = null);
 
          string GetStationName();
     }

@@ -10,7 +10,6 @@ using Evvetia.Crypto.Infrastructure.KeyExchangeItems;
 using Evvetia.Crypto.Interfaces;
 using Evvetia.Extension;
 using Evvetia.Print.Client.Core.Common;
-using Evvetia.Print.Client.Core.Modules.Scanner;
 using Evvetia.Print.Client.Core.Services.RegionSourceManagers;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Datasource.Data;
@@ -323,7 +322,7 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 			// over the internet.
 			if (success && IsInternet())
 			{
-				ServiceLocator.Current.GetInstance<IFullPackageManager>().RemovePackage(ei, baseExam: false);
+				ServiceLocator.Current.GetInstance<IFullPackageManager>().RemovePackage(ei, removePackInfo: false);
 			}
 		}
 

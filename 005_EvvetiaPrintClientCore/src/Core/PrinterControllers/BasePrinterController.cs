@@ -12,13 +12,10 @@ using Evvetia.Crypto.Interfaces;
 
 using Evvetia.Extension;
 
-using Evvetia.Print.Client.Core.Core.Executors;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Core.Readers;
-using Evvetia.Print.Client.Core.Helpers;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Datasource.Data;
-using Evvetia.Print.Datasource.Infrastructure.Interfaces;
 using Evvetia.Print.PdfHelper;
 
 namespace Evvetia.Print.Client.Core.Core.PrinterControllers

@@ -10,14 +10,10 @@ using Evvetia.Common.Extensions;
 using Evvetia.Common.Infrastructure.Enums;
 using Evvetia.Compress;
 using Evvetia.Creator;
-using Evvetia.Entities.CompromisedEVVETIA;
-using Evvetia.Print.Client.Core.Core.Executors;
 using Evvetia.Print.Client.Core.Core.Loggers;
-using Evvetia.Print.Client.Core.Infrastructure;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Datasource.Data;
-using Evvetia.Print.Datasource.Infrastructure.Enums;
 using Evvetia.Print.PdfHelper;
 using Scanner.Engine.Interfaces;
 using Station = Scanner.Engine.Dto.Station;
@@ -76,14 +72,13 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
             catch (Exception e)
             {
                 Logger.Error(e);
-                // throw e resets the stack trace; the finally block then reads _job, which is
-                // still null if the PrintJob constructor failed.
+                // throw e resets the stack trace.
                 throw e;
 
             }
             finally
             {
-                Logger.Debug($"Количество копий {_job.PrintOptions.Copies}");
+                Logger.Debug($"Количество копий {_job?.PrintOptions.Copies}");
             }
 
             // These options are set after the try block, so they are skipped whenever the
@@ -155,8 +150,7 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
             catch (Exception e)
             {
                 Logger.Error(e);
-                // _sw is never assigned in this class, so this line throws when it runs.
-                _sw.Stop();
+                _sw?.Stop();
                 BreakMonitorPrintQueue();
                 RaiseOnErrorPrint(GetPrintDocumentInfo(ImageType.Failed));
             }

@@ -9,11 +9,8 @@ using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Configurations;
 using Evvetia.Common.Extensions;
 using Evvetia.Print.Client.Core.Core.Loggers;
-using Evvetia.Print.Client.Core.Extensions;
-using Evvetia.Print.Client.Core.Reports;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
-using Evvetia.Print.Datasource.Common;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
 using Evvetia.Print.PdfHelper;
@@ -121,7 +118,7 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
 			_pdfToPrint = BaseBuilder.CreateProtocol(techData, printService.Protocol0101Source);
             // The QR code is stamped onto the finished protocol bytes, so it must come after
             // CreateProtocol; swapping the two would lose the code.
-            _pdfToPrint = PdfHelper.AddQRCodeTOPdf(PdfEvvetiaUtility.GetProtocolQrData("0101"), _pdfToPrint, 30f, 720f, 100, 100, 19f, 19f, ErrorCorrectionLevel.L);
+            _pdfToPrint = PdfHelper.PdfHelper.AddQRCodeTOPdf(PdfEvvetiaUtility.GetProtocolQrData("0101"), _pdfToPrint, 30f, 720f, 100, 100, 19f, 19f, ErrorCorrectionLevel.L);
 		}
 
 		private void _printController_OnPrintError(PrintDocumentInfo obj)

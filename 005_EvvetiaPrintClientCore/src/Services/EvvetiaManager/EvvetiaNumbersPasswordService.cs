@@ -1,8 +1,8 @@
 namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
 {
     using Creator.Package;
-    using Crypto.Infrastructure.KeyPassword;
-    using Crypto.Infrastructure.KeyPassword.Entities;
+    using Evvetia.Crypto.Infrastructure.KeyPassword;
+    using Evvetia.Crypto.Infrastructure.KeyPassword.Entities;
     using Extension;
     using Evvetia.Common.AutofacImpl;
     using Evvetia.Entities.Packages;
@@ -97,10 +97,9 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
                 getResultDictionaries.Add(
                     new System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>(osn.ComputerPosition, items?.Select(z => z.Key)));
 
-                // The next block starts at the first package entry after this block's last one; if
-                // there is none, FirstOrDefault yields a default pair whose key is 0, and that
-                // key, not a number, becomes the value to match next.
-                tempEvvetiaNumber = allEvvetiaNumberFromPackage.Where(x => x.Key > items.Last().Key).Take(1).FirstOrDefault().Key;
+                // The next block starts at the number of the first package entry after this
+                // block's last one.
+                tempEvvetiaNumber = tryConvert(allEvvetiaNumberFromPackage.Where(x => x.Key > items.Last().Key).Take(1).FirstOrDefault().Value);
             }
 
             foreach (var res in keyReserve)

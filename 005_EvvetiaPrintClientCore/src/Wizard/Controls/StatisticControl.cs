@@ -71,9 +71,9 @@ namespace Evvetia.Print.Client.Core.Wizard.Controls
 
 
                 // When scanning is not allowed, the scan boxes keep whatever text they had before.
-                if (Events.IsScanAllowed())
+                if (Core.Loggers.Events.IsScanAllowed())
                 {
-                    ExamInfo exam = Events.GetExamInfo();
+                    ExamInfo exam = Core.Loggers.Events.GetExamInfo();
 
                     IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
                     var scanExam = AsyncHelper.RunSync(() => examService.GetExamAsync(exam.WaveCode, exam.SubjectCode, exam.ExamDateDate));

@@ -57,7 +57,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.tb_Defected.Maximum = this.tb_Other.Maximum = (decimal) this.tb_PrintedCount.Value;
       this.tb_Damaged.Maximum = this.tb_Defected.Maximum;
       this.tb_UsedCount.Maximum = this.tb_Damaged.Maximum;
-      EvvetiaProtokolData evvetiaProtokolData = Events.GetEvvetiaProtokolData();
+      EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData();
       if (evvetiaProtokolData is null)
       {
                 // With no saved protocol, used defaults to the main plus additional printed
@@ -116,6 +116,24 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
         this.pnl_CountErr.Visible = true;
       }
       return !flag;
+    }
+
+    /// <summary>
+    /// Only counts that add up are stored in the exam's protocol data; the form then closes with OK.
+    /// </summary>
+    private void btn_Save_Click(object sender, EventArgs e)
+    {
+      if (!this.ValidateCalculation())
+        return;
+      EvvetiaProtokolData data = Core.Loggers.Events.GetEvvetiaProtokolData() ?? new EvvetiaProtokolData();
+      data.ProcessedKimsCount = this.PrintedCount.ToString();
+      data.UsedCount = this.UsedCount.ToString();
+      data.KimsDamagedCount = this.DamagedCount.ToString();
+      data.KimsDefectedCount = this.DefectedCount.ToString();
+      data.KimsOtherCount = this.OtherCount.ToString();
+      data.NotPrintedKimsCount = this.NotPrinted.ToString();
+      Core.Loggers.Events.SaveEvvetiaProtokolData(data);
+      this.DialogResult = DialogResult.OK;
     }
 
     private void ValueChanged(object sender, EventArgs e) => this.ValidateCalculation();

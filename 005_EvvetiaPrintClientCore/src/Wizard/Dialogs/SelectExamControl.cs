@@ -15,7 +15,7 @@ using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.Controls;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
-using UICommon.DialogService;
+using static UICommon.DialogService;
 using Util = Evvetia.Print.Datasource.Data.DatasourceDataExtension;
 using Evvetia.Crypto.Interfaces;
 using Evvetia.Serializer.Serializer;
@@ -214,7 +214,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
             // Without a parent form, nothing is saved and nothing closes.
             if (ParentForm != null)
 			{
-				Events.SaveAuditoriumInfo(new ExamInfo(-1, 0, -1), false);
+				Core.Loggers.Events.SaveAuditoriumInfo(new ExamInfo(-1, 0, -1), false);
 
 				ParentForm.DialogResult = DialogResult.OK;
 				ParentForm.Close();

@@ -10,7 +10,6 @@ using Evvetia.Common.AutofacImpl;
 using Evvetia.Crypto.Rsa.Evvetia;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
-using Evvetia.Print.Client.Core.Wizard.UIRules;
 using Evvetia.Common.MVP.Wizard;
 
 using Evvetia.Print.Client.Core.Common;
@@ -18,13 +17,11 @@ using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Services.EvvetiaManager;
-using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces.UIManagers;
 using Evvetia.Creator;
 using Evvetia.Creator.ReadWriteCryptoEvvetia;
 using Evvetia.Crypto.Infrastructure.KeyExchangeItems.KeyExchangeEntities;
 using Evvetia.Entities.Packages;
 using Evvetia.Print.Datasource.Data;
-using Evvetia.ProtocolEntities.CommonException;
 using Evvetia.ProtocolEntities.PreListeningProtocol;
 using Evvetia.Entities.Entity;
 using Evvetia.ValidationMessage;
@@ -208,7 +205,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
                 // The continuation runs after this method has returned, so exceptions inside it
                 // are not caught by the surrounding try; they stay on the task.
-                new CryptoServiceCover(CurrentView).DescriptAsync(evvetia, first: true)
+                new CryptoServiceCover(CurrentView).DescriptAsync(evvetia, isLisenning: true)
                     .ContinueWith(task1 =>
                 {
                     byte[] fileContent = task1.Result;

@@ -9,12 +9,10 @@ using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Common.AutofacImpl;
-using Evvetia.Print.Client.Core.Wizard.Forms;
 using Evvetia.Print.Datasource.Data;
 using CommonServiceLocator;
 using Scanner.Engine.Interfaces;
 using Scanner.Engine.Dto;
-using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces.UIManagers;
 using Logger = Evvetia.Common.Entitis.Logger;
 
 namespace Evvetia.Print.Client.Core.Wizard.MVP

@@ -9,7 +9,6 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
     using Evvetia.Print.Client.Core.Core.Common;
     using Evvetia.Print.Client.Core.Core.Loggers;
     using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
-    using Evvetia.Print.Client.Core.Wizard.MVP.Presenters;
     using Evvetia.Print.Datasource.Data;
 
     using Scanner.Engine.Interfaces;

@@ -35,6 +35,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
     using Evvetia.Print.Datasource.Loggers;
     using Evvetia.Print.Datasource.Repository;
     using Evvetia.Extension;
+    using EnumExtensions = Evvetia.Common.Extensions.EnumExtensions;
 
     /// <summary>
     /// Логика печати КИМов.
@@ -842,13 +843,13 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
         /// </summary>
         public void DeleteDocumentFromPrinter()
         {
-            // Cancels the current document's print job by its id; without a current document
-            // nothing is sent.
+            // Cancels the current document's print job by the name it was sent under; without a
+            // current document nothing is sent.
             if (!_currentEvvetia.Null())
             {
                 Logger.LoggerState(this, $"DeleteDocumentFromPrinter -- {_currentEvvetia.GuidEvvetia.ToString()}", true, "Удалить не напечатанный КИМ из принтера");
 
-                AutofacBuilder.Get<IWmiService>().CancelDocumentPrinting(_currentEvvetia.GuidEvvetia.ToString());
+                AutofacBuilder.Get<IWmiService>().CancelDocumentPrinting(AutofacBuilder.Get<IEvvetiaManager>().GetPrintOrderName(_currentEvvetia.EvvetiaName, _currentEvvetia.GuidEvvetia));
             }
         }
 

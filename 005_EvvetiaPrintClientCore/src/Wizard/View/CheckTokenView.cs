@@ -19,6 +19,7 @@ using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Loggers;
 using Evvetia.Print.Datasource.Repository;
 using UICommon;
+using Item = UICommon.Item;
 
 namespace Evvetia.Print.Client.Core.Wizard.View
 {
@@ -55,16 +56,16 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         {
             tokenValidationControl1.Setup(TokenErrorType.TokenNotCheck);
 
-            var examInfo = Events.GetExamInfo();
+            var examInfo = Core.Loggers.Events.GetExamInfo();
             lbl_InfoCount.Text = string.Format(_uiManager.ParticipantCountOnSubject, examInfo.GetSubjectName());
 
             // Detach the handler while loading the stored value, so a programmatic set doesn't run
             // RefreshTokenStatus, which would write and journal the count as if the user had
             // changed it.
             tb_ParticipantsCount.TextChanged -= tb_ParticipantsCount_TextChanged;
-            tb_ParticipantsCount.Value = Events.ParticipantsCount;
+            tb_ParticipantsCount.Value = Core.Loggers.Events.ParticipantsCount;
             tb_ParticipantsCount.TextChanged += tb_ParticipantsCount_TextChanged;
-            var kimsProcessedExam = Events.GetKimsProcessedExam();
+            var kimsProcessedExam = Core.Loggers.Events.GetKimsProcessedExam();
             // Once processing of any EVVETIA has started, the main participant count is locked.
             if (kimsProcessedExam.Any())
             {
@@ -113,10 +114,10 @@ namespace Evvetia.Print.Client.Core.Wizard.View
             if (tokenValidationControl1.TokenImageType != ImageType.Dev)
                 sb.Append($"{_uiManager.ActivateKeyByToken}\n\n");
 
-            var additionalPrintInfo = Events.GetNotCompletedAdditionalPrintInfo();
+            var additionalPrintInfo = Core.Loggers.Events.GetNotCompletedAdditionalPrintInfo();
             // An unfinished additional run is checked on its own count, not the main one. A null
             // count counts as zero.
-            if (((additionalPrintInfo != null ? additionalPrintInfo.ParticipantsCount : Events.ParticipantsCount) ?? 0) == 0)
+            if (((additionalPrintInfo != null ? additionalPrintInfo.ParticipantsCount : Core.Loggers.Events.ParticipantsCount) ?? 0) == 0)
             {
                 sb.Append("Необходимо указать количество участников в аудитории. \n\n");
             }
@@ -129,7 +130,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                 sb.Append("Введите количество ЭМ для дополнительной печати." + "\n\n");
             }
 
-            if (Events.UseListening())
+            if (Core.Loggers.Events.UseListening())
             {
                 // A null DataSource counts as no audio loaded.
                 if (_icMessages.DataSource == null || _icMessages.DataSource.Count == 0)
@@ -182,7 +183,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         {
             this.DoInvoke(() =>
             {
-                var additionalPrintInfo = Events.GetNotCompletedAdditionalPrintInfo();
+                var additionalPrintInfo = Core.Loggers.Events.GetNotCompletedAdditionalPrintInfo();
                 var maxCount = AppConfigContainer.GetMaxParticipantCount(15).Value;
                 var cdRomUtils = new CdRomUtils(false);
                 if (additionalPrintInfo != null)
@@ -216,7 +217,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                         if (additionalPrintInfo.ParticipantsCount != tb_AdditionalPrint.Value)
                         {
                             additionalPrintInfo.ParticipantsCount = tb_AdditionalPrint.Value;
-                            Events.SaveAdditionalPrintInfo(additionalPrintInfo);
+                            Core.Loggers.Events.SaveAdditionalPrintInfo(additionalPrintInfo);
 
                             Logger.LoggerState(this, "Events.SaveAdditionalPrintInfo(additional)", true
                                 , $"Изменено кол-во ЭМ для дополнительной печати: {tb_AdditionalPrint.Value}");
@@ -236,16 +237,16 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                             "количество участников должно быть от 1 до {0}", maxCount);
                         // An invalid count resets the stored value to 0, so ValidateForm at the
                         // end reports the count as missing and the step stays incomplete.
-                        Events.ParticipantsCount = 0;
+                        Core.Loggers.Events.ParticipantsCount = 0;
                         tb_ParticipantsCount.ForeColor = Color.Red;
                     }
                     else
                     {
                         tb_ParticipantsCount.ForeColor = Color.Black;
                         // если количество участников изменилось и ок
-                        if (newParticipantCount != Events.ParticipantsCount)
+                        if (newParticipantCount != Core.Loggers.Events.ParticipantsCount)
                         {
-                            Events.ParticipantsCount = newParticipantCount;
+                            Core.Loggers.Events.ParticipantsCount = newParticipantCount;
                         // The journal write runs as a TaskPool work item. It captures the local
                         // newParticipantCount rather than reading the text box later.
                         TaskPool.WorkItem(() =>
@@ -304,7 +305,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     : Color.FromArgb(192, 255, 192);
             // Loading audio is allowed only with a Dev token. RefreshTokenClick disables it until
             // this runs again.
-            if (Events.UseListening())
+            if (Core.Loggers.Events.UseListening())
                 btnDecriptListening.Enabled = tokenValidationControl1.TokenImageType == ImageType.Dev;
         }
 

@@ -125,7 +125,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         /// </summary>
         public int GetAuditoriumCode()
         {
-            var examInfo = Events.GetExamInfo();
+            var examInfo = Core.Loggers.Events.GetExamInfo();
             if (examInfo != null && examInfo.AuditoriumInfo != null)
             {
                 if (!examInfo.AuditoriumInfo.IsReserve)
@@ -182,7 +182,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         /// </summary>
         private bool IsFullPackageOk(bool isLoadKey = true)
         {
-            if (Events.IsInternet())
+            if (Core.Loggers.Events.IsInternet())
             {
                 this.DoInvoke(() =>
                 {
@@ -190,7 +190,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     _flpMain.Controls.Add(UIUtility.CreateRowItem("Чтение интернет-пакета...", Color.Black, ImageType.Inprogress));
                 });
 
-                var exam = Events.GetCurrentExamInfo();
+                var exam = Core.Loggers.Events.GetCurrentExamInfo();
                 // A null from the metadata read is treated as a damaged package file.
                 var meta = _fullPackageManager.ReadFullPackageMetadata(_fullPackageManager.GetFullPackage(exam), false);
                 if (meta == null)
@@ -229,7 +229,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     // key.
                     AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Clear();
 
-                    var examInfo = Events.GetExamInfo();
+                    var examInfo = Core.Loggers.Events.GetExamInfo();
                     // This syncs the reserve-station box to the auditorium the key belongs to.
                     // Listeners are told only when the value actually changes.
                     if (examInfo != null && this.tb_AuditoriumCode.Value != examInfo.AuditoriumInfo.AuditoriumCode)

@@ -101,7 +101,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         /// </summary>
         private void SaveStatistic(ButtonStateEnum state)
         {
-            var info = Events.GetExamInfo();
+            var info = Core.Loggers.Events.GetExamInfo();
             if (info != null)
             {
                 var dt = DateTime.Now;
@@ -117,7 +117,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                 }
             }
 
-            Events.SaveAuditoriumInfo(info, true);
+            Core.Loggers.Events.SaveAuditoriumInfo(info, true);
         }
 
         public void SetDevice(string device)

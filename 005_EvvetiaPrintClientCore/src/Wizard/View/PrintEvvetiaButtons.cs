@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Clients.Common.ContainerControls;
 using Evvetia.Print.Client.Core.Wizard.Enum;
 
-namespace Evvetia.Print.Client.Core.Wizard.View
+namespace Evvetia.Print.Client.Core.Wizard.Controls
 {
     /// <summary>
     /// Start and Stop controls for a print run. PrintEvvetiaState is set-only and drives the enabled

@@ -14,7 +14,7 @@ using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Wizard.Controls;
 using Evvetia.Print.Datasource.Data;
 
-namespace Evvetia.Print.Client.Core.Wizard.View
+namespace Evvetia.Print.Client.Core.Wizard.Controls
 {
     /// <summary>
     /// Scrollable list of print items, one per document name, refreshed from worker threads.
@@ -76,7 +76,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                         info.StatusMessage = "Забракован";
                         info.ImageType = ImageType.Error;
                         info.PrintStatusDate = DateTime.Now;
-                        Events.LogPrintDone(ActionEnum.Brak, info);
+                        Core.Loggers.Events.LogPrintDone(ActionEnum.Brak, info);
                         item.SetPrintStatus(info.ImageType, info.StatusMessage);
                         // Hidden after use, so each copy can be marked spoiled only once from this
                         // item.

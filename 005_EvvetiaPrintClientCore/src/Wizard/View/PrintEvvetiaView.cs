@@ -10,7 +10,6 @@ using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Extensions;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Common.Infrastructure.Enums;
-using Evvetia.Common.Infrastructure.PrinterUtils;
 using Evvetia.Common.MVP.Wizard;
 using Evvetia.Crypto.Infrastructure;
 using Evvetia.Crypto.Infrastructure.KeyExchangeItems.KeyExchangeEntities;
@@ -19,7 +18,6 @@ using Evvetia.Crypto.Interfaces.Segments.Decrypting;
 using Evvetia.Crypto.UI;
 using Evvetia.Entities;
 using Evvetia.Entities.Entity;
-using Evvetia.Integrations;
 using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Properties;
@@ -29,17 +27,13 @@ using Evvetia.Print.Client.Core.Wizard.Enum;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Client.Core.Wizard.View;
 using Evvetia.Print.Datasource.Data;
-using Evvetia.Print.Datasource.Data.Statuses;
 using Evvetia.Print.Datasource.Loggers;
-using Evvetia.Print.Datasource.Models;
 using Evvetia.Print.Datasource.Repository;
 using Evvetia.Serializer;
 using Evvetia.ValidationMessage;
 using MessageBox = System.Windows.Forms.MessageBox;
-using NotFoundEvvetiaError = Evvetia.Entities.NotFoundEvvetiaError;
 using UICommon;
 using UI = UICommon.UI;
-using ScannerUtils = Evvetia.Entities.ScannerUtils;
 using Evvetia.Creator;
 
 namespace Evvetia.Print.Client.Core.Wizard.View
@@ -262,7 +256,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                 // instead of the printed/participants summary.
                 if (Utils.NeedToPrintEvvetiaCount > 0 && Utils.MorePrintCount == 0)
                 {
-                    totalStatus.Text = String.Format(PrintSummary, Utils.PrintedMainEvvetiaCount + Utils.PrintedAdditionalEvvetiaCount, Events.ParticipantsCount);
+                    totalStatus.Text = String.Format(PrintSummary, Utils.PrintedMainEvvetiaCount + Utils.PrintedAdditionalEvvetiaCount, Core.Loggers.Events.ParticipantsCount);
                 }
                 else if (Utils.NeedToPrintEvvetiaCount > 0 && Utils.MorePrintCount > 0)
                 {

@@ -2,7 +2,6 @@ using CommonServiceLocator;
 using Files.Core;
 using Foxit.PDF.Printing;
 using Evvetia.Common;
-using Evvetia.Common.Altium;
 using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Extensions;
 using Evvetia.Common.Helper;
@@ -13,6 +12,7 @@ using Evvetia.Common.WMI;
 using Evvetia.Creator;
 using Evvetia.Entities;
 using Evvetia.Extension;
+using EnumExtensions = Evvetia.Common.Extensions.EnumExtensions;
 using Evvetia.Print.Client.Core.Common;
 using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.Loggers;
@@ -170,7 +170,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 
 		public void RefreshStatistic()
 		{
-			statisticControl1.ShowScanStatistics = Events.IsScanAllowed();
+			statisticControl1.ShowScanStatistics = Core.Loggers.Events.IsScanAllowed();
 			statisticControl1.Refresh();
 		}
 
@@ -182,12 +182,12 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		{
 			EnumExtensions.DoInvoke(this, delegate
 			{
-				ExamInfo examInfo = Events.GetExamInfo();
+				ExamInfo examInfo = Core.Loggers.Events.GetExamInfo();
 				pnl_Protokol.Visible = true;
 				SetStatePrintProtokol(examInfo.ProtocolPrinted);
 				lbl_ProtokolInfo.Text = examInfo.ProtocolMessageStatus ?? "Протокол не напечатан";
 				pnl_Finish.Visible = examInfo.ProtocolPrinted;
-				button2.Visible = examInfo.ProtocolPrinted && Events.IsScanAllowed();
+				button2.Visible = examInfo.ProtocolPrinted && Core.Loggers.Events.IsScanAllowed();
 				pnl_PrintProtokol.Visible = !examInfo.ProtocolPrinted;
 				btn_Back.Visible = !examInfo.ProtocolPrinted;
 			});
@@ -219,9 +219,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 					return;
 				}
 			}
-			if (Events.IsScanAllowed())
+			if (Core.Loggers.Events.IsScanAllowed())
 			{
-				ExamInfo exam = Events.GetExamInfo();
+				ExamInfo exam = Core.Loggers.Events.GetExamInfo();
 				IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
 				ExamView scanExam = await examService.GetExamAsync(exam.WaveCode, exam.SubjectCode, exam.ExamDateDate);
 				Auditory auditory = await examService.GetAuditoryAsync(scanExam.Id, exam.AuditoriumInfo.AuditoriumCode);
@@ -249,7 +249,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				}
 				await examService.EndExamAsync(scanExam, reason);
 			}
-			string printer = Events.GetExamInfo().SelectedPrinter;
+			string printer = Core.Loggers.Events.GetExamInfo().SelectedPrinter;
 			// The selected printer must be non-empty and exactly equal, case included, to one of
 			// the local printer names.
 			if (string.IsNullOrEmpty(printer) || AutofacBuilder.Get<IWmiService>().FindLocalPrinters().ToList().All((string x) => x != printer))
@@ -267,7 +267,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			}
 			else
 			{
-				PackageManager.RemoveByExam(Events.GetExamInfo());
+				PackageManager.RemoveByExam(Core.Loggers.Events.GetExamInfo());
 				DisableButtons(disable: true);
 				// Printing runs off the UI thread. The presenter reports the result through
 				// ProtokolPrintComplete, which closes _waiting and re-enables the buttons.
@@ -283,7 +283,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		/// </summary>
 		private async void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			ExamInfo au = Events.GetExamInfo();
+			ExamInfo au = Core.Loggers.Events.GetExamInfo();
 			if (!au.ProtocolPrinted)
 			{
 				MessageBox.Show(this, "Перед сохранением журнала работы станции необходимо сформировать протокол проведения экзамена по кнопке \"Печать протокола\".", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -292,11 +292,11 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			}
 			string computerUniqueValue;
 			string computerUniqueHash = WmiUtility.GetNewUniqueHash(out computerUniqueValue);
-			EvvetiaProtokolData evvetiaProtokolData = Events.GetEvvetiaProtokolData(au.Key);
+			EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData(au.Key);
 			// Without stored protocol data the reason defaults to Normal.
 			EndExamReason endExamReason = evvetiaProtokolData?.Reason ?? EndExamReason.Normal;
 			ProtocolScannerReport scanProtocol = null;
-			if (Events.IsScanAllowed())
+			if (Core.Loggers.Events.IsScanAllowed())
 			{
 				IReportService reportService = ServiceLocator.Current.GetInstance<IReportService>();
 				IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
@@ -305,7 +305,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				// None and ScanSessions and Auditoriums stay null.
 				if (exam != null)
 				{
-					Station station = Events.GetStation();
+					Station station = Core.Loggers.Events.GetStation();
 					EndExamReason reason = exam.EndExamReason ?? EndExamReason.Normal;
 					scanProtocol = await reportService.BuildScanEndExamReport(station, exam, reason);
 				}
@@ -323,7 +323,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				ExamDate = au.ExamDateDate,
 				SoftVersion = VersionHelper.ApplicationVersionFull(Assembly.GetEntryAssembly()),
 				ComputerInfo = await AutofacBuilder.Get<IWmiService>().GetComputerInfo(),
-				KeyUploadDate = Events.GetKeyUploadTime,
+				KeyUploadDate = Core.Loggers.Events.GetKeyUploadTime,
 				ComputerUniqueValue = computerUniqueValue,
 				ComputerUniqueHash = computerUniqueHash,
 				Reason = endExamReason,
@@ -342,7 +342,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				Auditoriums = scanProtocol?.Auditoriums,
 				ExamType = (_uiManager.IsEge ? ExamType.Inspection : ExamType.Exam)
 			};
-			StationPrintEndPrintedKims[] printed = (from x in Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia)
+			StationPrintEndPrintedKims[] printed = (from x in Core.Loggers.Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia)
 				select new StationPrintEndPrintedKims
 				{
 					PrinterName = x.PrinterName,

@@ -26,6 +26,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using static Files.Core.FileManager;
 using static Evvetia.Common.Extensions.EnumExtensions;
+using Region = Evvetia.Print.Datasource.Data.Region;
 
 namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
 {
