@@ -37,6 +37,7 @@ using Evvetia.Extension;
 using Scanner.Engine.Interfaces;
 using System.Threading;
 using Evvetia.Print.Client.Core.Services.MessageConstructor;
+using ILogger = Evvetia.Common.Infrastructure.ILogger;
 
 namespace Evvetia.Print.Infrastucture
 {
@@ -170,7 +171,7 @@ namespace Evvetia.Print.Infrastucture
             AutofacBuilder.Get<LoggerLournalRepository>().Add(
                 LoggerLournal.Set(ActionEnum.StartApp, computerInfo));
             AutofacBuilder.Get<LoggerLournalRepository>().Add(
-                LoggerLournal.Set(ActionEnum.Default, $"Версия приложения: {VersionHelper.ApplicationVersion(Assembly.GetExecutingAssembly())}"));
+                LoggerLournal.Set(ActionEnum.Default, $"Версия приложения: {VersionHelper.ApplicationVersion(Assembly.GetEntryAssembly())}"));
         }
         
         private static void CheckEnvironment()
@@ -392,7 +393,7 @@ namespace Evvetia.Print.Infrastucture
         {
             // Removes only exams whose protocol is printed and that IsInternet matches. ToArray
             // takes the selection first, so removal does not change the sequence being enumerated.
-            AutofacBuilder.Get<ExamInfoRepository>().GetAll().Where(x => x.ProtocolPrinted && x.IsInternet())
+            AutofacBuilder.Get<ExamInfoRepository>().GetAll().Where(x => x.ProtocolPrinted && Events.IsInternet(x))
                 .ToArray().Do(x => AutofacBuilder.Get<IFullPackageManager>().RemovePackage(x, false));
         }
 

@@ -7,11 +7,11 @@ using Evvetia.Common.MVP.Interfaces;
 using Evvetia.Common.MVP.Views;
 using Evvetia.Common.MVP.Wizard;
 using Evvetia.Common.Observer;
-using Evvetia.Common.Utils;
 using Evvetia.Common.WMI;
 using Evvetia.Crypto.Infrastructure.KeyPassword;
 using Evvetia.Creator;
 using Evvetia.Creator.FullPackages;
+using Evvetia.Creator.Package;
 using Evvetia.Creator.ReadWriteCryptoEvvetia;
 using Evvetia.Print.Client.Core.Common;
 using Evvetia.Print.Client.Core.Observer;
@@ -58,6 +58,7 @@ namespace Evvetia.Print.Infrastucture
                                          builder.RegisterType<SymmetricKeyContainerService>().As<ISymmetricKeyContainerService>().SingleInstance();
                                          
                                          builder.RegisterType<FullPackageCreator>().SingleInstance().As<IFullPackageCreator>();
+                                         builder.RegisterType<PackageCreator>().SingleInstance().As<IPackageCreator>();
                                          // Repositories are single instances, so the same object
                                          // is reused for the whole app lifetime.
                                          builder.RegisterType<TokenOgeInfoRepository>().SingleInstance();

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Autofac;
-using Data.Transfer.Enities;
 using Evvetia.Common;
 using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Configurations;

@@ -1,17 +1,17 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
-using System.Threading;
+using System.IO;
 
 namespace Evvetia.Common.Helper
 {
 	/// <summary>
-	/// Единственный запуск приложения: именованный мьютекс, занятый первой копией до её завершения.
+	/// Единственный запуск приложения: файл, заблокированный первой копией до её завершения.
 	/// </summary>
 	public static class SingleInstance
 	{
 		private static readonly object Sync = new object();
-		private static Mutex _mutex;
+		private static FileStream _lock;
 
 		/// <summary>
 		/// true — уже запущена другая копия приложения.
@@ -27,30 +27,26 @@ namespace Evvetia.Common.Helper
 
 			lock (Sync)
 			{
-				if (_mutex != null)
+				if (_lock != null)
 				{
 					return false;
 				}
 
-				var name = (isGlobal ? @"Global\" : @"Local\") + ApplicationName();
-				var mutex = new Mutex(false, name);
-				bool owned;
+				// Заблокированный файл, а не именованный мьютекс: в Mono такой мьютекс виден только своему процессу.
+				var folder = Environment.GetFolderPath(isGlobal ? Environment.SpecialFolder.CommonApplicationData : Environment.SpecialFolder.LocalApplicationData);
+				Directory.CreateDirectory(folder);
+				var file = new FileStream(Path.Combine(folder, ApplicationName() + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 				try
 				{
-					owned = mutex.WaitOne(0, false);
+					file.Lock(0, 1);
 				}
-				catch (AbandonedMutexException)
+				catch (IOException)
 				{
-					owned = true;
-				}
-
-				if (!owned)
-				{
-					mutex.Dispose();
+					file.Dispose();
 					return true;
 				}
 
-				_mutex = mutex;
+				_lock = file;
 				return false;
 			}
 		}

@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Autofac;
+using Autofac.Core;
+using CommonServiceLocator;
+using Evvetia.Common.AutofacImpl;
+using Evvetia.Common.Configurations;
+using Evvetia.Common.Helper;
+using Evvetia.Common.Infrastructure.Enums;
+using Evvetia.Entities.Entity;
+using Evvetia.Print.Client.Core.Core.Loggers;
+using Evvetia.Print.Client.Core.Interfaces.Reports;
+using Evvetia.Print.Client.Core.Services.EvvetiaManager;
+using Evvetia.Print.Client.Oge.Services;
+using Evvetia.Print.Datasource.Data;
+using Evvetia.Print.Datasource.Repository;
+using Evvetia.Print.Infrastucture;
+using Evvetia.Serializer.Serializer;
+using Scheduler.Core;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The OGE station's start (008 Program.Main) up to the wizard: the registrations of 007 and 008, the
+	/// configuration item, the container, the database (migrated and seeded behind the waiting form) and
+	/// the start log, in Main's order, once per test run.
+	/// </summary>
+	public class StationStartFixture : IDisposable
+	{
+		private static readonly FieldInfo OnInit = typeof(AutofacBuilder).GetField(nameof(AutofacBuilder.OnInit), BindingFlags.NonPublic | BindingFlags.Static);
+		private readonly object _otherRegistrations = OnInit.GetValue(null);
+		public ILifetimeScope Container;
+
+		public StationStartFixture()
+		{
+			Registrations.RegisterIocPingService();
+			Registrations.RegistryIoc();
+			typeof(DemoEvvetiaResourceService).Assembly.GetType("Evvetia.Print.Client.Oge.Program")
+				.GetMethod("RegistryIoc", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			AutofacBuilder.OnInit += builder => builder.RegisterBuildCallback(scope => Container = scope);
+			ConfigurationService.ConfigurationItem = new ConfigurationItem
+			{
+				EncryptionType = EncryptionType.Rsa,
+				UiType = UiTechnology.Oge,
+				ExamType = Scheduler.Core.Enums.ExamType.Oge
+			};
+			Configurator.AutofacInit();
+			StartTests.CloseMessageBoxes(() => Configurator.InitializeDatabase(false));
+			Configurator.LogStart();
+		}
+
+		/// <summary>The station's registrations leave AutofacBuilder with the tests that follow.</summary>
+		public void Dispose()
+		{
+			OnInit.SetValue(null, _otherRegistrations);
+		}
+	}
+
+	[Collection("Static configuration")]
+	public class StartTests : IClassFixture<StationStartFixture>
+	{
+		private readonly StationStartFixture _station;
+
+		public StartTests(StationStartFixture station)
+		{
+			_station = station;
+		}
+
+		/// <summary>
+		/// Runs the action on this thread and closes each message box it shows (nobody is there to
+		/// click it); returns the first box's title.
+		/// </summary>
+		internal static string CloseMessageBoxes(Action action)
+		{
+			string shown = null;
+			using (var timer = new System.Windows.Forms.Timer { Interval = 500 })
+			{
+				timer.Tick += (s, e) =>
+				{
+					foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is WaitingForm)).ToList())
+					{
+						shown = shown ?? box.Text;
+						box.Close();
+					}
+				};
+				timer.Start();
+				action();
+			}
+			return shown;
+		}
+
+		[Fact]
+		public void EveryRegisteredServiceResolvesAndServiceLocatorAnswers()
+		{
+			// The exam dialog's presenter reads the chosen exam: choose one, as the operator does on the first page.
+			var scheduled = AutofacBuilder.Get<ExamRepository>().GetAllExams().First();
+			var exam = new ExamInfo(scheduled.WaveCode, scheduled.SubjectCode, scheduled.ExamGlobalId);
+			exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
+			Events.SaveAuditoriumInfo(exam);
+
+			var failed = _station.Container.ComponentRegistry.Registrations
+				.SelectMany(r => r.Services).OfType<TypedService>()
+				.Where(s => !s.ServiceType.ContainsGenericParameters)
+				.Select(s =>
+				{
+					try
+					{
+						_station.Container.Resolve(s.ServiceType);
+						return null;
+					}
+					catch (Exception ex)
+					{
+						return s.ServiceType + ": " + ex.GetBaseException().Message;
+					}
+				})
+				.Where(x => x != null).ToList();
+
+			Assert.True(failed.Count == 0, string.Join("\n", failed));
+			Assert.NotNull(ServiceLocator.Current.GetInstance<IScheduleManager>());
+		}
+
+		[Fact]
+		public void ProtocolSourcesReturnTheOgeTemplates()
+		{
+			var p0101 = AutofacBuilder.Get<IProtocol0101Source>().GetTemplate();
+			var p23 = AutofacBuilder.Get<IProtocol23Source>().GetTemplate();
+			var p2301 = AutofacBuilder.Get<IProtocol2301Source>().GetTemplate();
+
+			Assert.StartsWith("# Форма ППЭ-01-01", p0101);
+			Assert.StartsWith("# Форма ППЭ-23.", p23);
+			Assert.StartsWith("# Форма ППЭ-23-01", p2301);
+			// The core screens read their strings from the OGE resources once Program has set them.
+			Assert.False(string.IsNullOrEmpty(Evvetia.Print.Client.Core.Properties.Resources.AdditionalEvvetiaError));
+		}
+
+		[Fact]
+		public void DemoAndAudioResourcesComeFromTheOgeDemoSet()
+		{
+			var demo = AutofacBuilder.Get<IDemoEvvetiaResource>();
+
+			Assert.NotNull(demo.GetAudioFile(1));
+			Assert.NotNull(demo.GetAudioFile(5));
+			Assert.NotNull(XSerializer.Deserialize<BlankNumbers>(demo.Get("oge_demokim_2.xml")));
+		}
+
+		[Fact]
+		public void DatabaseIsSeededAndStartIsWrittenToTheJournalWithComputerAndVersion()
+		{
+			Assert.Contains(AutofacBuilder.Get<SubjectRepository>().GetAll(), x => x.SubjectCode == 1);
+			var journal = AutofacBuilder.Get<LoggerLournalRepository>();
+			var deadline = DateTime.Now.AddSeconds(30);
+			// LogStart writes once the computer information has been gathered on a worker thread.
+			while (journal.Get(ActionEnum.StartApp) == null && DateTime.Now < deadline)
+				Thread.Sleep(200);
+
+			Assert.Contains("Имя компьютера: " + Environment.MachineName, journal.Get(ActionEnum.StartApp)?.Content);
+			Assert.Contains(journal.GetAll(), x => x.Action == ActionEnum.Default
+			                                        && x.Content == "Версия приложения: " + Assembly.GetEntryAssembly().GetName().Version.ToString(3));
+		}
+
+		[Fact]
+		public void WithAGatewayTheStationRefusesToStart()
+		{
+			var hasGateway = NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up
+			                                                                     && n.GetIPProperties().GatewayAddresses.Any());
+			bool? configured = null;
+			string shown = null;
+			// On a thread of its own, as Configure calls Application.Exit after its message box.
+			var thread = new Thread(() => shown = CloseMessageBoxes(() => configured = Configurator.Configure()));
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			thread.Join(TimeSpan.FromSeconds(60));
+
+			if (hasGateway)
+			{
+				Assert.False(configured);
+				Assert.Equal("Ошибка", shown);
+			}
+			else
+			{
+				Assert.NotEqual("Ошибка", shown);
+			}
+		}
+	}
+}
