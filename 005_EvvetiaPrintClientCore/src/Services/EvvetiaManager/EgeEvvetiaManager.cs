@@ -72,6 +72,17 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             _serializer = serializer;
         }
 
+        /// <summary>The exam type stamped on the forms and in their QR codes.</summary>
+        protected virtual ExamType ManagerExamType => ExamType.ege;
+
+        /// <summary>The prefix of the demo set's resource names.</summary>
+        protected virtual string DemoPrefix => "Ege";
+
+        protected virtual BlankPdfPageModifier RegModifier(BlankPageParam param) => new RegPdfPageModifier(param);
+        protected virtual BlankPdfPageModifier Answer1Modifier(BlankPageParam param) => new Answer1PdfPageModifier(param);
+        protected virtual BlankPdfPageModifier Answer2Sh1Modifier(BlankPageParam param) => new Answer2Sh1PdfPageModifier(param);
+        protected virtual BlankPdfPageModifier Answer2Sh2Modifier(BlankPageParam param) => new Answer2Sh2PdfPageModifier(param);
+
         /// <summary>
         /// When keys are required (Status1), printing needs at least one loaded key that carries
         /// package numbers. Any other load status lets printing go ahead without checking the keys.
@@ -166,9 +177,9 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             var generationDate = DateTime.Now;
             if (!string.IsNullOrEmpty(blankNumber.BarcodeR) && metadata.BlankR != null)
             {
-                pages.Add(new RegPdfPageModifier(new BlankPageParam()
+                pages.Add(RegModifier(new BlankPageParam()
                 {
-                    ExamType = ExamType.ege,
+                    ExamType = ManagerExamType,
                     ExamInfo = _mapper.Map<ExamInfoParam>(examInfo),
                     Barcode = blankNumber.BarcodeR,
                     ComputerUniqueHash = computerUniqueHash,
@@ -188,9 +199,9 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
 
             if (!string.IsNullOrEmpty(blankNumber.BarcodeAB) && metadata.Blank1 != null)
             {
-                pages.Add(new Answer1PdfPageModifier(new BlankPageParam()
+                pages.Add(Answer1Modifier(new BlankPageParam()
                 {
-                    ExamType = ExamType.ege,
+                    ExamType = ManagerExamType,
                     ExamInfo = _mapper.Map<ExamInfoParam>(examInfo),
                     Barcode = blankNumber.BarcodeAB,
                     ComputerUniqueHash = computerUniqueHash,
@@ -205,9 +216,9 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             {
                 // The two answer-2 sheets each carry the other's barcode as a linked barcode, so
                 // either sheet identifies its pair.
-                pages.Add(new Answer2Sh1PdfPageModifier(new BlankPageParam()
+                pages.Add(Answer2Sh1Modifier(new BlankPageParam()
                 {
-                    ExamType = ExamType.ege,
+                    ExamType = ManagerExamType,
                     ExamInfo = _mapper.Map<ExamInfoParam>(examInfo),
                     Barcode = blankNumber.BarcodeC,
                     LinkedBarcode = blankNumber.BarcodeC2,
@@ -221,9 +232,9 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
 
             if (!string.IsNullOrEmpty(blankNumber.BarcodeC2) && metadata.BlankDop != null)
             {
-                pages.Add(new Answer2Sh2PdfPageModifier(new BlankPageParam()
+                pages.Add(Answer2Sh2Modifier(new BlankPageParam()
                 {
-                    ExamType = ExamType.ege,
+                    ExamType = ManagerExamType,
                     ExamInfo = _mapper.Map<ExamInfoParam>(examInfo),
                     Barcode = blankNumber.BarcodeC2,
                     LinkedBarcode = blankNumber.BarcodeC,
@@ -273,7 +284,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
                 SubjectCode = ai.ExamInfo.SubjectCode,
                 PositionNumber = ai.PositionNumber,
                 IsReserve = ai.IsReserve,
-                examType = ExamType.ege,
+                examType = ManagerExamType,
                 BarcodeC = barcodeC,
                 AuditoriumCode = ai.AuditoriumCode
             });
@@ -394,7 +405,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
         {
             // A demo print uses fixed barcodes from an embedded per-subject resource instead of a
             // decrypted package.
-            var demoEvvetiaMeta = XSerializer.Deserialize<BlankNumbers>(_demoEvvetiaResource.Get($"ege_demokim_{subjectCode}.xml"));
+            var demoEvvetiaMeta = XSerializer.Deserialize<BlankNumbers>(_demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}.xml"));
             var regionCode = Events.GetExamInfo().AuditoriumInfo.RegionCode;
             var examdate = Events.GetExamInfo().ExamDateDate;
             var blankSettype = _subjectRepository.Get(subjectCode).BlankSetType;
@@ -404,7 +415,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             // the forms.
             if (blankSettype == Scheduler.Core.Enums.BlankSetType.Form2 || blankSettype == Scheduler.Core.Enums.BlankSetType.Unknown)
             {
-                evvetia = _demoEvvetiaResource.Get($"ege_demokim_{subjectCode}.pdf");
+                evvetia = _demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}.pdf");
             }
 
             // Each form uses a subject-specific template if one exists, otherwise the shared EGE
@@ -415,12 +426,12 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
                 ExamDate = examdate,
                 VariantCode = "1",
                 SubjectCode = subjectCode,
-                BlankR = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeR) ? null : _demoEvvetiaResource.Get($"ege_demokim_{subjectCode}_BlankR.pdf") ?? _demoEvvetiaResource.Get("Ege_BlankR.pdf"),
-                Blank1 = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeAB) ? null : _demoEvvetiaResource.Get($"ege_demokim_{subjectCode}_Blank1.pdf") ?? _demoEvvetiaResource.Get("Ege_Blank1.pdf"),
-                Blank2 = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeC) ? null : _demoEvvetiaResource.Get($"ege_demokim_{subjectCode}_Blank2.pdf") ?? _demoEvvetiaResource.Get("Ege_Blank2.pdf"),
-                BlankDop = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeC2) ? null : _demoEvvetiaResource.Get($"ege_demokim_{subjectCode}_Dop.pdf") ?? _demoEvvetiaResource.Get("Ege_Dop.pdf"),
-                CheckPage = evvetia == null ? null : _demoEvvetiaResource.Get("Ege_Check.pdf"),
-                BlankDbo2 = _demoEvvetiaResource.Get("Ege_Dbo2.pdf"),
+                BlankR = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeR) ? null : _demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}_BlankR.pdf") ?? _demoEvvetiaResource.Get($"{DemoPrefix}_BlankR.pdf"),
+                Blank1 = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeAB) ? null : _demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}_Blank1.pdf") ?? _demoEvvetiaResource.Get($"{DemoPrefix}_Blank1.pdf"),
+                Blank2 = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeC) ? null : _demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}_Blank2.pdf") ?? _demoEvvetiaResource.Get($"{DemoPrefix}_Blank2.pdf"),
+                BlankDop = string.IsNullOrEmpty(demoEvvetiaMeta.BarcodeC2) ? null : _demoEvvetiaResource.Get($"{DemoPrefix.ToLower()}_demokim_{subjectCode}_Dop.pdf") ?? _demoEvvetiaResource.Get($"{DemoPrefix}_Dop.pdf"),
+                CheckPage = evvetia == null ? null : _demoEvvetiaResource.Get($"{DemoPrefix}_Check.pdf"),
+                BlankDbo2 = _demoEvvetiaResource.Get($"{DemoPrefix}_Dbo2.pdf"),
                 BlankNumbers = new[] {demoEvvetiaMeta}
             };
             // The position index is 1 and the test-print flag is set, so the stamped pages show
