@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -184,6 +186,31 @@ namespace Tests
 			else
 			{
 				Assert.NotEqual("Ошибка", shown);
+			}
+		}
+		[Fact]
+		public void SecondStartWhileOneRunsShowsTheNoticeAndExits()
+		{
+			var lockFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+				"Evvetia." + Assembly.GetEntryAssembly().GetName().Name + ".lock");
+			// The running station: another process holding the lock.
+			var script = $"import fcntl,time; f=open('{lockFile}','a+'); fcntl.lockf(f, fcntl.LOCK_EX | fcntl.LOCK_NB, 1, 0); print(1, flush=True); time.sleep(60)";
+			using (var running = Process.Start(new ProcessStartInfo("python3", $"-c \"{script}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+			{
+				Assert.Equal("1", running.StandardOutput.ReadLine());
+				// This process stands for a new one: its own earlier lock is forgotten.
+				typeof(SingleInstance).GetField("_lock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				var main = typeof(DemoEvvetiaResourceService).Assembly.GetType("Evvetia.Print.Client.Oge.Program")
+					.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+				string shown = null;
+				var thread = new Thread(() => shown = CloseMessageBoxes(() => main.Invoke(null, null))) { IsBackground = true };
+				thread.SetApartmentState(ApartmentState.STA);
+				thread.Start();
+				var ended = thread.Join(TimeSpan.FromSeconds(30));
+				running.Kill();
+
+				Assert.True(ended);
+				Assert.Equal("Станция для печати", shown);
 			}
 		}
 	}
