@@ -189,6 +189,17 @@ namespace Tests
 			}
 		}
 		[Fact]
+		public void WizardStepsFollowTheOgeOrderAndListeningIsReachedOnlyDirectly()
+		{
+			var steps = AutofacBuilder.Get<Evvetia.Print.Client.Core.Wizard.IWizardStepsBuilder>().Navigator.Steps;
+
+			Assert.Equal(new[] { "AuditoriumInfoPresenter", "CheckRequirementsPresenter", "KeyUploadPresenter", "CheckTokenPresenter",
+					"PrintEvvetiaPresenter", "PrintEvvetiaCompletePresenter", "PrintProtokolPresenter" },
+				steps.Where(x => !x.IsDirectOnly).Select(x => x.GetType().Name));
+			Assert.Equal("ListeningPresenter", steps.Single(x => x.IsDirectOnly).GetType().Name);
+		}
+
+		[Fact]
 		public void SecondStartWhileOneRunsShowsTheNoticeAndExits()
 		{
 			var lockFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
