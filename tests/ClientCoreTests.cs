@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Data.Entity;
 using System.IO;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Autofac;
 using AutoMapper;
 using Evvetia.Common.AutofacImpl;
+using Evvetia.Common.Configurations;
 using Evvetia.Common.Entitis;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Common.Infrastructure.Enums;
@@ -27,15 +28,19 @@ using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.KeyFullPackageValidators;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Core.PrinterControllers;
+using Evvetia.Print.Client.Core.Interfaces.Reports;
 using Evvetia.Print.Client.Core.MappersProfile;
 using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Services.EvvetiaManager;
 using Evvetia.Print.Client.Core.Services.MessageConstructor;
+using Evvetia.Print.Client.Core.Services.RegionSourceManagers;
 using Evvetia.Print.Client.Core.Wizard;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Client.Core.Wizard.MVP;
+using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Client.Core.Wizard.View;
+using Evvetia.Print.Client.Oge.Services;
 using Evvetia.Print.Datasource;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.DbContext;
@@ -100,7 +105,21 @@ namespace Tests
 				builder.RegisterType<OgeUIManager>().SingleInstance().As<IUIManager>();
 				builder.RegisterType<App>().SingleInstance().As<IApp>();
 				builder.RegisterType<WMIEvents>().SingleInstance().As<IWMIEvents>();
+				builder.RegisterType<RegionSourceOge20Manager>().As<IRegionSourceManager>().SingleInstance();
+				builder.Register(c => new OgeEvvetiaManager(new CryptoEvvetiaCreator(), c.Resolve<IMapper>(), c.Resolve<ICryptoService>(), new EvvetiaCreator(),
+					c.Resolve<IFullPackageManager>(), c.Resolve<SubjectRepository>(), Logger, null, new DemoEvvetiaResourceService(), c.Resolve<IBSerializer>()))
+					.As<IEvvetiaManager>().SingleInstance();
+				builder.RegisterType<PrinterService>().SingleInstance().As<IPrinterService>();
+				builder.RegisterType<EvvetiaWindowView>().As<IEvvetiaWindowView>();
+				builder.RegisterType<EvvetiaWindowPresenter>();
+				// The OGE program's wording and protocol templates (internal to 008), registered as it does.
+				var oge = typeof(DemoEvvetiaResourceService).Assembly;
+				builder.RegisterType(oge.GetType("Evvetia.Print.Client.Oge.UiSettings.CheckRequirementsUiManager")).As<ICheckRequirementsUiManager>();
+				builder.RegisterType(oge.GetType("Evvetia.Print.Client.Oge.Reports.Protocol0101Source")).As<IProtocol0101Source>();
+				builder.RegisterType(oge.GetType("Evvetia.Print.Client.Oge.Reports.Protocol23Source")).As<IProtocol23Source>();
+				builder.RegisterType(oge.GetType("Evvetia.Print.Client.Oge.Reports.Protocol2301Source")).As<IProtocol2301Source>();
 			};
+			ConfigurationService.ConfigurationItem = ConfigurationService.ConfigurationItem ?? new ConfigurationItem { ExamType = Scheduler.Core.Enums.ExamType.Oge };
 			AutofacBuilder.Init();
 			var database = new CustomMigrateDatabaseToLatestVersion();
 			Database.SetInitializer(database);
@@ -318,6 +337,167 @@ namespace Tests
 				Assert.Contains(step.CurrentView, Descendants(form));
 				Assert.Contains(Descendants(form).OfType<Label>(), x => x.Text == step.StepName);
 				Assert.Same(form, AutofacBuilder.Get<IConfigurator>().Application.Owner);
+			}
+		}
+
+		[Fact]
+		public void DemoSetIsPrintedAsTheTestPageAndRecordedAsDone()
+		{
+			_fixture.NewCurrentExam();
+			using (var form = NewCheckRequirements())
+			{
+				Press(form, "Тестовая печать");
+				var test = AutofacBuilder.Get<IPrinterService>().GetTestPrintStatistics();
+
+				Assert.True(test.IsSuccess);
+				// Registration form, answer forms and the check page of the subject's demo set.
+				Assert.True(test.EvvetiaPagesCount > 1);
+				Assert.True(AutofacBuilder.Get<IConfigurator>().Printer.IsTestPrintCompleted);
+			}
+		}
+
+		[Fact]
+		public void CalibrationSheetAndMarginCheckArePrinted()
+		{
+			_fixture.NewCurrentExam();
+			AutofacBuilder.Get<IPrinterService>().PrintCalibrationSheet();
+			using (var form = NewCheckRequirements())
+			{
+				Press(form, "Калибровочный лист");
+
+				Assert.True(AutofacBuilder.Get<IPrinterService>().GetRangePrintStatistics().IsSuccess);
+				Assert.True(AutofacBuilder.Get<IConfigurator>().Printer.IsRangeTestPrinted);
+			}
+			Assert.DoesNotContain(_fixture.Logger.Errors, e => e.Message.Contains("Калибровочный"));
+		}
+
+		[Fact]
+		public void ReadinessProtocol0101IsPrintedAfterTheTestPage()
+		{
+			_fixture.NewCurrentExam();
+			// The test page printed on this printer, as the step records it.
+			Events.LogPrintDone(ActionEnum.Print_TestPage, new PrintDocumentInfo("PDF") { PrintDocumentStatus = PrintDocumentStatus.Success, PagesCount = 4 });
+			using (var form = NewCheckRequirements())
+			{
+				Press(form, "Протокол технической готовности");
+
+				var protocol = AutofacBuilder.Get<IPrinterService>().GetProtokolPrintStatistics();
+				Assert.True(protocol.IsSuccess);
+				Assert.Equal("На принтер отправлен протокол готовности аудитории", protocol.Printings.Single().StatusMessage);
+			}
+		}
+
+		[Fact]
+		public void EndOfExamProtocol23IsPrintedAndMarksTheExam()
+		{
+			_fixture.NewCurrentExam(participants: 1);
+			Events.SaveEvvetiaProtokolData(new EvvetiaProtokolData { RegionCode = "77", StationCode = "1234", ParticipantCount = "1", Reason = EndExamReason.None });
+
+			AutofacBuilder.Get<IPrinterService>().PrintEvvetiaProtocol();
+
+			Assert.True(Events.GetExamInfo().ProtocolPrinted);
+			Assert.Equal("Протокол напечатан успешно", Events.GetExamInfo().ProtocolMessageStatus);
+		}
+
+		[Fact]
+		public void EachProtocolPrintFromTheStepHandlesItsResultOnce()
+		{
+			_fixture.NewCurrentExam(participants: 1);
+			Events.SaveEvvetiaProtokolData(new EvvetiaProtokolData { Reason = EndExamReason.None });
+			var presenter = new PrintProtokolPresenter(typeof(PrintProtokolView), WizardType.Print);
+			var click = typeof(PrintProtokolPresenter).GetMethod("ViewOnOnPrintProtokol", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+			var service = AutofacBuilder.Get<IPrinterService>();
+			var success = typeof(PrinterService).GetField(nameof(IPrinterService.OnEvvetiaProtokolPrintSuccess), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+			click.Invoke(presenter, null);
+			click.Invoke(presenter, null);
+
+			var handlers = ((Delegate)success.GetValue(service)).GetInvocationList().Where(d => d.Target == presenter).ToList();
+			// The step's view is not on screen here: its handlers leave the shared service with the test.
+			handlers.ForEach(d => service.OnEvvetiaProtokolPrintSuccess -= (Action<PrintDocumentInfo, bool>)d);
+			Assert.Single(handlers);
+		}
+
+		[Fact]
+		public void OperatorConfirmsOnePrintedCopyAndRejectsAnother()
+		{
+			_fixture.NewCurrentExam(participants: 2);
+			var good = Events.AddOrUpdatePrintDocumentInfo(ActionEnum.Print, "0000011", 1, PrintDocumentStatus.NotConfirmed, ImageType.NotBing, "Не подтвержден");
+			var bad = Events.AddOrUpdatePrintDocumentInfo(ActionEnum.Print, "0000012", 2, PrintDocumentStatus.NotConfirmed, ImageType.NotBing, "Не подтвержден");
+
+			using (var form = new Form())
+			{
+				form.Show();
+				Assert.Equal(DialogResult.Yes, Answer("Да", () => UIPrintCommon.ConfirmEvvetia(form, good)));
+				Assert.Equal(DialogResult.Abort, Answer("Нет", () => UIPrintCommon.ConfirmEvvetia(form, bad)));
+			}
+
+			Assert.Equal(new[] { "0000011" }, Events.GetKimsPrintedSuccessfully(true));
+			Assert.Equal(PrintDocumentStatus.Error, Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, "0000012").PrintDocumentStatus);
+			Assert.Equal(1, new CdRomUtils(false).NeedToPrintEvvetiaCount);
+		}
+
+		[Fact]
+		public void RegionChangeResetsTheStoredExamsAndDropsAdditionalPrints()
+		{
+			AutofacBuilder.Get<StationInfoRepository>().Set(77, 1, 1234, 1);
+			var exam = _fixture.NewCurrentExam(participants: 5);
+			Events.SaveAdditionalPrintInfo(new AdditionalPrintInfo { ExamGlobalId = exam.ExamGlobalId, ParticipantsCount = 2 });
+			try
+			{
+				Events.ChangeRegionCode(50, 1, 1234, 1);
+
+				var stored = AutofacBuilder.Get<ExamInfoRepository>().GetAll().Single(x => x.Key == exam.Key);
+				Assert.Equal(50, stored.AuditoriumInfo.RegionCode);
+				Assert.Equal(0, stored.ParticipantsCount);
+				Assert.Empty(AutofacBuilder.Get<AdditionalPrintInfoRepository>().Get(exam.ExamGlobalId));
+			}
+			finally
+			{
+				AutofacBuilder.Get<StationInfoRepository>().Set(77, 1, 1234, 1);
+			}
+		}
+
+		/// <summary>The technical-readiness step (as 007 registers it) shown in a window.</summary>
+		private static Form NewCheckRequirements()
+		{
+			var view = new CheckRequirementsView { Dock = DockStyle.Fill };
+			new CheckRequirementsPresenter(view, WizardType.Print, AutofacBuilder.Get<IPrinterService>(), AutofacBuilder.Get<IPrinterConfiguration>());
+			var form = new Form { ClientSize = view.Size };
+			form.Controls.Add(view);
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		/// <summary>Presses the button of the step's row with the given caption.</summary>
+		private static void Press(Form form, string caption)
+		{
+			var row = Descendants(form).OfType<TableLayoutPanel>().Single();
+			var label = row.Controls.OfType<Label>().Single(x => x.Text == caption);
+			((Button)row.Controls[row.Controls.GetChildIndex(label) + 1]).PerformClick();
+			Application.DoEvents();
+		}
+
+		/// <summary>Runs the action, answering each window it opens with the button of that text, or closing it.</summary>
+		private static T Answer<T>(string button, Func<T> action)
+		{
+			using (var timer = new Timer { Interval = 300 })
+			{
+				timer.Tick += (s, e) =>
+				{
+					foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+					{
+						var target = Descendants(form).OfType<Button>().FirstOrDefault(b => b.Text == button);
+						if (target != null)
+							target.PerformClick();
+						else
+							form.Close();
+					}
+				};
+				timer.Start();
+				return action();
 			}
 		}
 

@@ -175,9 +175,8 @@ namespace Evvetia.Print.Client.Core.Services {
 
         public void Build() {
             var assembly = Assembly.GetEntryAssembly();
-            // Logs the version as Major.Minor followed directly by Build, with no separator, for
-            // example 1.2 with build 5 gives "1.25".
-            AutofacBuilder.Get<ILogger>().Info(string.Format("{0} - {1}.{2}{3}", "Last Build", assembly.GetName().Version.Major, assembly.GetName().Version.Minor, assembly.GetName().Version.Build));
+            // Logs the version as Major.Minor.Build, for example 1.2 with build 5 gives "1.2.5".
+            AutofacBuilder.Get<ILogger>().Info(string.Format("{0} - {1}.{2}.{3}", "Last Build", assembly.GetName().Version.Major, assembly.GetName().Version.Minor, assembly.GetName().Version.Build));
         }
 
         public bool Cancel { get; set; }

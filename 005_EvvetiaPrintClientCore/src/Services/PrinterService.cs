@@ -236,8 +236,7 @@ namespace Evvetia.Print.Client.Core.Services
 			// separator.
 			info.StatusMessage = testRangeSuccessText + info.PrintDate.ToString();
 
-			// Always reports true here, whatever the controller passed as breakByUser.
-			OnPrintRangeSuccess(info, true);
+			OnPrintRangeSuccess(info, breakByUser);
 			_logger.LoggerState(this, "Printer_OnPrintRangeComplete()", true, "Проверка границ печати выполнена успешно");
 		}
 
@@ -312,7 +311,7 @@ namespace Evvetia.Print.Client.Core.Services
 
 		private void Printer_OnPrintComplete(PrintDocumentInfo info, bool breakByUser)
 		{
-			OnTestPrintSuccess(info, true);
+			OnTestPrintSuccess(info, breakByUser);
 		}
 
 	    /// <summary>
@@ -408,7 +407,6 @@ namespace Evvetia.Print.Client.Core.Services
 		{
 			info.StatusMessage = "На принтер отправлен протокол готовности аудитории";
 
-			// Passes breakByUser through as received, unlike the test-page and margin handlers.
 			OnTechProtokolPrintSuccess(info, breakByUser);
 		}
 

@@ -56,7 +56,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       // can exceed the printed total.
       this.tb_Defected.Maximum = this.tb_Other.Maximum = (decimal) this.tb_PrintedCount.Value;
       this.tb_Damaged.Maximum = this.tb_Defected.Maximum;
-      this.tb_UsedCount.Maximum = this.tb_Damaged.Maximum;
+      this.tb_UsedCount.Maximum = this.tb_NotPrinted.Maximum = this.tb_Damaged.Maximum;
       EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData();
       if (evvetiaProtokolData is null)
       {

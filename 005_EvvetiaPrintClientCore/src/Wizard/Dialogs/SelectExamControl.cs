@@ -592,7 +592,6 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 			VersionPrint.TabStop = true;
 			VersionPrint.Text = "О программе";
 			VersionPrint.LinkClicked += new LinkLabelLinkClickedEventHandler(VersionPrint_DoubleClick);
-			VersionPrint.DoubleClick += new EventHandler(VersionPrint_DoubleClick);
 			// 
 			// openFileDialog1
 			// 

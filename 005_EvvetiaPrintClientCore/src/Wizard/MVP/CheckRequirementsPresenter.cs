@@ -2,11 +2,13 @@ using System;
 using System.Drawing;
 using System.Linq;
 using Evvetia.Common.AutofacImpl;
+using Evvetia.Common.Infrastructure.Enums;
 using Evvetia.Common.MVP.Wizard;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
+using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.PdfHelper;
 
 namespace Evvetia.Print.Client.Core.Wizard.MVP
@@ -32,6 +34,9 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			View.OnProtokolPrint += () => Run(() => _printerService.PrintTechReadyProtocol(), () => View.RefreshPrintProtokolState(_printerService.GetProtokolPrintStatistics()));
 			View.OnSystemDateStateChange += SetSystemDate;
 			_printerService.OnTestPrintError += message => View.OnPrintError();
+			_printerService.OnTestPrintSuccess += (info, breakByUser) => Record(ActionEnum.Print_TestPage, info, breakByUser);
+			_printerService.OnPrintRangeSuccess += (info, breakByUser) => Record(ActionEnum.Print_TestRangePage, info, breakByUser);
+			_printerService.OnTechProtokolPrintSuccess += (info, breakByUser) => Record(ActionEnum.Protocol_Printed, info, breakByUser);
 		}
 
 		public override string StepName => "Техническая подготовка";
@@ -76,6 +81,16 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			exam.SystemDateSuccess = success;
 			Events.SaveAuditoriumInfo(exam);
 			View.RefreshSystemDateState(exam);
+		}
+
+		/// <summary>
+		/// Stores the printer's result of a check; one broken off by the user is stored as failed.
+		/// </summary>
+		private static void Record(ActionEnum action, PrintDocumentInfo info, bool breakByUser)
+		{
+			info.PrintDocumentStatus = breakByUser ? PrintDocumentStatus.Error : PrintDocumentStatus.Success;
+			info.PrintStatusDate = DateTime.Now;
+			Events.LogPrintDone(action, info);
 		}
 
 		private void Run(Func<bool> action, Action refresh)

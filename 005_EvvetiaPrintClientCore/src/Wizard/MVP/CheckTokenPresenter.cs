@@ -195,8 +195,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                 DataEvvetia evvetia = CdDataReader.CreateListeningEvvetia(packages.First().Item3.First().Evvetia, packages.First().Item3.First().FileName,
                        new CancellationTokenSource().Token, packages.First().Item1, packages.First().Item2);
 
-                string regionStr = $"{evvetia.CryptoEvvetia.EvvetiaHeader.Region:00} - {evvetia.CryptoEvvetia.EvvetiaHeader.Region.GetRegionName()}";
-                string sublectStr = $"{evvetia.CryptoEvvetia.EvvetiaHeader.SubjectCode:00} - {evvetia.CryptoEvvetia.EvvetiaHeader.SubjectCode.GetSubjectName()}";
+                string regionStr = $"{evvetia.Header?.Region:00} - {evvetia.Header?.Region.GetRegionName()}";
+                string sublectStr = $"{evvetia.Header?.SubjectCode:00} - {evvetia.Header?.SubjectCode.GetSubjectName()}";
                 string keyName = Path.GetFileName(ei.KeyFileName);
                 View.ClearMessages();
                 // The header checks only add warnings; only the missing-header case returns early,
@@ -230,7 +230,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                                        "При обращении на горячую линию необходимо сообщить следующие сведения:\r\n" +
                                        $"    Код ошибки: «301»;\r\n" +
                                        $"    Регион ЭМ: {regionStr}\r\n" +
-                                       $"    Дата экзамена КИМ: {evvetia.CryptoEvvetia.EvvetiaHeader.ExamDate:dd.MM.yyyy}\r\n" +
+                                       $"    Дата экзамена КИМ: {evvetia.Header?.ExamDate:dd.MM.yyyy}\r\n" +
                                        $"    Код предмета КИМ: {sublectStr}\r\n" +
                                        $"    Наименование ключа: {keyName}",
                             },
@@ -283,8 +283,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             var keys = AppConfigContainer.GetContainerMetadata();
             var currentExamInfo = Events.GetExamInfo();
 
-            string regionStr = $"{evvetia.CryptoEvvetia.EvvetiaHeader.Region:00} - {evvetia.CryptoEvvetia.EvvetiaHeader.Region.GetRegionName()}";
-            string sublectStr = $"{evvetia.CryptoEvvetia.EvvetiaHeader.SubjectCode:00} - {evvetia.CryptoEvvetia.EvvetiaHeader.SubjectCode.GetSubjectName()}";
+            string regionStr = $"{evvetia.Header?.Region:00} - {evvetia.Header?.Region.GetRegionName()}";
+            string sublectStr = $"{evvetia.Header?.SubjectCode:00} - {evvetia.Header?.SubjectCode.GetSubjectName()}";
             string keyName = Path.GetFileName(currentExamInfo.KeyFileName);
 
             // With no header none of the other checks can run, so only the format warning is
@@ -304,9 +304,9 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                                "1. Выполните перезапуск станции и загрузите аудиофайл с КИМ после активации ключа доступа к ЭМ токеном члена ГЭК.\r\n" +
                                "2. Для выбора другого ключа доступа к ЭМ используйте ссылку  \"Изменить ключ\".\r\n" +
                                "При обращении на горячую линию необходимо сообщить следующие сведения:\r\n" +
-                               $"    Код ошибки: «301»;\r\n" +
+                               $"    Код ошибки: «306»;\r\n" +
                                $"    Регион ЭМ: {regionStr}\r\n" +
-                               $"    Дата экзамена КИМ: {evvetia.CryptoEvvetia.EvvetiaHeader.ExamDate:dd.MM.yyyy}\r\n" +
+                               $"    Дата экзамена КИМ: {evvetia.Header?.ExamDate:dd.MM.yyyy}\r\n" +
                                $"    Код предмета КИМ: {sublectStr}\r\n" +
                                $"    Наименование ключа: {keyName}",
                     },
@@ -328,10 +328,10 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                         RedText = $"Аудиофайл с КИМ {Path.GetFileName(evvetia.EvvetiaName)} не может быть расшифрован",
                         Header = "Код ошибки 303. Дата ЭМ не соответствует дате экзамена на станции.",
                         Text = $"\r\nПригласите технического специалиста. Дальнейшие действия:\r\n" +
-                               "1. Выполните перезапуск станции и загрузите загрузите аудиофайл с КИМ после активации ключа доступа к ЭМ токеном члена ГЭК.\r\n" +
+                               "1. Выполните перезапуск станции и загрузите аудиофайл с КИМ после активации ключа доступа к ЭМ токеном члена ГЭК.\r\n" +
                                "2. Для выбора другого ключа доступа к ЭМ используйте ссылку  \"Изменить ключ\".\r\n" +
                                "При обращении на горячую линию необходимо сообщить следующие сведения:\r\n" +
-                               $"    Код ошибки: «301»;\r\n" +
+                               $"    Код ошибки: «303»;\r\n" +
                                $"    Регион ЭМ: {regionStr}\r\n" +
                                $"    Дата экзамена КИМ: {evvetia.Header.ExamDate:dd.MM.yyyy}\r\n" +
                                $"    Код предмета КИМ: {sublectStr}\r\n" +
@@ -356,7 +356,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                                "1. Выполните перезапуск станции и загрузите аудиофайл с КИМ после активации ключа доступа к ЭМ токеном члена ГЭК.\r\n" +
                                "2. Для выбора другого ключа доступа к ЭМ используйте ссылку  \"Изменить ключ\".\r\n" +
                                "При обращении на горячую линию необходимо сообщить следующие сведения:\r\n" +
-                               $"    Код ошибки: «301»;\r\n" +
+                               $"    Код ошибки: «304»;\r\n" +
                                $"    Регион ЭМ: {regionStr}\r\n" +
                                $"    Дата экзамена КИМ: {evvetia.Header.ExamDate:dd.MM.yyyy}\r\n" +
                                $"    Код предмета КИМ: {sublectStr}\r\n" +
@@ -381,7 +381,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                                "1. Выполните перезапуск станции и загрузите аудиофайл с КИМ после активации ключа доступа к ЭМ токеном члена ГЭК.\r\n" +
                                "2. Для выбора другого ключа доступа к ЭМ используйте ссылку  \"Изменить ключ\".\r\n" +
                                "При обращении на горячую линию необходимо сообщить следующие сведения:\r\n" +
-                               $"    Код ошибки: «301»;\r\n" +
+                               $"    Код ошибки: «305»;\r\n" +
                                $"    Регион ЭМ: {regionStr}\r\n" +
                                $"    Дата экзамена КИМ: {evvetia.Header.ExamDate:dd.MM.yyyy}\r\n" +
                                $"    Код предмета КИМ: {sublectStr}\r\n" +

@@ -121,13 +121,15 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
         }
 
         /// <summary>
-        /// The handlers are added again on each click, so repeated clicks on the same printer
-        /// service instance invoke them more than once. This is async void, so exceptions from the
+        /// The handlers are taken off before they are added, so each click on the same printer
+        /// service instance invokes them once. This is async void, so exceptions from the
         /// exam service calls are not observed by the caller.
         /// </summary>
         private async void ViewOnOnPrintProtokol()
         {
             IPrinterService printerService = AutofacBuilder.Get<IPrinterService>();
+            printerService.OnEvvetiaProtokolPrintSuccess -= PrinterServiceOnOnProtokolPrintSuccess;
+            printerService.OnEvvetiaProtokolPrintError -= printerService_OnProtokolPrintError;
             printerService.OnEvvetiaProtokolPrintSuccess += PrinterServiceOnOnProtokolPrintSuccess;
             printerService.OnEvvetiaProtokolPrintError += printerService_OnProtokolPrintError;
             printerService.PrintEvvetiaProtocol();

@@ -296,6 +296,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 
         public override void SetStepCompleted(bool completed)
         {
+            base.SetStepCompleted(completed);
             // The print button turns green only when the form is valid. The refresh-token button
             // stays green until the token is Dev.
             btn_Print.BackColor = completed ? Color.FromArgb(192, 255, 192) : SystemColors.Control;

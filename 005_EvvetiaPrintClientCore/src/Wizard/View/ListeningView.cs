@@ -115,9 +115,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                 {
                     info.StopPlaybackTime = dt;
                 }
-            }
 
-            Core.Loggers.Events.SaveAuditoriumInfo(info, true);
+                Core.Loggers.Events.SaveAuditoriumInfo(info, true);
+            }
         }
 
         public void SetDevice(string device)
@@ -132,8 +132,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 
         public void Stop()
         {
+            var playing = player1.State == ButtonStateEnum.Play;
             player1.Stop();
-            if (player1.State == ButtonStateEnum.Play)
+            if (playing)
                 SaveStatistic(ButtonStateEnum.Paused);
         }
 

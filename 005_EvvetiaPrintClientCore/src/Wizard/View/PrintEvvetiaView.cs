@@ -201,6 +201,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         {
             // Waiting re-enables the wizard controls before OnEndProcess is raised.
             SwithPrintMode(PrintEvvetiaState.Waiting);
+            base.EndProcess();
             OnEndProcess();
         }
 

@@ -271,9 +271,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				DisableButtons(disable: true);
 				// Printing runs off the UI thread. The presenter reports the result through
 				// ProtokolPrintComplete, which closes _waiting and re-enables the buttons.
-				TaskPool.RunTask(OnPrintProtokol);
 				_waiting = new WaitingForm(isTimeout: true);
 				_waiting.BreakProcess += WaitingOnBreakProcess;
+				TaskPool.RunTask(OnPrintProtokol);
 				_waiting.Run(this, "Подождите, выполняется печать протокола ...");
 			}
 		}

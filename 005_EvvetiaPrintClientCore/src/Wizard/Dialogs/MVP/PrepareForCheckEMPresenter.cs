@@ -108,7 +108,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
         private void View_OnEMChanged()
         {
             // The error text is the default. It is replaced by the file name only when the load
-            // succeeds.
+            // succeeds; a closed selector leaves the shown result as it was.
             var result = "При загрузке ЭМ возникла ошибка. ";
             bool isSuccess = false;
 
@@ -188,8 +188,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
                 {
                     waiting.Run(null, "Идет загрузка интернет-пакета...");
                 }
+                _view.SetEm(result, isSuccess);
             }
-            _view.SetEm(result, isSuccess);
         }
 
         private void View_OnKeyChanged(string fileName)
