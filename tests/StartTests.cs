@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,7 @@ using Evvetia.Entities.Entity;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Interfaces.Reports;
 using Evvetia.Print.Client.Core.Services.EvvetiaManager;
+using Evvetia.Print.Client.Core.Wizard;
 using Evvetia.Print.Client.Oge.Services;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
@@ -96,14 +98,20 @@ namespace Tests
 			return shown;
 		}
 
-		[Fact]
-		public void EveryRegisteredServiceResolvesAndServiceLocatorAnswers()
+		/// <summary>Chooses an exam and the room, as the operator does on the first page.</summary>
+		private static void PrepareExam()
 		{
-			// The exam dialog's presenter reads the chosen exam: choose one, as the operator does on the first page.
 			var scheduled = AutofacBuilder.Get<ExamRepository>().GetAllExams().First();
 			var exam = new ExamInfo(scheduled.WaveCode, scheduled.SubjectCode, scheduled.ExamGlobalId);
 			exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
 			Events.SaveAuditoriumInfo(exam);
+		}
+
+		[Fact]
+		public void EveryRegisteredServiceResolvesAndServiceLocatorAnswers()
+		{
+			// The exam dialog's presenter reads the chosen exam.
+			PrepareExam();
 
 			var failed = _station.Container.ComponentRegistry.Registrations
 				.SelectMany(r => r.Services).OfType<TypedService>()
@@ -197,6 +205,26 @@ namespace Tests
 					"PrintEvvetiaPresenter", "PrintEvvetiaCompletePresenter", "PrintProtokolPresenter" },
 				steps.Where(x => !x.IsDirectOnly).Select(x => x.GetType().Name));
 			Assert.Equal("ListeningPresenter", steps.Single(x => x.IsDirectOnly).GetType().Name);
+		}
+
+		[Fact]
+		public void EachStepsViewOpensWithItsPresenterOnAPreparedExam()
+		{
+			PrepareExam();
+			var navigator = AutofacBuilder.Get<IWizardStepsBuilder>().Navigator;
+			IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => All(x).Prepend(x));
+
+			using (var form = new WizardForm())
+			{
+				form.Start(navigator);
+				foreach (var step in navigator.Steps)
+				{
+					CloseMessageBoxes(() => navigator.Show(step));
+
+					Assert.Same(form, step.CurrentView.FindForm());
+					Assert.Contains(All(form), x => x is Label && x.Text == step.StepName);
+				}
+			}
 		}
 
 		[Fact]
