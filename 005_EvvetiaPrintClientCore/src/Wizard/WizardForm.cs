@@ -5,10 +5,13 @@ using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Extensions;
 using Evvetia.Common.Helper;
 using Evvetia.Common.MVP.Wizard;
+using Evvetia.Print.Client.Core.Common;
 using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
+using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Client.Core.Wizard.Dialogs.MVP;
+using Evvetia.Print.Datasource.Repository;
 
 namespace Evvetia.Print.Client.Core.Wizard
 {
@@ -67,6 +70,15 @@ namespace Evvetia.Print.Client.Core.Wizard
 
 			if (_navigator == null)
 			{
+				// The start screen: a stored exam to go on with, or a new one; closing it ends the program.
+				var start = new SelectExamControl(AutofacBuilder.Get<ExamInfoRepository>(), AutofacBuilder.Get<StationInfoRepository>(),
+					AutofacBuilder.Get<IFullPackageManager>());
+				if (FormViewer.ShowModal(this, start, Text, null) != DialogResult.OK)
+				{
+					Close();
+					return;
+				}
+
 				Start(AutofacBuilder.Get<IWizardStepsBuilder>().Navigator);
 			}
 		}
