@@ -133,6 +133,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NewPrintingOfAStoredDocumentIsJournaledWithoutCopyingItsPackageOrDocument()
+		{
+			var repository = new ExamInfoRepository(_db);
+			var exam = new ExamInfo(2, 9, 502) { AppVersion = "1.0" };
+			repository.Update(exam);
+			var package = repository.AddPackage(exam, new Package { PackageFileName = "0002.zip", RegionCode = 77, SubjectCode = 9 }).Packages.Single();
+			var document = repository.AddPrintedDocument(exam, new PrintedDocument(ActionEnum.PrintEvvetia) { PrinterName = "PDF" }).Single();
+
+			try
+			{
+				var documents = new PrintDocumentInfoRepository(_db).AddOrUpdate(exam,
+					new PrintDocumentInfo("PDF", 2) { DocumentName = "КИМ 0002", PrintedDocument = document, Package = package });
+
+				Assert.Equal("0002.zip", documents.Single().Printings.Single().Package.PackageFileName);
+				Assert.Equal(1, _db.Execute(c => c.Packages.Count(p => p.ExamInfoId == exam.Key)));
+			}
+			finally
+			{
+				// An exam without an auditorium would stop a later region change (ClientCoreTests).
+				repository.Delete(502);
+			}
+		}
+
+		[Fact]
 		public void ActionJournalEntryIsStoredAndFoundByItsAction()
 		{
 			var repository = new LoggerLournalRepository(_db);

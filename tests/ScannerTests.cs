@@ -10,6 +10,9 @@ using Dynamsoft.Barcode;
 using Evvetia.Common.Configurations;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Common.Infrastructure.Enums;
+using Evvetia.ProtocolEntities.Protocols;
+using Evvetia.Serializer.Serializer;
+using Evvetia.Serializer.Serializer.SerializeFormatters;
 using Evvetia.ValidationMessage.Enums;
 using Scanner.BarcodeReader;
 using Scanner.Core.DbModel;
@@ -18,6 +21,7 @@ using Scanner.Engine.Data;
 using Scanner.Engine.DbInitializer;
 using Scanner.Engine.Dto;
 using Scanner.Engine.Enums;
+using Scanner.Engine.Extensions;
 using Scanner.Engine.Mappings;
 using Scanner.Engine.Services;
 using Scheduler;
@@ -210,7 +214,9 @@ namespace Tests
 			{
 				Sheet(BlankBarcodeType.Answers1, Qr("1000000000011", 2)),
 				Sheet(BlankBarcodeType.Answers2Sheet1, Qr("1000000000022", 2)),
-				Sheet(BlankBarcodeType.PpeForm, subType: FormStationCodes.Var5)
+				Sheet(BlankBarcodeType.PpeForm, subType: FormStationCodes.Var5),
+				// An unrecognised sheet (type None) belongs to no room, whatever its QR says.
+				Sheet(BlankBarcodeType.None, Qr("1000000000044", 2, 35))
 			};
 			var service = new BaseTestScanService(null);
 
@@ -264,6 +270,69 @@ namespace Tests
 			Assert.Equal(image, scan.Image.Data);
 			using (var md5 = MD5.Create())
 				Assert.Equal(BitConverter.ToString(md5.ComputeHash(image)).Replace("-", "").ToLowerInvariant(), scan.Image.Md5Hash.ToLowerInvariant());
+		}
+
+		[Fact]
+		public void JournalOfAnotherExamIsSkippedAndAnEmptyJournalIsNoFormatError()
+		{
+			var station = new Station { Region = 7, Ppe = 12 };
+			var exam = Exam();
+			var serializer = new CryptoSerializer(new SerializeFormatterOge());
+			var other = Path.GetTempFileName();
+			var empty = Path.GetTempFileName();
+			File.WriteAllBytes(other, serializer.Serialize(new PrintProtocol { ExamDate = exam.ExamDate.AddDays(1), RegionCode = 7, StationCode = 12, SubjectCode = 2 }));
+			File.WriteAllBytes(empty, serializer.Serialize<PrintProtocol>(null));
+
+			var result = new JournalService(null, null, serializer, _f.Db, _f.Mapper, _f.Logger).LoadJournalAsync(station, exam, new List<string> { other, empty }).Result;
+
+			Assert.True(result.HasWrongExam);
+			Assert.False(result.HasWrongFormat);
+			Assert.Equal((CheckRuleResult.Failed, 2, 0), (result.Result, result.TotalFiles, result.LoadedFiles));
+		}
+
+		[Fact]
+		public void Bo2SheetsFollowTheirLinkedSheetInScanOrder()
+		{
+			Scan Blank(int number, string barcode, string linked = null) => new Scan
+			{
+				BlankNumber = number,
+				BlankType = linked == null ? BlankBarcodeType.Answers1 : BlankBarcodeType.Mash1204,
+				Barcode = barcode,
+				LinkedBarcode = linked
+			};
+			var scans = new List<Scan> { Blank(2, "B"), Blank(5, "x1", "A"), Blank(1, "A"), Blank(6, "x2", "A"), Blank(7, "y", "Z") };
+
+			Assert.Equal(new[] { "A", "x1", "x2", "B", "y" }, scans.SortBo2().Select(s => s.Barcode));
+		}
+
+		[Fact]
+		public void RoomTotalsCountNotFullWorks()
+		{
+			AuditoryStatistic Statistic(int works) => new AuditoryStatistic { NotFullWorks = works, NotFullMash = 10 };
+			var summary = new AuditorySummary(new[] { new Auditory { Statistic = Statistic(1) }, new Auditory { Statistic = Statistic(2) } });
+
+			Assert.Equal(3, summary.TotalNotFullWorks);
+		}
+
+		private class ProtocolNames : ReportService
+		{
+			public ProtocolNames() : base(null, null, null, null, null, null, null, null, null, null, null, null)
+			{
+			}
+
+			public string[] Get(Station station, ExamView exam) =>
+				new[] { GetTechReadyProtocolFileName(station, exam, ""), GetEndExamProtocolFileName(station, exam, "") };
+		}
+
+		[Fact]
+		public void ProtocolFileNamesTakeUpToThreeLettersOfTheSubject()
+		{
+			var station = new Station { Region = 7, Ppe = 12, ComputerNumber = 3 };
+			var exam = Exam();
+			exam.Subject.Name = "Гм";
+
+			Assert.Equal(new[] { "PROTOCOL_SCAN_EGE_07_0012_20270520_02-ГМ_003.pdf", "PROTOCOL_SCAN_END_EGE_07_0012_20270520_02-ГМ_003.pdf" },
+				new ProtocolNames().Get(station, exam));
 		}
 	}
 }

@@ -27,9 +27,13 @@ namespace Evvetia.Print.Datasource.Repository
             return _printDb.Execute(
                 c =>
                     {
-                        // The foreign key is copied from the navigation property, so a null
-                        // Package clears PackageId.
+                        // The foreign keys are copied from the navigation properties, so a null
+                        // Package clears PackageId. The navigations are cleared so that a new row
+                        // is added alone, without inserting its stored package or document again.
                         pdi.PackageId = pdi.Package?.Key;
+                        pdi.PrintedDocument_Key = pdi.PrintedDocument?.Key ?? pdi.PrintedDocument_Key;
+                        pdi.Package = null;
+                        pdi.PrintedDocument = null;
 
                         // Matches on Key. A pdi with an unsaved key is inserted as a new row.
                         c.PrintDocumentInfos.AddOrUpdate(i => i.Key, pdi);

@@ -18,9 +18,7 @@ namespace Scanner.Engine.Dto
             TotalParticipant = auditories?.Sum(a => a.ParticipantCount);
             TotalPrinted = auditories?.Sum(a => a.Printed);
             TotalFullWorks = auditories?.Sum(a => a.Statistic.FullWorks);
-            // The total named NotFullWorks is fed from Statistic.NotFullMash, not from a field
-            // named NotFullWorks.
-            TotalNotFullWorks = auditories?.Sum(a => a.Statistic.NotFullMash);
+            TotalNotFullWorks = auditories?.Sum(a => a.Statistic.NotFullWorks);
             TotalBr = auditories?.Sum(a => a.Statistic.Registration);
             TotalA1 = auditories?.Sum(a => a.Statistic.Answer1);
             // TotalA1Sh1 and TotalA1Sh2 sum the Answer2 sheet counts, unlike TotalA1, which sums

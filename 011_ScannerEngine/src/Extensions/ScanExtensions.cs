@@ -44,9 +44,9 @@ namespace Scanner.Engine.Extensions
             {
                 int idx = result.FindIndex(i => string.Equals(i.Barcode, item.LinkedBarcode));
                 // Without a linked sheet the item goes to the end. Sheets linked to the same
-                // barcode are each inserted right after it, so the later one ends up first: with
-                // A, x1 and x2 both linked to A give A, x2, x1.
+                // barcode follow it in their order: A, x1 and x2 both linked to A give A, x1, x2.
                 int pos = idx == -1 ? result.Count : idx + 1;
+                while (idx != -1 && pos < result.Count && bo2list.Contains(result[pos])) pos++;
                 result.Insert(pos, item);
             }
 

@@ -88,10 +88,10 @@ namespace Scanner.Engine.Services
                                               BlankBarcodeType.Answers2Sheet1 | BlankBarcodeType.Answers2Sheet2;
             // HasFlag is called on the combined mask with the scan's type as argument, so a scan
             // passes when its type is one of the four answer-sheet flags or a mix of them;
-            // additional-answer sheets are left out of room grouping. A scan with BlankType 0 also
-            // passes, because every mask contains zero. Scans whose QR was flagged unreadable are
-            // dropped before parsing.
-            var auditories = scans.Where(s => blanksWhoutDop.HasFlag(s.BlankType) && !s.BadFormatType.HasFlag(BadFormatType.QrCode))
+            // additional-answer sheets are left out of room grouping. A scan with BlankType 0 would
+            // pass too, since every mask contains zero, so it is excluded. Scans whose QR was
+            // flagged unreadable are dropped before parsing.
+            var auditories = scans.Where(s => blanksWhoutDop.HasFlag(s.BlankType) && s.BlankType != BlankBarcodeType.None && !s.BadFormatType.HasFlag(BadFormatType.QrCode))
                 .Select(s => BlankQrInfo.Parse(s.Id, s.QrCode))
                 .Where(x => x != null)
                 .GroupBy(b => new { StationGuid = b.StationGuid, b.QrStationInfo.StationNumber, Auditory = b.QrStationInfo.Auditory, IsReserve = b.QrStationInfo.IsReserve }).ToList();
@@ -224,7 +224,7 @@ namespace Scanner.Engine.Services
             // The check covers only station, ППЭ and room forms whose QR was flagged unreadable.
             // Such blanks are reported separately with Red, while forms get Yellow.
             var formsWithoutQr = scans.Where(s => (BlankBarcodeType.StationForm | BlankBarcodeType.PpeForm | BlankBarcodeType.AuditoryForm)
-                                                      .HasFlag(s.BlankType) && s.BadFormatType.HasFlag(BadFormatType.QrCode))
+                                                      .HasFlag(s.BlankType) && s.BlankType != BlankBarcodeType.None && s.BadFormatType.HasFlag(BadFormatType.QrCode))
                 .ToList();
             root.Nodes.Add(new TreeViewNode
             {
@@ -242,7 +242,7 @@ namespace Scanner.Engine.Services
         {
             var otherSubjectBlanks = scans
                 .Where(s => (BlankBarcodeType.Label | BlankBarcodeType.Answers1 | BlankBarcodeType.Answers2Sheet1 |
-                             BlankBarcodeType.Answers2Sheet2 | BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) &&
+                             BlankBarcodeType.Answers2Sheet2 | BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) && s.BlankType != BlankBarcodeType.None &&
                             s.SubjectCode != exam.Subject.Code).ToList();
             root.Nodes.Add(new TreeViewNode
             {
@@ -262,7 +262,7 @@ namespace Scanner.Engine.Services
             var list = new List<Guid>();
             var stationGroups = scans.Where(d => !string.IsNullOrEmpty(d.QrCode))
                 .Where(d => (BlankBarcodeType.Label | BlankBarcodeType.Answers1 | BlankBarcodeType.Answers2Sheet1 |
-                             BlankBarcodeType.Answers2Sheet2).HasFlag(d.BlankType))
+                             BlankBarcodeType.Answers2Sheet2).HasFlag(d.BlankType) && d.BlankType != BlankBarcodeType.None)
                 .Select(d => BlankQrInfo.Parse(d.Id, d.QrCode))
                 .Where(x => x != null)
                 .GroupBy(b => new { b.StationGuid });
@@ -291,7 +291,7 @@ namespace Scanner.Engine.Services
             // This query is deferred and is evaluated again for each Count, Any and Select below.
             var blanksWihoutQr = scans.Where(s => (BlankBarcodeType.Label | BlankBarcodeType.Answers1 |
                                                    BlankBarcodeType.Answers2Sheet1 | BlankBarcodeType.Answers2Sheet2 |
-                                                   BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) &&
+                                                   BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) && s.BlankType != BlankBarcodeType.None &&
                                                   s.BadFormatType.HasFlag(BadFormatType.QrCode));
             root.Nodes.Add(new TreeViewNode
             {
@@ -307,7 +307,7 @@ namespace Scanner.Engine.Services
         {
             var blanksWithoutBc = scans.Where(s => (BlankBarcodeType.Label | BlankBarcodeType.Answers1 |
                                                     BlankBarcodeType.Answers2Sheet1 | BlankBarcodeType.Answers2Sheet2 |
-                                                    BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) &&
+                                                    BlankBarcodeType.AdditionalAnswers2).HasFlag(s.BlankType) && s.BlankType != BlankBarcodeType.None &&
                                                   s.BadFormatType.HasFlag(BadFormatType.Honesty));
             root.Nodes.Add(new TreeViewNode
             {
@@ -326,7 +326,7 @@ namespace Scanner.Engine.Services
         {
             var otherStationBlanks = scans.Where(d => !string.IsNullOrEmpty(d.QrCode))
                 .Where(d => (BlankBarcodeType.Label | BlankBarcodeType.Answers1 | BlankBarcodeType.Answers2Sheet1 |
-                             BlankBarcodeType.Answers2Sheet2).HasFlag(d.BlankType))
+                             BlankBarcodeType.Answers2Sheet2).HasFlag(d.BlankType) && d.BlankType != BlankBarcodeType.None)
                 .Select(d => BlankQrInfo.Parse(d.Id, d.QrCode))
                 .Where(x => x != null)
                 .Where(i => $"{i.QrStationInfo.Region}{i.QrStationInfo.Ppe}" != $"{Station.Region:00}{Station.Ppe:0000}")

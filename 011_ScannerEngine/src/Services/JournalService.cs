@@ -70,10 +70,9 @@ namespace Scanner.Engine.Services
                     try
                     {
                         var journal = await _serializer.DeserializeAsync<PrintProtocol>(fs);
-                        // The station/exam check runs before the null check; a journal whose exam,
-                        // region, station or subject differs is skipped and only flags
-                        // HasWrongExam.
-                        if (CheckData(station, exam, journal).Any())
+                        // A journal whose exam, region, station or subject differs is skipped and
+                        // only flags HasWrongExam.
+                        if (journal != null && CheckData(station, exam, journal).Any())
                         {
                             result.HasWrongExam = true;
                             continue;

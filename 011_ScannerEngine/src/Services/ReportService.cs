@@ -227,10 +227,8 @@ namespace Scanner.Engine.Services
 
         protected virtual string GetTechReadyProtocolFileName(Station station, ExamView exam, string dir)
         {
-            // Subject.Name.Substring(0, 3) throws for names shorter than three characters, and the
-            // rethrow in BuildActReport reports it as a protocol error.
             var protocolName = string.Format(@"PROTOCOL_SCAN_EGE_{0:00}_{1:0000}_{2:yyyyMMdd}_{3:00}-{4}_{5:000}{6}.pdf",
-                station.Region, station.Ppe, exam.ExamDate, exam.Subject.Code, exam.Subject.Name.Substring(0, 3).ToUpper(), station.ComputerNumber, station.IsReserve ? "_Резерв" : "");
+                station.Region, station.Ppe, exam.ExamDate, exam.Subject.Code, exam.Subject.Name.Substring(0, Math.Min(3, exam.Subject.Name.Length)).ToUpper(), station.ComputerNumber, station.IsReserve ? "_Резерв" : "");
             var file = Path.Combine(dir, protocolName);
             return file;
         }
@@ -396,7 +394,7 @@ namespace Scanner.Engine.Services
         {
             var protocolName = $"PROTOCOL_SCAN_END_EGE_{station.Region:00}_" +
                                $"{station.Ppe:0000}_{exam.ExamDate:yyyyMMdd}_" +
-                               $"{exam.Subject.Code:00}-{exam.Subject.Name.Substring(0, 3).ToUpper()}_{station.ComputerNumber:000}" +
+                               $"{exam.Subject.Code:00}-{exam.Subject.Name.Substring(0, Math.Min(3, exam.Subject.Name.Length)).ToUpper()}_{station.ComputerNumber:000}" +
                                $"{(station.IsReserve ? "_Резерв" : "")}.pdf";
             var protocolFileName = Path.Combine(directory, protocolName);
             return protocolFileName;
