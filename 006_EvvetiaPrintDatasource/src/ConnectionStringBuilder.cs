@@ -12,7 +12,6 @@ namespace Evvetia.Print.Datasource
         public static string Build()
         {
             var dbName = GetDateBaseName();
-            var dbFile = GetAttachedDbFile(dbName);
 
             var builder = new MySqlConnectionStringBuilder
             {
@@ -32,25 +31,6 @@ namespace Evvetia.Print.Datasource
             var appTitle = assembly.GetCustomAttribute<AssemblyTitleAttribute>().Title;
             // The version is part of the name, so each version gets its own database and file.
             return appTitle + "_DB_" + VersionHelper.ApplicationVersionForDB(assembly);
-        }
-
-        private static string GetAttachedDbFile(string dbName)
-        {
-            try
-            {
-                var attachedDbDir = Environment.ExpandEnvironmentVariables(ConfigurationManager.AppSettings["AppPath"]);
-                if (!Directory.Exists(attachedDbDir))
-                {
-                    Directory.CreateDirectory(attachedDbDir);
-                }
-                return Path.Combine(attachedDbDir, dbName + ".mdf");
-            }
-            catch
-            {
-                // A missing AppPath setting or a folder that cannot be created ends here, leaving
-                // no file to attach.
-                return string.Empty;
-            }
         }
 
         public static string[] GetDbFiles()
