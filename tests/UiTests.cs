@@ -20,7 +20,12 @@ namespace Tests
 		{
 			var ran = false;
 			var waiting = new WaitingForm(false);
-			waiting.Run(null, "Подождите ...", () => { Thread.Sleep(300); ran = true; });
+			// On a thread of its own: Mono posts the quit of an earlier test's Application.Exit to
+			// the queue of the thread that first used the display, which would end this dialog.
+			var thread = new Thread(() => waiting.Run(null, "Подождите ...", () => { Thread.Sleep(300); ran = true; }));
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			thread.Join(TimeSpan.FromSeconds(30));
 			Assert.True(ran);
 			Assert.False(waiting.Visible);
 		}
