@@ -19,6 +19,7 @@ using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Interfaces.Reports;
 using Evvetia.Print.Client.Core.Services.EvvetiaManager;
 using Evvetia.Print.Client.Core.Wizard;
+using Evvetia.Print.Client.Core.Wizard.MVP;
 using Evvetia.Print.Client.Oge.Services;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
@@ -205,6 +206,30 @@ namespace Tests
 					"PrintEvvetiaPresenter", "PrintEvvetiaCompletePresenter", "PrintProtokolPresenter" },
 				steps.Where(x => !x.IsDirectOnly).Select(x => x.GetType().Name));
 			Assert.Equal("ListeningPresenter", steps.Single(x => x.IsDirectOnly).GetType().Name);
+		}
+
+		[Fact]
+		public void NewExamIsChosenOnTheFirstStepAndStoredWithItsRoom()
+		{
+			AutofacBuilder.Get<StationInfoRepository>().Set(77, 5, 1234, 1);
+			Events.SaveAuditoriumInfo(new ExamInfo(-1, 0, -1), false);
+			var step = AutofacBuilder.Get<AuditoriumInfoPresenter>();
+			var view = step.View;
+
+			step.DisplayStep();
+			view.SetWave(2);
+			view.SetSubject(9);
+			// The room is the operator's; the codes come from the station data.
+			view.SetAuditoriumCode(15);
+			Assert.False(view.ValidateForm(false));
+			var scheduled = view.Exams.Single();
+			view.SetExam(scheduled.ExamGlobalId);
+			step.TryToNext();
+
+			var stored = AutofacBuilder.Get<ExamInfoRepository>().GetAll().Single(x => x.Key == Events.GetExamInfo().Key);
+			Assert.Equal((2, 9, scheduled.ExamGlobalId), (stored.WaveCode, stored.SubjectCode, stored.ExamGlobalId));
+			Assert.Equal((77, 5, 1234, 15, 1), (stored.AuditoriumInfo.RegionCode, stored.AuditoriumInfo.MsuCode,
+				stored.AuditoriumInfo.StationCode, stored.AuditoriumInfo.AuditoriumCode, stored.AuditoriumInfo.PositionNumber));
 		}
 
 		[Fact]

@@ -70,6 +70,12 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		public override bool ValidateForm(bool showMessages)
 		{
 			var valid = _auditorium.IsValid(out var errorText);
+			if (_cbExam.Enabled && GetExamGlobalId() == 0)
+			{
+				valid = false;
+				errorText = (errorText + Environment.NewLine + "Выберите этап, предмет и экзамен.").Trim();
+			}
+
 			if (!valid && showMessages)
 				MessageBox.Show(this, errorText, "Сведения об аудитории", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			return valid;
