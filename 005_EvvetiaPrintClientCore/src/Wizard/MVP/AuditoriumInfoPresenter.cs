@@ -112,6 +112,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 				exam.SubjectCode = View.GetSubjectCode();
 				exam.ExamGlobalId = View.GetExamGlobalId();
 				exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key };
+				View.DisableExamSelection(true);
 			}
 
 			if (exam?.AuditoriumInfo != null)

@@ -81,9 +81,11 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			return valid;
 		}
 
+		/// <summary>The settings are for a stored exam: they open once the exam is chosen.</summary>
 		public void DisableExamSelection(bool disable)
 		{
 			_cbWave.Enabled = _cbSubject.Enabled = _cbExam.Enabled = !disable;
+			DisableWizardSettings(!disable);
 		}
 
 		public void BindRegions(IList<Region> items) => _auditorium.BindRegions(items);
