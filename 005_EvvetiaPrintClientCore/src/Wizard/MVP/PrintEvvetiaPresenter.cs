@@ -705,10 +705,10 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                                 RefreshEvvetiaCounts();
                             }
 
-                            // If the operator stopped printing during this document, the loop
-                            // waits here before anything else and does not mark the document as
-                            // sent.
-                            if (View.PrintEvvetiaState == PrintEvvetiaState.Breaked)
+                            // If the operator paused or stopped printing during this document,
+                            // the loop waits here before anything else and does not mark the
+                            // document as sent.
+                            if (View.PrintEvvetiaState == PrintEvvetiaState.Breaked || View.PrintEvvetiaState == PrintEvvetiaState.Paused)
                             {
                                 // print was breaked by user
                                 _printerHandler.WaitEvent();
@@ -999,12 +999,14 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                             package = PackageManager.GetCurrentPack(Events.GetCurrentExamInfo());
                         }
 
-                        // Stopping during decryption skips sending the job while still returning
-                        // true.
-                        if (View.PrintEvvetiaState != PrintEvvetiaState.Breaked)
+                        // Pausing or stopping during decryption keeps this document unsent; false
+                        // makes the loop take it again once printing resumes.
+                        if (View.PrintEvvetiaState != PrintEvvetiaState.Printing)
                         {
-                            _printEvvetiaController.PrintDocument(pdfData, evvetiaName, position, _positionEvvetia[evvetiaName], data1, hashCode, package, fileName);
+                            return false;
                         }
+
+                        _printEvvetiaController.PrintDocument(pdfData, evvetiaName, position, _positionEvvetia[evvetiaName], data1, hashCode, package, fileName);
                     }
                     catch (Exception exc)
                     {
