@@ -434,7 +434,7 @@ namespace Tests
 			}
 
 			Assert.Equal(new[] { "0000011" }, Events.GetKimsPrintedSuccessfully(true));
-			Assert.Equal(PrintDocumentStatus.Error, Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, "0000012").PrintDocumentStatus);
+			Assert.Equal(PrintDocumentStatus.Resend, Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, "0000012").PrintDocumentStatus);
 			Assert.Equal(1, new CdRomUtils(false).NeedToPrintEvvetiaCount);
 		}
 

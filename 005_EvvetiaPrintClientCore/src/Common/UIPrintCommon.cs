@@ -57,7 +57,8 @@ namespace Evvetia.Print.Client.Core.Common
 						FormBorderStyle.FixedSingle, errorpresenter.GetSize());
 
 				// Any answer other than Yes, including closing the dialog, marks the copy as
-				// rejected and shows the stop-printing warning.
+				// rejected (Resend: printed, counted as a failed copy and printed again) and shows
+				// the stop-printing warning.
 				if (result == DialogResult.Yes)
 				{
 					Logger.Info($"Пользователь пометил КИМ {info.DocumentName} как корректный");
@@ -75,7 +76,7 @@ namespace Evvetia.Print.Client.Core.Common
 				else
 				{
 					Logger.Info($"Пользователь пометил КИМ {info.DocumentName} как бракованный");
-					info.PrintDocumentStatus = PrintDocumentStatus.Error;
+					info.PrintDocumentStatus = PrintDocumentStatus.Resend;
 					info.StatusMessage = "Забракован";
 					info.ImageType = ImageType.Bad;
 					info.PrintStatusDate = DateTime.Now;
