@@ -10,6 +10,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
     using Evvetia.Print.Client.Core.Core.Loggers;
     using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
     using Evvetia.Print.Datasource.Data;
+    using Evvetia.Print.Datasource.Enum;
 
     using Scanner.Engine.Interfaces;
 
@@ -120,6 +121,13 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
         private void ViewOnOnAdditionalPrint()
         {
+            // An additional run is opened unless one is still unfinished; its count is entered on
+            // the token check step, where a zero count asks for it.
+            if (Events.GetNotCompletedAdditionalPrintInfo() == null)
+            {
+                Events.SaveAdditionalPrintInfo(new AdditionalPrintInfo { Reason = AdditionalPrintReason.Default, ParticipantsCount = 0 });
+            }
+
             // Both print flags and exam completion are reset before returning to the token check,
             // so a fresh print run starts from an incomplete state.
             Events.IsAdditionalPrintComplete = false;
