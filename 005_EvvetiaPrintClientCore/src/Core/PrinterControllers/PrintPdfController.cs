@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using CommonServiceLocator;
 using Foxit.PDF.Printing;
@@ -239,7 +240,11 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
                 return result;
             };
 
-            var protocolData = Core.Loggers.Events.GetEvvetiaProtokolData();
+            // The counts come from PrepareEvvetiaCountsForm; the exam's data, times and printed
+            // copies are filled here from the exam and its print journal.
+            var protocolData = Core.Loggers.Events.GetEvvetiaProtokolData() ?? new EvvetiaProtokolData();
+            FillFromExam(protocolData, Core.Loggers.Events.GetExamInfo());
+            Core.Loggers.Events.SaveEvvetiaProtokolData(protocolData);
             // Any end reason other than None selects the 2301 template and QR code; otherwise
             // 2300.
             var source = protocolData.Reason != EndExamReason.None ? printerService.Protocol2301Source
@@ -249,6 +254,41 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
 
             _pdfToPrint = PdfHelper.PdfHelper.AddQRCodeTOPdf(PdfEvvetiaUtility.GetProtocolQrData(protocolData.Reason == EndExamReason.None ? "2300" : "2301"),
                 emptyPdf, 28f, 720, 100, 100, 19f, 19f);
+        }
+
+        /// <summary>
+        /// Codes are zero-padded as in protocol 01-01. The printed copies are those the counts
+        /// treat as printed (confirmed or rejected after printing), in print order.
+        /// </summary>
+        private static void FillFromExam(EvvetiaProtokolData data, ExamInfo exam)
+        {
+            var auditorium = exam.AuditoriumInfo;
+            data.RegionCode = auditorium.RegionCode.ToString("00");
+            data.StationCode = auditorium.StationCode.ToString("0000");
+            data.MsuCode = auditorium.MsuCode.ToString("000");
+            data.AuditoriumCode = auditorium.AuditoriumCode == 0 ? "    " : auditorium.AuditoriumCode.ToString("0000");
+            data.PositionNumber = auditorium.PositionNumber.ToString("000");
+            data.IsReserve = auditorium.IsReserve ? "(Резерв)" : string.Empty;
+            data.SubjectCode = exam.SubjectCode.ToString("00");
+            data.SubjectName = exam.GetSubjectName();
+            data.ExamDate = exam.ExamDateDate.ToString("dd.MM.yyyy");
+            data.ParticipantCount = Events.ParticipantsCount.ToString();
+            data.KeyUploadTime = Events.GetKeyUploadTime == DateTime.MinValue ? string.Empty : Events.GetKeyUploadTime.ToString("HH:mm");
+            data.StartPrintTime = Events.StartPrintTime;
+            data.EndPrintTime = Events.EndPrintTime;
+
+            var printed = Events.GetPrintedEvvetiaDocument(new[] { PrintDocumentStatus.Success, PrintDocumentStatus.Resend, PrintDocumentStatus.FailPaper, PrintDocumentStatus.FailUnknown })
+                .OrderBy(x => x.PrintDate).ToList();
+            data.PrintersNames = string.Join(", ", printed.Select(x => x.PrinterName).Distinct());
+            var additional = printed.Where(x => x.IsAdditionalPrint).ToList();
+            data.StartAdditionalPrintTime = additional.Any() ? additional.First().PrintDate.ToString("HH:mm") : string.Empty;
+            data.EndAdditionalPrintTime = additional.Any() ? additional.Last().PrintDate.ToString("HH:mm") : string.Empty;
+            data.AllKims = printed.Select(x => new PrintedEvvetiaItemReport
+            {
+                EvvetiaName = x.DocumentName,
+                TimePrint = x.PrintDate.ToString("HH:mm"),
+                IsBad = x.PrintDocumentStatus == PrintDocumentStatus.Success ? string.Empty : x.StatusMessage
+            }).ToList();
         }
 
         private void _printController_OnPrintError(PrintDocumentInfo obj)
