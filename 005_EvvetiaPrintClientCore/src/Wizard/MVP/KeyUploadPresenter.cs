@@ -21,7 +21,11 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			: base(view, wizardType)
 		{
 			View.OnAuditoriumCodeChanged += code => Events.ChangeAuditoryCode(code);
-			View.OnTestPrint += () => AutofacBuilder.Get<IPrinterService>().TryTestPrint();
+			View.OnTestPrint += () =>
+			{
+				AutofacBuilder.Get<IPrinterService>().TryTestPrint();
+				RefreshTestPrintTime();
+			};
 			View.OnCheckPassword += CheckPassword;
 		}
 
@@ -41,9 +45,16 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			View.RefreshAuditorium(exam);
 			var printer = AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter();
 			View.RefreshPrinterSection(printer, AutofacBuilder.Get<IWmiService>().FindLocalPrinters().Contains(printer));
-			if (exam != null)
-				View.SetPrintDateText(exam.ExamDateDate);
+			RefreshTestPrintTime();
 			View.RefreshEnableAuditoriumCode();
+		}
+
+		/// <summary>Shows when the test page was last sent to the selected printer, if it was.</summary>
+		private void RefreshTestPrintTime()
+		{
+			var date = AutofacBuilder.Get<IPrinterService>().GetTestPrintStatistics()?.LastPrintDate;
+			if (date.HasValue)
+				View.SetPrintDateText(date.Value);
 		}
 
 		/// <summary>Loads a password key; null when it is accepted, else the reason.</summary>
