@@ -65,12 +65,10 @@ using Evvetia.Serializer.Serializer;
             return Core.Loggers.Events.IsUsb() ? GetUsbFlash() : _wmiService.FindRealCdDrivesLetters();
         }
 
+        /// <summary>Root paths of the removable media the WMI host reports (the optical drives left out).</summary>
         public static List<string> GetUsbFlash()
         {
-            return System.IO.DriveInfo.GetDrives()
-                .Where(x => x.DriveType == System.IO.DriveType.Removable && x.IsReady)
-                .Select(x => x.RootDirectory.FullName)
-                .ToList();
+            return WmiHost.Host.Drives().Where(x => !x.IsOptical).Select(x => x.Path).ToList();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Management;
 using System.Reflection;
 using System.Security.Principal;
 using System.Threading;
@@ -25,7 +24,6 @@ namespace Evvetia.Print.Client.Core.Services {
     using Evvetia.Common.Services;
     using Evvetia.Common.WMI;
     using Evvetia.Common.WMI.Entities;
-    using System.Management;
     using Evvetia.Common.WMI.Algorithm;
 
     public class EnvironmentService : IEnvironmentService {
@@ -103,43 +101,11 @@ namespace Evvetia.Print.Client.Core.Services {
         }
 
         /// <summary>
-        /// Watches for changes to optical drives (DriveType 5), polled every second. It reports
-        /// true when the changed volume has a label, that is, when a disc is present.
+        /// Watches for changes to optical drives (DriveType 5) through the WMI events, polled every
+        /// second. It reports true when a disc has come into a drive and false when one has left.
         /// </summary>
         public void ModificationCdRom(Action<bool> action) {
-            ManagementEventWatcher eventWatcherw = null;
-            WqlEventQuery query = null;
-            try {
-                var options = new ConnectionOptions {
-                    EnablePrivileges = true
-                };
-                var scope = new ManagementScope(@"root\CIMV2", options);
-                // The catch below only sees errors thrown while the scope is made and the task is
-                // scheduled. Errors inside the task body do not reach it.
-                Evvetia.Common.Services.TaskPool.RunTask(() => {
-                    var eventType = "__InstanceModificationEvent";
-                    query = new WqlEventQuery {
-                        EventClassName = eventType,
-                        WithinInterval = new TimeSpan(0, 0, 1),
-                        Condition =
-                                         "TargetInstance ISA 'Win32_LogicalDisk' and TargetInstance.DriveType = 5"
-                    };
-                    eventWatcherw = new ManagementEventWatcher(scope, query);
-                    eventWatcherw.EventArrived += (sender, e) => {
-                        var instance = e.NewEvent.Properties["TargetInstance"].Value as ManagementBaseObject;
-                        action(instance.Properties["VolumeName"].Value != null);
-                    };
-                    eventWatcherw.Start();
-                    // STOP eventwatcher right before app exit
-                    Application.ApplicationExit += (o, eventArgs) => {
-                        eventWatcherw.Stop();
-                    };
-                });
-            } catch (Exception e) {
-                _logger.Error(e.Message, true);
-                if (eventWatcherw != null)
-                    eventWatcherw.Stop();
-            }
+            AutofacBuilder.Get<IWMIEvents>().OnCdRomChange += action;
         }
 
         public void VolumeChange(Action<string, bool> action) {

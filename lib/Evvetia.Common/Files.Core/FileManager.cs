@@ -25,6 +25,8 @@ namespace Files.Core
 		/// <param name="createDirectory">создать недостающую папку</param>
 		public static SaveFileResult SaveFile(string path, byte[] data, bool overwrite, bool verify, bool createDirectory)
 		{
+			// The callers write paths the Windows way (PPE_Export_OGE\Audio): each backslash is a folder.
+			path = path.Replace('\\', Path.DirectorySeparatorChar);
 			var directory = Path.GetDirectoryName(Path.GetFullPath(path));
 			if (createDirectory && !string.IsNullOrEmpty(directory))
 			{

@@ -13,6 +13,9 @@ namespace Evvetia.Common.WMI
 
         /// <summary>A drive (its root path) arrived (true) or was removed (false).</summary>
         event Action<string, bool> OnVolumeChange;
+
+        /// <summary>An optical drive got a disc (true) or lost it (false).</summary>
+        event Action<bool> OnCdRomChange;
     }
 
     /// <summary>
@@ -23,7 +26,7 @@ namespace Evvetia.Common.WMI
     {
         private readonly Timer _timer;
         private readonly object _sync = new object();
-        private HashSet<string> _drives;
+        private Dictionary<string, bool> _drives;
         private Dictionary<int, HostPrintJob> _jobs;
 
         public WMIEvents()
@@ -46,6 +49,8 @@ namespace Evvetia.Common.WMI
 
         public event Action<string, bool> OnVolumeChange;
 
+        public event Action<bool> OnCdRomChange;
+
         private void Poll()
         {
             if (!Monitor.TryEnter(_sync))
@@ -55,18 +60,29 @@ namespace Evvetia.Common.WMI
 
             try
             {
+                // The new state is kept before the handlers run, so a failing handler is not
+                // called again for the same change on the next tick.
                 var drives = Drives();
-                foreach (var removed in _drives.Except(drives))
-                {
-                    OnVolumeChange?.Invoke(removed, false);
-                }
-
-                foreach (var arrived in drives.Except(_drives))
-                {
-                    OnVolumeChange?.Invoke(arrived, true);
-                }
-
+                var removed = _drives.Where(x => !drives.ContainsKey(x.Key)).ToList();
+                var arrived = drives.Where(x => !_drives.ContainsKey(x.Key)).ToList();
                 _drives = drives;
+                foreach (var drive in removed)
+                {
+                    OnVolumeChange?.Invoke(drive.Key, false);
+                    if (drive.Value)
+                    {
+                        OnCdRomChange?.Invoke(false);
+                    }
+                }
+
+                foreach (var drive in arrived)
+                {
+                    OnVolumeChange?.Invoke(drive.Key, true);
+                    if (drive.Value)
+                    {
+                        OnCdRomChange?.Invoke(true);
+                    }
+                }
 
                 var jobs = Jobs();
                 foreach (var job in _jobs.Values)
@@ -89,7 +105,8 @@ namespace Evvetia.Common.WMI
             }
         }
 
-        private static HashSet<string> Drives() => new HashSet<string>(Host.Drives().Select(x => x.Path));
+        /// <summary>Root path of each drive now present, with whether it is optical.</summary>
+        private static Dictionary<string, bool> Drives() => Host.Drives().GroupBy(x => x.Path).ToDictionary(x => x.Key, x => x.First().IsOptical);
 
         private static Dictionary<int, HostPrintJob> Jobs() => Host.PrintJobs().ToDictionary(x => x.Id);
 

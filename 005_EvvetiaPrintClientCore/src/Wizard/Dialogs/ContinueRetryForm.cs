@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Evvetia.Print.Client.Core.Wizard.Dialogs
@@ -85,13 +87,18 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 	}
 
 	/// <summary>
-	/// Choice of a removable or fixed drive to save to.
+	/// Choice of a drive: by default a removable medium to save to.
 	/// </summary>
 	public class SelectDriveDialog : Form
 	{
 		private readonly ListBox _drives = new ListBox { Dock = DockStyle.Fill };
 
 		public SelectDriveDialog()
+			: this(Services.CdRomService.GetUsbFlash())
+		{
+		}
+
+		public SelectDriveDialog(IEnumerable<string> drives)
 		{
 			Text = "Выбор диска";
 			FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -102,11 +109,9 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 			var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, AutoSize = true };
 			panel.Controls.Add(new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, AutoSize = true });
 			panel.Controls.Add(ok);
-			foreach (var drive in System.IO.DriveInfo.GetDrives())
-			{
-				if (drive.IsReady && (drive.DriveType == System.IO.DriveType.Removable || drive.DriveType == System.IO.DriveType.Fixed))
-					_drives.Items.Add(drive.Name);
-			}
+			_drives.Items.AddRange(drives.Cast<object>().ToArray());
+			if (_drives.Items.Count > 0)
+				_drives.SelectedIndex = 0;
 
 			Controls.Add(_drives);
 			Controls.Add(panel);

@@ -153,10 +153,10 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             {
                 ExamInfo examInfo = Events.GetExamInfo();
 
-                // DriveInfo.Name gives the drive root, e.g. "E:\". Numeric fields are zero-padded:
+                // The dialog gives the drive root, e.g. "E:\". Numeric fields are zero-padded:
                 // region 7, station 12, date 2024-05-30, subject 9 and position 3 become
                 // "07_0012_20240530_09-<subject name>_003.ogg" after the prefix.
-                string savePath = Path.Combine(new DriveInfo(dialog.SelectedDrive).Name,  _uiManager.SaveOggPath,
+                string savePath = Path.Combine(dialog.SelectedDrive,  _uiManager.SaveOggPath,
                     $"{_uiManager.SaveOggPathPrefix}{examInfo.AuditoriumInfo.RegionCode:00}_{examInfo.AuditoriumInfo.StationCode:0000}_{examInfo.ExamDateDate:yyyyMMdd}_{examInfo.SubjectCode:00}-{examInfo.GetSubjectName()}_{examInfo.AuditoriumInfo.PositionNumber:000}.ogg");
 
                 try

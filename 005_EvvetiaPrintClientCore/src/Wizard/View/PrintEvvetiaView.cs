@@ -154,6 +154,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         /// </summary>
         public void RefreshEvvetiaCounts()
         {
+            // A view never shown, or closed with the station, has no counts to show.
+            if (!IsHandleCreated)
+                return;
             this.BeginInvoke(() =>
             {
                 lbl_NeedToPrintEvvetia.Text = Utils.NeedToPrintEvvetiaCount.ToString(CultureInfo.CurrentCulture);

@@ -370,7 +370,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			{
 				// The drive root plus the protocol's folder and file name, for example "E:\" +
 				// folder + name.
-				string filePath = System.IO.Path.Combine(new System.IO.DriveInfo(selectDriveDialog.SelectedDrive).Name, protocol.GetReportFolder(), protocol.GetReportName());
+				string filePath = System.IO.Path.Combine(selectDriveDialog.SelectedDrive, protocol.GetReportFolder(), protocol.GetReportName());
 				try
 				{
 					// A serialization or write failure is logged to file and its message shown. It
