@@ -333,14 +333,37 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             System.Threading.CancellationTokenSource tokenSource, PrintQueue printQueue)
         {
             _logger.LoggerState(this, $"Start(DataEvvetia int {count})", true, "Запускаем параллельный поток");
-            //Сканируем кимы с диска
-            var diskReader = MemoryServiceEvvetia.GetEvvetiaReader(int.MaxValue, Enumerable.Empty<string>());
             List<DataEvvetia> diskData = new List<DataEvvetia>();
-            while (diskReader.Read())
+            if (Events.IsInternet())
             {
-                _logger.LoggerState(this, $"КИМ - {diskReader.Value}", true,
-                    "Ким добавлен в очередь, для последующей печати");
-                diskData.Add(diskReader.Value);
+                // Кимы интернет-экзамена берутся из загруженного интернет-пакета: each is written to
+                // the temporary folder as <package id>/<position>/<file>, which the reader takes
+                // the package from.
+                foreach (var package in _fullPackageManager.GetEvvetiaFullPackage(Events.GetExamInfo()))
+                {
+                    var folder = System.IO.Path.Combine(_fullPackageManager.TempFullPackageFolder, package.Item1.ToString(), package.Item2.ToString());
+                    System.IO.Directory.CreateDirectory(folder);
+                    foreach (var file in package.Item3)
+                    {
+                        var path = System.IO.Path.Combine(folder, file.FileName);
+                        System.IO.File.WriteAllBytes(path, file.Evvetia);
+                        // A file that is not a print variant (the audio of listening) is left out.
+                        var evvetia = CdDataReader.Read(path);
+                        if (evvetia.CryptoEvvetia != null)
+                            diskData.Add(evvetia);
+                    }
+                }
+            }
+            else
+            {
+                //Сканируем кимы с диска
+                var diskReader = MemoryServiceEvvetia.GetEvvetiaReader(int.MaxValue, Enumerable.Empty<string>());
+                while (diskReader.Read())
+                {
+                    _logger.LoggerState(this, $"КИМ - {diskReader.Value}", true,
+                        "Ким добавлен в очередь, для последующей печати");
+                    diskData.Add(diskReader.Value);
+                }
             }
 
             // Only variants not already used, printed or recorded for this exam get queued.
