@@ -1,7 +1,8 @@
 // Stand-in for the Windows WMI host (winmgmt, reached through System.Management, which throws under Mono).
 // It answers from this machine the few questions Evvetia.Common.WMI asks: physical memory (/proc/meminfo),
 // removable and optical drives (mounted removable media, or the folders under the media root, so a disc can
-// be given as a folder), the printers and print jobs of CUPS (through libcups), and the computer's identity.
+// be given as a folder), the sound devices (ALSA's cards), the printers and print jobs of CUPS (through
+// libcups), and the computer's identity.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -92,6 +93,16 @@ namespace WmiHost
             }
 
             return drives;
+        }
+
+        /// <summary>Names of the sound cards (Win32_SoundDevice), from /proc/asound/cards.</summary>
+        public static List<string> SoundDevices()
+        {
+            // " 0 [PCH            ]: HDA-Intel - HDA Intel PCH" starts each card.
+            const string cards = "/proc/asound/cards";
+            return File.Exists(cards)
+                ? File.ReadLines(cards).Where(x => x.Contains("]: ")).Select(x => x.Substring(x.IndexOf("]: ", StringComparison.Ordinal) + 3).Trim()).ToList()
+                : new List<string>();
         }
 
         private static Dictionary<string, string> Mounts()

@@ -22,6 +22,9 @@ namespace Evvetia.Common.WMI
         /// <summary>Installed physical memory, MB.</summary>
         long PhysicalMemory();
 
+        /// <summary>Names of the sound devices that can play the listening audio.</summary>
+        List<string> FindSoundDevices();
+
         /// <summary>
         /// The printers attached to this computer (network printers excluded). With usb, and a
         /// service made withUsb, the USB printers come first.
@@ -68,6 +71,11 @@ namespace Evvetia.Common.WMI
         public List<string> FindRealCdDrivesLetters()
         {
             return Host.Drives().Where(x => x.IsOptical).Select(x => x.Path).ToList();
+        }
+
+        public List<string> FindSoundDevices()
+        {
+            return Host.SoundDevices();
         }
 
         public long PhysicalMemory()

@@ -1,12 +1,20 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Evvetia.Common.AutofacImpl;
+using Evvetia.Common.Helper;
 using Evvetia.Common.Infrastructure.Enums;
 using Evvetia.Common.MVP.Wizard;
+using Evvetia.Common.WMI;
+using Evvetia.Crypto.Interfaces;
+using Evvetia.Print.Client.Core.Common;
+using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
+using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.PdfHelper;
@@ -15,7 +23,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 {
 	/// <summary>
 	/// Technical readiness of the station: the printer, the test and calibration prints, the
-	/// readiness protocol and the system date.
+	/// readiness protocol, the system date, the token, the free space, the medium of the materials
+	/// (disc or flash drive) or the internet package, and the audio device of listening.
 	/// </summary>
 	public class CheckRequirementsPresenter : PrintWizardPresenterBase<ICheckRequirementsView>
 	{
@@ -37,6 +46,13 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			_printerService.OnTestPrintSuccess += (info, breakByUser) => Record(ActionEnum.Print_TestPage, info, breakByUser);
 			_printerService.OnPrintRangeSuccess += (info, breakByUser) => Record(ActionEnum.Print_TestRangePage, info, breakByUser);
 			_printerService.OnTechProtokolPrintSuccess += (info, breakByUser) => Record(ActionEnum.Protocol_Printed, info, breakByUser);
+			View.OnTestCrypto += CheckCrypto;
+			View.OnCdRomSelect += SelectCdRom;
+			View.OnRefreshCdRomState += RefreshCdRom;
+			View.OnLoadFullPackage += LoadFullPackage;
+			View.OnListeningStateChange += SetListening;
+			// A medium (a disc or a flash drive) inserted or removed changes the row at once.
+			AutofacBuilder.Get<IWMIEvents>().OnVolumeChange += (drive, inserted) => RefreshCdRom();
 		}
 
 		public override string StepName => "Техническая подготовка";
@@ -53,6 +69,15 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			View.RefreshRangeTestState(_printerService.GetRangePrintStatistics());
 			View.RefreshPrintProtokolState(_printerService.GetProtokolPrintStatistics());
 			View.RefreshSystemDateState(Events.GetExamInfo());
+			View.RefreshCryptoState(false);
+			View.RefreshFreeSpace();
+			var internet = Events.IsInternet();
+			View.SetCdRomEnable(!internet);
+			View.SetFullPackageEnable(internet);
+			RefreshCdRom();
+			RefreshFullPackage();
+			View.SetListeningEnable(Events.UseListening());
+			View.RefresListeningState(Events.GetExamInfo());
 		}
 
 		/// <summary>
@@ -65,6 +90,108 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			page = PdfHelper.PdfHelper.AddTextToPdf(page, "Калибровочный лист", 16, 297, 780);
 			page = PdfHelper.PdfHelper.AddTextToPdf(page, $"Принтер: {printerName}", 10, 297, 750);
 			return PdfHelper.PdfHelper.AddTextToPdf(page, $"Дата печати: {DateTime.Now:dd.MM.yyyy HH:mm}", 10, 297, 735);
+		}
+
+		/// <summary>The token is checked by its certificate; the result is kept with the exam.</summary>
+		private void CheckCrypto()
+		{
+			var certificate = AutofacBuilder.Get<ICryptoService>().GetCertificate();
+			Events.IsCryptoInstalled = certificate != null;
+			Logger.Info(certificate != null ? $"Токен проверен: {certificate.Subject}" : "Токен не найден");
+			View.RefreshCryptoState(false);
+			View.RefreshVerification();
+		}
+
+		/// <summary>
+		/// The drive the materials are read from, among the discs (or the flash drives, when the
+		/// exam's source is a flash drive) now present.
+		/// </summary>
+		private void SelectCdRom()
+		{
+			using (var dialog = new SelectDriveDialog(AutofacBuilder.Get<ICdRomService>().GetCdRomes()))
+			{
+				if (dialog.ShowDialog(CurrentView) == DialogResult.OK && !string.IsNullOrEmpty(dialog.SelectedDrive))
+				{
+					AutofacBuilder.Get<IConfigurator>().CdRom.SetCdRom(new[] { dialog.SelectedDrive });
+					Logger.Info($"Выбран носитель ЭМ {dialog.SelectedDrive}");
+				}
+			}
+
+			RefreshCdRom();
+		}
+
+		/// <summary>Shows the chosen drives that hold a medium now.</summary>
+		private void RefreshCdRom()
+		{
+			var present = AutofacBuilder.Get<ICdRomService>().GetCdRomes();
+			View.RefreshCdRomState(AutofacBuilder.Get<IConfigurator>().CdRom.CdRomNames.Where(present.Contains).ToList());
+		}
+
+		/// <summary>
+		/// The internet package chosen by the operator is copied to the package folder and recorded
+		/// for the exam; the packages and the read variants of the one before are dropped.
+		/// </summary>
+		private void LoadFullPackage()
+		{
+			var selector = AutofacBuilder.Get<IFullPackageFileSelector>();
+			selector.Control.Dock = DockStyle.Fill;
+			selector.Clear();
+			if (FormViewer.ShowModal(CurrentView, selector.Control, "Загрузка интернет-пакета", null, size: new Size(600, 400)) != DialogResult.OK
+			    || !selector.Files.Any())
+				return;
+
+			var file = selector.Files.First();
+			var manager = AutofacBuilder.Get<IFullPackageManager>();
+			var name = Path.GetFileName(file.Key);
+			try
+			{
+				var saved = Files.Core.FileManager.SaveFile(Path.Combine(manager.FullPackageFolder, name), file.Key, true, false, true);
+				var exam = Events.GetExamInfo();
+				Events.SetFullPackage(exam, new FullPackage
+				{
+					ExamInfoId = exam.Key,
+					FullPackageFileName = name,
+					SubjectCode = file.Value.SubjectCode,
+					ExamDate = file.Value.ExamDate,
+					LoadDate = DateTime.Now,
+					RegionCode = file.Value.RegionCode,
+					DataMd5Hash = file.Value.Md5Hash,
+					FileMd5Hash = saved.Md5Hash,
+					PackageCount = file.Value.PackageCount
+				});
+				AutofacBuilder.Get<IApplicationMessage>().OnFullPackageChange(name);
+				PackageManager.RemoveByExam(Events.GetExamInfo(), new[] { Path.Combine(PackageManager.PackageFolder, name) });
+				AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Clear();
+				Logger.Info("Интернет-пакет загружен: " + name);
+			}
+			catch (Exception e)
+			{
+				Logger.Error("Интернет-пакет не загружен: " + name, e);
+			}
+
+			RefreshFullPackage();
+		}
+
+		private void RefreshFullPackage()
+		{
+			var exam = Events.GetExamInfo();
+			var name = exam == null ? null : Events.GetFullPackage(exam)?.FullPackageFileName;
+			View.SwitchFullPackageToState(name != null ? ImageType.Good : ImageType.Warning,
+				name ?? AutofacBuilder.Get<ICheckRequirementsUiManager>().NeedToLoadInternetPackageMessage);
+		}
+
+		/// <summary>The audio device, its volume and whether the operator heard the check.</summary>
+		private void SetListening(bool success, float volume, string device)
+		{
+			var exam = Events.GetExamInfo();
+			if (exam == null)
+				return;
+			exam.SuccessListeningCheck = success;
+			exam.DateListeningCheck = DateTime.Now;
+			exam.ListeningVolume = volume;
+			exam.ListeningDevice = device;
+			Events.SaveAuditoriumInfo(exam);
+			View.RefresListeningState(exam);
 		}
 
 		private void BindPrinters()

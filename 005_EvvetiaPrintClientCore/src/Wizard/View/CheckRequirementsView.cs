@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
+using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Extensions;
 using Evvetia.Common.MVP.Wizard;
+using Evvetia.Common.WMI;
 using Evvetia.Crypto.Interfaces;
 using Evvetia.Print.Client.Core.AppEventArgs;
+using Evvetia.Print.Client.Core.Common;
+using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Datasource.Data;
@@ -16,14 +22,18 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 {
 	/// <summary>
 	/// Technical readiness page: one row per check (printer, test print, calibration sheet,
-	/// readiness protocol, system date, drive, internet package) with its command and state.
+	/// readiness protocol, system date, token, free space, drive, internet package, audio device)
+	/// with its command and state.
 	/// </summary>
 	public class CheckRequirementsView : WizardViewBase, ICheckRequirementsView
 	{
 		private readonly TableLayoutPanel _layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, AutoScroll = true };
 		private readonly ComboBox _cbPrinters = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 300 };
 		private readonly CheckBox _chkDate = new CheckBox { Text = "Дата и время компьютера верны", AutoSize = true };
+		private readonly ComboBox _cbAudio = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 220 };
+		private readonly NumericUpDown _numVolume = new NumericUpDown { Minimum = 1, Maximum = 100, Value = 100, Width = 60 };
 		private readonly Dictionary<string, Label> _states = new Dictionary<string, Label>();
+		private readonly Dictionary<string, Control[]> _rows = new Dictionary<string, Control[]>();
 		private bool _binding;
 
 		public event Action OnCheckPrinter;
@@ -68,8 +78,14 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			AddRow("range", "Калибровочный лист", Command("Печать", () => OnTestRange?.Invoke()));
 			AddRow("protokol", "Протокол технической готовности", Command("Печать", () => OnProtokolPrint?.Invoke()));
 			AddRow("date", "Системное время", _chkDate);
+			AddRow("crypto", "Токен", Command("Проверить", () => OnTestCrypto?.Invoke()));
+			AddRow("freespace", "Свободное место на диске", Command("Обновить", RefreshFreeSpace));
 			AddRow("cdrom", "Носитель ЭМ", Command("Выбрать", () => OnCdRomSelect?.Invoke()));
 			AddRow("fullpackage", "Интернет-пакет", Command("Загрузить", () => OnLoadFullPackage?.Invoke()));
+			var audio = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
+			audio.Controls.AddRange(new Control[] { _cbAudio, new Label { Text = "Громкость, %", AutoSize = true, Anchor = AnchorStyles.Left }, _numVolume,
+				Command("Проверить", CheckListening) });
+			AddRow("listening", "Аудиоустройство", audio);
 			Controls.Add(_layout);
 			Size = new Size(900, 500);
 			_cbPrinters.SelectedIndexChanged += (s, e) =>
@@ -97,9 +113,30 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		private void AddRow(string key, string caption, Control control)
 		{
 			_states[key] = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
-			_layout.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
-			_layout.Controls.Add(control);
-			_layout.Controls.Add(_states[key]);
+			_rows[key] = new[] { new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left }, control, _states[key] };
+			_layout.Controls.AddRange(_rows[key]);
+		}
+
+		private void SetRowVisible(string key, bool visible)
+		{
+			this.DoInvoke(() =>
+			{
+				foreach (var control in _rows[key])
+					control.Visible = visible;
+			});
+		}
+
+		/// <summary>
+		/// A system sound is played on the chosen device; the operator answers whether it was heard.
+		/// </summary>
+		private void CheckListening()
+		{
+			var device = _cbAudio.SelectedItem as string;
+			if (device == null)
+				return;
+			System.Media.SystemSounds.Asterisk.Play();
+			var heard = MessageBox.Show(this, $"Звук слышен на устройстве «{device}»?", "Проверка аудиоустройства", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+			OnListeningStateChange?.Invoke(heard, (float)_numVolume.Value / 100, device);
 		}
 
 		private void SetState(string key, bool? success, string text)
@@ -154,7 +191,21 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			SetState("printer", printer != null, printer ?? "Принтер не выбран");
 		}
 
-		public void RefreshCryptoState(bool update) { }
+		/// <summary>With update the token is checked again; otherwise the stored result is shown.</summary>
+		public void RefreshCryptoState(bool update)
+		{
+			if (update)
+			{
+				OnTestCrypto?.Invoke();
+				return;
+			}
+
+			var installed = Core.Loggers.Events.GetExamInfo()?.CryptoInstalled;
+			var uiManager = AutofacBuilder.Get<ICheckRequirementsUiManager>();
+			var certificate = installed == true ? AutofacBuilder.Get<ICryptoService>().GetCertificate() : null;
+			SetState("crypto", installed, installed == null ? uiManager.CheckTokenNeededText
+				: certificate != null ? $"{uiManager.TestTokenSuccessText}: {certificate.GetNameInfo(X509NameType.SimpleName, false)}" : "Токен не найден");
+		}
 
 		public void RefreshCdRomState(List<string> items)
 		{
@@ -177,7 +228,21 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			SetState("date", examInfo?.SystemDateSuccess, DateTime.Now.ToString("dd.MM.yyyy HH:mm"));
 		}
 
-		public void RefresListeningState(ExamInfo ei) { }
+		public void RefresListeningState(ExamInfo ei)
+		{
+			this.DoInvoke(() =>
+			{
+				if (ei?.ListeningDevice != null && _cbAudio.Items.Contains(ei.ListeningDevice))
+					_cbAudio.SelectedItem = ei.ListeningDevice;
+				if (ei != null && ei.ListeningVolume > 0)
+					_numVolume.Value = Math.Max(_numVolume.Minimum, Math.Min(_numVolume.Maximum, (decimal)Math.Round(ei.ListeningVolume * 100)));
+			});
+			if (_cbAudio.Items.Count == 0)
+				SetState("listening", false, "Аудиоустройство не найдено");
+			else
+				SetState("listening", ei?.SuccessListeningCheck, ei?.SuccessListeningCheck == null ? "Не выполнено"
+					: ei.SuccessListeningCheck.Value ? $"{ei.ListeningDevice}, громкость {ei.ListeningVolume:P0}, {ei.DateListeningCheck:dd.MM.yyyy HH:mm}" : "Звук не слышен");
+		}
 
 		public void BindPrinters(List<string> items)
 		{
@@ -217,9 +282,22 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			SetState("fullpackage", state == ImageType.Good || state == ImageType.Success, message);
 		}
 
-		public void SetCdRomEnable(bool enable) { }
-		public void SetFullPackageEnable(bool enable) { }
-		public void SetListeningEnable(bool enable) { }
+		public void SetCdRomEnable(bool enable) => SetRowVisible("cdrom", enable);
+		public void SetFullPackageEnable(bool enable) => SetRowVisible("fullpackage", enable);
+
+		/// <summary>The audio row is shown, with the sound devices of this computer, for an exam with listening.</summary>
+		public void SetListeningEnable(bool enable)
+		{
+			var devices = enable ? AutofacBuilder.Get<IWmiService>().FindSoundDevices() : new List<string>();
+			this.DoInvoke(() =>
+			{
+				_cbAudio.Items.Clear();
+				_cbAudio.Items.AddRange(devices.Cast<object>().ToArray());
+				if (devices.Any())
+					_cbAudio.SelectedIndex = 0;
+			});
+			SetRowVisible("listening", enable);
+		}
 		public void ChangeCryptoState(ImageType state) { }
 
 		public void RefreshVerification()
@@ -236,7 +314,16 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		public void SetScanningEnable(bool enable) { }
 		public void CheckProtokolResult(bool breakByUser) { }
 		public void SetCertificatePackageState(ExamCheckList chkList, CertPackage certPackage) { }
-		public void RefreshFreeSpace() { }
+		/// <summary>Free space of the station's disk against the limit the exam's source needs.</summary>
+		public void RefreshFreeSpace()
+		{
+			var free = new DriveInfo(Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory)).AvailableFreeSpace;
+			var limit = FreeSpaceManager.GetFreeSpaceLimit();
+			var size = FileSizeConverter.GetFreeSpaceFormat(free, out var dim);
+			var needed = FileSizeConverter.GetFreeSpaceFormat(limit, out var neededDim);
+			SetState("freespace", free >= limit, free >= limit ? $"Свободно {size} {dim}" : $"Свободно {size} {dim}, необходимо не менее {needed} {neededDim}");
+			this.DoInvoke(() => (ParentForm as IFreeSpaceRefresh)?.RefreshFreeSpace());
+		}
 		public void SetScannerCheckList(ExamCheckList checkList) { }
 		public void SetScannerState(ScannerInfo scanInfo, List<string> scanners) { }
 	}
