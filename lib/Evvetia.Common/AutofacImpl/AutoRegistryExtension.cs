@@ -12,7 +12,7 @@ namespace Evvetia.Common.AutofacImpl
 		/// </summary>
 		public static void AutoRegistry(this ContainerBuilder builder, Assembly assembly)
 		{
-			foreach (var type in assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition))
+			foreach (var type in LoadableTypes(assembly).Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition))
 			{
 				if (typeof(IAutoRegystry).IsAssignableFrom(type))
 				{
@@ -23,6 +23,22 @@ namespace Evvetia.Common.AutofacImpl
 				{
 					builder.RegisterType(type).As(marker.GetGenericArguments()[0]);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Under Mono GetTypes fails once a struct laid out for Windows only (DeviceMode) has been
+		/// refused; the other types still load.
+		/// </summary>
+		private static System.Collections.Generic.IEnumerable<System.Type> LoadableTypes(Assembly assembly)
+		{
+			try
+			{
+				return assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				return e.Types.Where(t => t != null);
 			}
 		}
 	}
