@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using Evvetia.Common.AutofacImpl;
@@ -10,6 +11,9 @@ using Evvetia.Common.Entitis;
 using Evvetia.Common.MVP.Wizard;
 using Evvetia.Common.WMI;
 using Evvetia.Crypto.Infrastructure.KeyExchangeItems.KeyExchangeEntities;
+using Evvetia.Crypto.Interfaces;
+using Evvetia.Crypto.Rsa;
+using Evvetia.Crypto.Rsa.Entities;
 using Evvetia.Entities.Packages;
 using Evvetia.Print.Client.Core;
 using Evvetia.Print.Client.Core.Common;
@@ -140,9 +144,18 @@ namespace Tests
 				// A disc exam has no listening.
 				Assert.False(Row(form, "Аудиоустройство").Visible);
 
+				var crypto = (RsaCryptoService)AutofacBuilder.Get<ICryptoService>();
+				crypto.LoadContainer(null, null);
 				Press(form, "Токен");
-				Assert.Equal(AutofacBuilder.Get<Evvetia.Crypto.Interfaces.ICryptoService>().GetCertificate() != null, Events.IsCryptoInstalled);
-				Assert.NotEqual("Выполните проверку токена (потребуется ввод пароля)", State(form, "Токен"));
+				Assert.Equal("Токен не найден", State(form, "Токен"));
+				Assert.False(Events.IsCryptoInstalled);
+
+				var file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(EquipmentTests).Assembly.CodeBase).LocalPath), "..", "..", "Crypto", "token01.pfx");
+				var token = new X509Certificate2(File.ReadAllBytes(file), (string)null, X509KeyStorageFlags.Exportable);
+				crypto.LoadContainer(new OgeTokenContainer { CapiceConstant = token.Export(X509ContentType.Pkcs12, string.Empty) }, null);
+				Press(form, "Токен");
+				Assert.Equal("Токен успешно проверен: OGE-TOKEN-01", State(form, "Токен"));
+				Assert.True(Events.IsCryptoInstalled);
 
 				view.SetListeningEnable(true);
 				view.RefresListeningState(Events.GetExamInfo());
@@ -188,7 +201,8 @@ namespace Tests
 			PrintQueue.Instance.Add(new DataEvvetia { EvvetiaName = "7202", GuidEvvetia = Guid.NewGuid() });
 			typeof(Evvetia.Print.Infrastucture.Configurator).GetMethod("Application_ApplicationExit", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
 
-			Assert.Equal(PrintEvvetiaState.Breaked, view.PrintEvvetiaState);
+			// Broken off by the exit, then ended by the print loop once it sees the exit.
+			Assert.Contains(view.PrintEvvetiaState, new[] { PrintEvvetiaState.Breaked, PrintEvvetiaState.Exit });
 			Assert.Equal(0, PrintQueue.Instance.CountItem);
 		}
 

@@ -22,6 +22,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 		private readonly TokenOgeInfoRepository _tokenOgeInfoRepository;
 		private readonly LogInFormService _logInFormService;
 		private readonly ILogger _logger;
+		private readonly ICryptoService _cryptoService;
 		private readonly ComboBox _cbRegion = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 300 };
 		private readonly NumericUpDown _nudMsu = new NumericUpDown { Maximum = 999 };
 		private readonly NumericUpDown _nudStation = new NumericUpDown { Maximum = 9999 };
@@ -36,6 +37,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 			_tokenOgeInfoRepository = tokenOgeInfoRepository;
 			_logInFormService = logInFormService;
 			_logger = logger;
+			_cryptoService = cryptoService;
 			var layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true };
 			var message = new Label { Text = uiManager.Message, AutoSize = true, MaximumSize = new Size(500, 0) };
 			layout.Controls.Add(message);
@@ -90,6 +92,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 					if (container == null)
 						return;
 					_tokenOgeInfoRepository.Save(container, dialog.FileName);
+					// The token is used from now on, not only after the next start.
+					(_cryptoService as Evvetia.Crypto.Rsa.RsaCryptoService)?.LoadContainer(container, null);
 					_lblToken.Text = "Файл токена загружен";
 				}
 				catch (Exception ex)
