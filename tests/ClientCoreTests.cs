@@ -242,9 +242,6 @@ namespace Tests
 		public void VariantsOfTheKeyAreQueuedFromTheDiscFolderAndAMissingOneIsMarked()
 		{
 			var exam = _fixture.NewCurrentExam();
-			// A disc exam: an internet one reads its variants from its internet package.
-			exam.AuditoriumInfo.Source = SourceType.Cd;
-			Events.SaveAuditoriumInfo(exam);
 			var disc = Path.Combine(Path.GetTempPath(), "disc-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(disc);
 			foreach (var number in new[] { "0201", "0202" })

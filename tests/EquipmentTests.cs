@@ -88,7 +88,8 @@ namespace Tests
 		[Fact]
 		public void InternetPackageIsLoadedInTheStepAndItsVariantsAreQueued()
 		{
-			var exam = NewExam(SourceType.Internet);
+			// The OGE station's own source (RegionSourceOge20Manager).
+			var exam = NewExam(SourceType.OGE_20);
 			var plain = EvvetiaFileWriter.Content("<meta/>", new byte[] { 1 });
 			var encrypted = EvvetiaFileWriter.Encrypt("пароль", plain, out var hash);
 			var id = Guid.NewGuid();
@@ -102,7 +103,6 @@ namespace Tests
 			using (var form = NewCheckRequirements(out _))
 			{
 				Assert.Equal("Необходимо загрузить интернет-пакет, полученный для экзамена", State(form, "Интернет-пакет"));
-				Assert.False(Row(form, "Носитель ЭМ").Visible);
 
 				Answer(modal =>
 				{

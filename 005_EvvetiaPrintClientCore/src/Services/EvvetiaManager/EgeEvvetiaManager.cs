@@ -334,11 +334,10 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
         {
             _logger.LoggerState(this, $"Start(DataEvvetia int {count})", true, "Запускаем параллельный поток");
             List<DataEvvetia> diskData = new List<DataEvvetia>();
-            if (Events.IsInternet())
+            if (_fullPackageManager.GetFullPackage(Events.GetExamInfo()) != null)
             {
-                // Кимы интернет-экзамена берутся из загруженного интернет-пакета: each is written to
-                // the temporary folder as <package id>/<position>/<file>, which the reader takes
-                // the package from.
+                // Кимы экзамена с загруженным интернет-пакетом берутся из пакета: each is written to
+                // the temporary folder as <package id>/<position>/<file> and read from there.
                 foreach (var package in _fullPackageManager.GetEvvetiaFullPackage(Events.GetExamInfo()))
                 {
                     var folder = System.IO.Path.Combine(_fullPackageManager.TempFullPackageFolder, package.Item1.ToString(), package.Item2.ToString());
@@ -348,7 +347,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
                         var path = System.IO.Path.Combine(folder, file.FileName);
                         System.IO.File.WriteAllBytes(path, file.Evvetia);
                         // A file that is not a print variant (the audio of listening) is left out.
-                        var evvetia = CdDataReader.Read(path);
+                        var evvetia = CdDataReader.CreateEvvetia(path, tokenSource.Token, package.Item1, package.Item2);
                         if (evvetia.CryptoEvvetia != null)
                             diskData.Add(evvetia);
                     }

@@ -71,9 +71,9 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			View.RefreshSystemDateState(Events.GetExamInfo());
 			View.RefreshCryptoState(false);
 			View.RefreshFreeSpace();
-			var internet = Events.IsInternet();
-			View.SetCdRomEnable(!internet);
-			View.SetFullPackageEnable(internet);
+			// A disc or flash exam has no internet package, an internet one no medium; the OGE one may have either.
+			View.SetCdRomEnable(!Events.IsInternet());
+			View.SetFullPackageEnable(!Events.IsCd() && !Events.IsUsb());
 			RefreshCdRom();
 			RefreshFullPackage();
 			View.SetListeningEnable(Events.UseListening());
