@@ -481,7 +481,7 @@ namespace Tests
 		}
 
 		/// <summary>Runs the action, answering each window it opens with the button of that text, or closing it.</summary>
-		private static T Answer<T>(string button, Func<T> action)
+		internal static T Answer<T>(string button, Func<T> action)
 		{
 			using (var timer = new Timer { Interval = 300 })
 			{
@@ -501,7 +501,7 @@ namespace Tests
 			}
 		}
 
-		private static IEnumerable<Control> Descendants(Control control)
+		internal static IEnumerable<Control> Descendants(Control control)
 		{
 			return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 		}

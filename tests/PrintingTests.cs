@@ -55,7 +55,7 @@ namespace Tests
 			using (var form = new Form())
 			{
 				form.Show();
-				Answer(answer, () => UIPrintCommon.ConfirmEvvetia(form, info));
+				ClientCoreTests.Answer(answer, () => UIPrintCommon.ConfirmEvvetia(form, info));
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace Tests
 				StartTests.CloseMessageBoxes(presenter.DisplayStep);
 				Application.DoEvents();
 
-				var shown = Descendants(view).OfType<Label>().Where(x => x.Visible).Select(x => x.Text).ToList();
+				var shown = ClientCoreTests.Descendants(view).OfType<Label>().Where(x => x.Visible).Select(x => x.Text).ToList();
 				Assert.Contains("Отправлено на печать 20.05.2026 08:41:07", shown);
 				Assert.Contains("PDF (найден)", shown);
 				Assert.DoesNotContain(shown, x => x.Contains("не найден"));
@@ -200,32 +200,6 @@ namespace Tests
 		private static void SetField(object target, Type type, string name, object value)
 		{
 			type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-		}
-
-		/// <summary>Runs the action, answering each window it opens with the button of that text, or closing it.</summary>
-		private static T Answer<T>(string button, Func<T> action)
-		{
-			using (var timer = new Timer { Interval = 300 })
-			{
-				timer.Tick += (s, e) =>
-				{
-					foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-					{
-						var target = Descendants(form).OfType<Button>().FirstOrDefault(b => b.Text == button);
-						if (target != null)
-							target.PerformClick();
-						else
-							form.Close();
-					}
-				};
-				timer.Start();
-				return action();
-			}
-		}
-
-		private static IEnumerable<Control> Descendants(Control control)
-		{
-			return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 		}
 	}
 }
