@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Evvetia.Common.Infrastructure;
 using Evvetia.Crypto.Interfaces;
+using Evvetia.Crypto.Rsa;
 using Evvetia.Crypto.UI;
 using Evvetia.Print.Client.Core.Core.Common;
 using Evvetia.Print.Datasource.Data;
@@ -20,6 +21,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 	public class StationInfoCtrl : UserControl
 	{
 		private readonly TokenOgeInfoRepository _tokenOgeInfoRepository;
+		private readonly ICryptoService _cryptoService;
 		private readonly LogInFormService _logInFormService;
 		private readonly ILogger _logger;
 		private readonly ComboBox _cbRegion = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 300 };
@@ -34,6 +36,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 			LogInFormService logInFormService, ILogger logger, IBSerializer serializer, IStationInfoUiManager uiManager)
 		{
 			_tokenOgeInfoRepository = tokenOgeInfoRepository;
+			_cryptoService = cryptoService;
 			_logInFormService = logInFormService;
 			_logger = logger;
 			var layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true };
@@ -90,6 +93,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 					if (container == null)
 						return;
 					_tokenOgeInfoRepository.Save(container, dialog.FileName);
+					// The crypto service read the stored token when it was first made: the new one is handed to it.
+					(_cryptoService as RsaCryptoService)?.LoadContainer(container, null);
 					_lblToken.Text = "Файл токена загружен";
 				}
 				catch (Exception ex)
