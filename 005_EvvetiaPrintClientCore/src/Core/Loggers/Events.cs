@@ -341,6 +341,9 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 
 		public static void ChangeAuditoryCode(int auditoriumCode)
 		{
+			// The scanning exam exists only where scanning is allowed, as at the protocol step.
+			if (!IsScanAllowed())
+				return;
 			ExamInfo ex = GetExamInfo();
 			IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
 			// A missing maximum participant count from the config is passed as 0.
