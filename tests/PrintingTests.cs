@@ -195,6 +195,9 @@ namespace Tests
 				Assert.Contains("PDF (найден)", shown);
 				Assert.DoesNotContain(shown, x => x.Contains("не найден"));
 			}
+
+			// A loaded key sets the room code, which the OGE station (no scanning) keeps to itself.
+			Events.ChangeAuditoryCode(12);
 		}
 
 		private static void SetField(object target, Type type, string name, object value)
