@@ -208,6 +208,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			exam.SystemDateSuccess = success;
 			Events.SaveAuditoriumInfo(exam);
 			View.RefreshSystemDateState(exam);
+			View.RefreshVerification();
 		}
 
 		/// <summary>
