@@ -15,6 +15,7 @@ using Evvetia.Print.Client.Core.Core.Loggers;
 using Evvetia.Print.Client.Core.Services;
 using Evvetia.Print.Client.Core.Wizard.Configuration;
 using Evvetia.Print.Client.Core.Wizard.Dialogs;
+using Evvetia.Print.Client.Core.Wizard.Dialogs.MVP;
 using Evvetia.Print.Client.Core.Wizard.MVP.Interfaces;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.PdfHelper;
@@ -127,10 +128,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			View.RefreshCdRomState(AutofacBuilder.Get<IConfigurator>().CdRom.CdRomNames.Where(present.Contains).ToList());
 		}
 
-		/// <summary>
-		/// The internet package chosen by the operator is copied to the package folder and recorded
-		/// for the exam; the packages and the read variants of the one before are dropped.
-		/// </summary>
+		/// <summary>The internet package chosen by the operator is loaded as the settings dialog does.</summary>
 		private void LoadFullPackage()
 		{
 			var selector = AutofacBuilder.Get<IFullPackageFileSelector>();
@@ -141,27 +139,10 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 				return;
 
 			var file = selector.Files.First();
-			var manager = AutofacBuilder.Get<IFullPackageManager>();
 			var name = Path.GetFileName(file.Key);
 			try
 			{
-				var saved = Files.Core.FileManager.SaveFile(Path.Combine(manager.FullPackageFolder, name), file.Key, true, false, true);
-				var exam = Events.GetExamInfo();
-				Events.SetFullPackage(exam, new FullPackage
-				{
-					ExamInfoId = exam.Key,
-					FullPackageFileName = name,
-					SubjectCode = file.Value.SubjectCode,
-					ExamDate = file.Value.ExamDate,
-					LoadDate = DateTime.Now,
-					RegionCode = file.Value.RegionCode,
-					DataMd5Hash = file.Value.Md5Hash,
-					FileMd5Hash = saved.Md5Hash,
-					PackageCount = file.Value.PackageCount
-				});
-				AutofacBuilder.Get<IApplicationMessage>().OnFullPackageChange(name);
-				PackageManager.RemoveByExam(Events.GetExamInfo(), new[] { Path.Combine(PackageManager.PackageFolder, name) });
-				AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Clear();
+				PrepareForCheckEMPresenter.SaveFullPackage(AutofacBuilder.Get<IFullPackageManager>(), Events.GetExamInfo(), file);
 				Logger.Info("Интернет-пакет загружен: " + name);
 			}
 			catch (Exception e)

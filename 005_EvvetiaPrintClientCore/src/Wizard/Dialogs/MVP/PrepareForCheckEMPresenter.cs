@@ -131,36 +131,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
 
                     try
                     {
-                        var saveResult = SaveFile(Path.Combine(_fullPackageManager.FullPackageFolder, Path.GetFileName(file.Key)), file.Key, true, false, true);
-
                         _examInfo = Events.GetExamInfo();
-                        var fullPackage = new FullPackage
-                        {
-                            ExamInfoId = _examInfo.Key,
-                            FullPackageFileName = Path.GetFileName(file.Key),
-                            SubjectCode = file.Value.SubjectCode,
-                            ExamDate = file.Value.ExamDate,
-                            LoadDate = DateTime.Now,
-                            RegionCode = file.Value.RegionCode,
-                            DataMd5Hash = file.Value.Md5Hash,
-                            FileMd5Hash = saveResult.Md5Hash,
-                            PackageCount = file.Value.PackageCount,
-
-
-                        };
-
-                        Events.SetFullPackage(_examInfo, fullPackage);
-
-                        AutofacBuilder.Get<IApplicationMessage>().OnFullPackageChange(Path.GetFileName(file.Key));
-                        AutofacBuilder.Get<ILogger>().Info($"Загружен полный интернет-пакет: полный путь интернет-пакета - {file.Key}; метаданные " + $"пакета: {fullPackage}");
-
-                        // Packages stored for this exam are cleared, with the path of the new
-                        // package file passed in.
-                        PackageManager.RemoveByExam(Events.GetExamInfo(), new string[] { Path.Combine(PackageManager.PackageFolder, fullPackage.FullPackageFileName) });
-
-                        // The cached read data is cleared so later reads come from the new
-                        // package.
-                        AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Clear();
+                        var fullPackage = SaveFullPackage(_fullPackageManager, _examInfo, file);
 
                         AutofacBuilder.Get<ILogger>().Info("Интернет-пакет загружен: " + Path.GetFileName(file.Key));
 
@@ -190,6 +162,43 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
                 }
                 _view.SetEm(result, isSuccess);
             }
+        }
+
+        /// <summary>
+        /// Copies the chosen internet package to the package folder and records it for the exam;
+        /// the packages and the read variants of the one before are dropped.
+        /// </summary>
+        internal static FullPackage SaveFullPackage(IFullPackageManager fullPackageManager, ExamInfo exam, KeyValuePair<string, Evvetia.Entities.Packages.FullPackageMetadata> file)
+        {
+            var saveResult = SaveFile(Path.Combine(fullPackageManager.FullPackageFolder, Path.GetFileName(file.Key)), file.Key, true, false, true);
+
+            var fullPackage = new FullPackage
+            {
+                ExamInfoId = exam.Key,
+                FullPackageFileName = Path.GetFileName(file.Key),
+                SubjectCode = file.Value.SubjectCode,
+                ExamDate = file.Value.ExamDate,
+                LoadDate = DateTime.Now,
+                RegionCode = file.Value.RegionCode,
+                DataMd5Hash = file.Value.Md5Hash,
+                FileMd5Hash = saveResult.Md5Hash,
+                PackageCount = file.Value.PackageCount,
+            };
+
+            Events.SetFullPackage(exam, fullPackage);
+
+            AutofacBuilder.Get<IApplicationMessage>().OnFullPackageChange(Path.GetFileName(file.Key));
+            AutofacBuilder.Get<ILogger>().Info($"Загружен полный интернет-пакет: полный путь интернет-пакета - {file.Key}; метаданные " + $"пакета: {fullPackage}");
+
+            // Packages stored for this exam are cleared, with the path of the new
+            // package file passed in.
+            PackageManager.RemoveByExam(Events.GetExamInfo(), new string[] { Path.Combine(PackageManager.PackageFolder, fullPackage.FullPackageFileName) });
+
+            // The cached read data is cleared so later reads come from the new
+            // package.
+            AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Clear();
+
+            return fullPackage;
         }
 
         private void View_OnKeyChanged(string fileName)
