@@ -320,6 +320,44 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DeletedExamStaysDeletedWhenAnotherIsResumed()
+		{
+			AutofacBuilder.Get<StationInfoRepository>().Set(77, 1, 1234, 1);
+			// Exams are deleted by their schedule id: two ids no other stored exam has.
+			var ids = AutofacBuilder.Get<ExamRepository>().GetAllExams().Where(e => AutofacBuilder.Get<ExamInfoRepository>().GetAll()
+				.All(x => x.ExamGlobalId != e.ExamGlobalId)).Take(2).ToArray();
+			var exams = ids.Select(e =>
+			{
+				var exam = new ExamInfo(e.WaveCode, e.SubjectCode, e.ExamGlobalId) { SelectedPrinter = e == ids[0] ? "PDF" : "Other" };
+				exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
+				Events.SaveAuditoriumInfo(exam);
+				Events.SaveCurrentWizardStep("Evvetia.Print.Client.Core.Wizard.MVP.KeyUploadPresenter");
+				return exam;
+			}).ToArray();
+			var (deleted, resumed) = (exams[0], exams[1]);
+
+			using (var form = new Form())
+			{
+				form.Controls.Add(new SelectExamControl(AutofacBuilder.Get<ExamInfoRepository>(), AutofacBuilder.Get<StationInfoRepository>(),
+					AutofacBuilder.Get<IFullPackageManager>()) { Dock = DockStyle.Fill });
+				form.Show();
+				Application.DoEvents();
+				ExamButton(form, deleted, "Удалить", "Yes");
+				ExamButton(form, resumed, "Продолжить", null);
+			}
+
+			var stored = AutofacBuilder.Get<ExamInfoRepository>().GetAll();
+			Assert.DoesNotContain(stored, x => x.Key == deleted.Key);
+			Assert.Equal("Other", stored.Single(x => x.Key == resumed.Key).SelectedPrinter);
+		}
+
+		private static void ExamButton(Form form, ExamInfo exam, string button, string answer)
+		{
+			var item = Descendants(form).OfType<ExamItem>().Single(x => x.Exam.Key == exam.Key);
+			Answer(answer, () => { Descendants(item).OfType<Button>().Single(x => x.Text == button).PerformClick(); return 0; });
+		}
+
+		[Fact]
 		public void MainWindowShowsTheKeyStepWithItsViewOnThePreparedExam()
 		{
 			_fixture.NewCurrentExam();

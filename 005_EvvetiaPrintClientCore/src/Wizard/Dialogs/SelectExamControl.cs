@@ -156,12 +156,13 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 
 		        controlItem.SelectExam += (examInfo2) =>
 		        {
-			        // The printer is set before the form closes so the resumed exam prints to the
-			        // printer it used before.
-			        AutofacBuilder.Get<IPrinterConfiguration>().SetPrinter(examInfo2.SelectedPrinter);
 			        AutofacBuilder.Get<ILogger>().Info(examInfo2.ToString());
 
 			        Core.Loggers.Events.SaveAuditoriumInfo(examInfo2, true);
+			        // The printer is set once the resumed exam is the current one (a deleted exam
+			        // may still be current), before the form closes, so it prints to the printer it
+			        // used before.
+			        AutofacBuilder.Get<IPrinterConfiguration>().SetPrinter(examInfo2.SelectedPrinter);
 
 			        if (ParentForm == null || ParentForm.IsDisposed) 
 				        return;

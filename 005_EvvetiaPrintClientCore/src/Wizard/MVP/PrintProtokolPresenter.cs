@@ -173,7 +173,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
             AutofacBuilder.Get<IEnvironmentService>().AsyncRun(() =>
             {
-                Logger.LoggerState(this, "PrinterServiceOnOnProtokolPrintSuccess(PrintDocumentInfo printDocumentInfo, bool b1)", false, "Протокол напечатан успешно");
+                Logger.LoggerState(this, "PrinterServiceOnOnProtokolPrintSuccess(PrintDocumentInfo printDocumentInfo, bool b1)", !breakByUser, "Протокол напечатан успешно");
             });
         }
     }
