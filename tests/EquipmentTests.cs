@@ -29,6 +29,7 @@ using Evvetia.Print.Datasource.Repository;
 using Evvetia.Print.Infrastucture;
 using Evvetia.Serializer.Serializer;
 using Tests.Helpers;
+using UICommon;
 using Xunit;
 
 namespace Tests
@@ -131,6 +132,31 @@ namespace Tests
 			Assert.Equal(3, queued.PackagePosition);
 			Assert.True(File.Exists(queued.DiskPathEvvetia));
 			Assert.Equal(0, reader.CountEvvetiaInQueue());
+		}
+
+		[Fact]
+		public void InternetPackageOfAnotherExamIsRefusedWithItsMessages()
+		{
+			var exam = NewExam(SourceType.OGE_20);
+			var source = Path.Combine(_media, "other.evf");
+			File.WriteAllBytes(source, EvvetiaFileWriter.FullPackage(77, exam.SubjectCode + 1, exam.ExamDateDate.AddDays(-20), new[] { "7101" }));
+			Item refused = null;
+			using (var form = NewCheckRequirements(out _))
+			{
+				Answer(modal =>
+				{
+					Descendants(modal).OfType<FullPackageFileSelector>().Single().Add(new[] { source });
+					refused = Descendants(modal).OfType<ItemsContainer>().Single().DataSource.Single();
+					Click(modal, "OK");
+				}, () => Press(form, "Интернет-пакет"));
+
+				Assert.Equal("Необходимо загрузить интернет-пакет, полученный для экзамена", State(form, "Интернет-пакет"));
+			}
+
+			Assert.Equal("other.evf", refused.Name);
+			Assert.StartsWith("Код ошибки 303.", refused.Text);
+			Assert.Contains("Код ошибки 305.", refused.Text);
+			Assert.Null(Events.GetFullPackage(Events.GetExamInfo()));
 		}
 
 		[Fact]
