@@ -206,6 +206,44 @@ namespace Tests
 			Assert.Equal(0, PrintQueue.Instance.CountItem);
 		}
 
+		[Fact]
+		public void DiscPulledAsAVariantIsTakenAndPutBackIsReadAgainOnRepeatWithThatVariant()
+		{
+			var exam = NewExam(SourceType.Cd);
+			var numbers = new[] { "7301", "7302", "7303" };
+			Func<string> insert = () =>
+			{
+				var path = Medium("cdrom0");
+				foreach (var number in numbers)
+					File.WriteAllBytes(Path.Combine(path, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
+				File.WriteAllLines(Path.Combine(path, "index"), numbers.Select(x => x + ".dat"));
+				return path;
+			};
+			var disc = insert();
+			var key = new KeyExchangeMetadata
+			{
+				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
+				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = numbers.Select(x => new KeyPackageNumber { EvvetiaNumber = x }).ToArray() } }
+			};
+			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
+			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
+			var view = (PrintEvvetiaView)presenter.View;
+			PrintQueue.Instance.Clear();
+			AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Start(numbers.Length);
+			// The print loop has peeked the first variant, not yet taken it.
+			typeof(PrintEvvetiaPresenter).GetField("_currentEvvetia", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, PrintQueue.Instance.PeekItem());
+			Settle();
+
+			Directory.Delete(disc, true);
+			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
+			insert();
+
+			// «Продолжить» finds the queue empty and asks for the disc: «Повторить».
+			var request = typeof(PrintEvvetiaPresenter).GetMethod("TryRequestEvvetiaFromCdWindow", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(ClientCoreTests.Answer("Повторить", () => (bool)request.Invoke(presenter, new object[] { numbers.Length })));
+			Assert.Equal(numbers.Select(x => Path.Combine(disc, x + ".dat")), PrintQueue.Instance.ItemPath);
+		}
+
 		/// <summary>A new exam of the schedule in the room the tests use, made current.</summary>
 		private static ExamInfo NewExam(SourceType source)
 		{

@@ -96,10 +96,9 @@ namespace Evvetia.Print.Client.Core.Services
                 _logger.LoggerState(this, $"DoReadFromDisk({_length})", true, "Кимы на диске закончились");
             });
 
-            if (_lockMeEvent.IsLock)
-                _lockMeEvent.Set();
-            if (IsEmptyQueue())
-                _lockUiEvent.WaitEvent();
+            // The manager reads the disc at once and runs no reader to wake, so the disc is read
+            // here again, as at the step's start.
+            Start(_length);
         }
 
         public void Start(int count)

@@ -5,12 +5,12 @@ namespace Evvetia.Common.Extensions
 	public static class FileExtensions
 	{
 		/// <summary>
-		/// Корень диска по букве: «D», «D:» → «D:\».
+		/// Корень диска по букве: «D», «D:» → «D:\»; диск-папка («/media/cdrom0») остаётся своим путём.
 		/// </summary>
 		public static string ToDriveName(this string letter)
 		{
 			var name = letter.TrimEnd('\\', '/');
-			if (!name.EndsWith(":"))
+			if (!name.EndsWith(":") && !Path.IsPathRooted(name))
 			{
 				name += ":";
 			}

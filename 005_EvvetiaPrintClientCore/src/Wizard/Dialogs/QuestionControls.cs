@@ -49,8 +49,9 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 	}
 
 	/// <summary>
-	/// The disc does not hold the variant: retry the reading, skip the variant, stop printing or
-	/// cancel.
+	/// The disc does not hold the variant: retry the reading (Retry), skip the variant, stop printing or
+	/// cancel. Without a variant (no variants left on the disc) there is nothing to skip and «Повторить»
+	/// reads the disc again (OK).
 	/// </summary>
 	public class CheckEvvetiaOnCdControl : QuestionControl
 	{
@@ -61,8 +62,9 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 		{
 			AddButton("Отмена", DialogResult.Cancel);
 			AddButton("Прервать печать", DialogResult.Abort);
-			AddButton("Пропустить", DialogResult.Ignore);
-			AddButton("Повторить", DialogResult.Retry);
+			if (evvetiaName != null)
+				AddButton("Пропустить", DialogResult.Ignore);
+			AddButton("Повторить", evvetiaName == null ? DialogResult.OK : DialogResult.Retry);
 		}
 	}
 

@@ -187,7 +187,9 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             else if (state == PrintEvvetiaState.Breaked)
             {
                 Logger.LoggerState(this, "ViewOnOnBreakPrint () - ", true, "Печать прервана");
-                if (_currentEvvetia != null)
+                // A document only peeked from the queue has no record yet; looking it up would
+                // create one and so count it as used, and no later reading would offer it again.
+                if (_currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
                 {
                     var info = Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, _currentEvvetia.EvvetiaName);
                     // A document that failed while printing loses its in-progress picture so it is
@@ -214,7 +216,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             else if (state == PrintEvvetiaState.Paused)
             {
                 Logger.LoggerState(this, "ViewOnOnBreakPrint () - ", true, "Печать остановлена");
-                if (_currentEvvetia != null)
+                if (_currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
                 {
                     var info = Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, _currentEvvetia.EvvetiaName);
                     if (info != null)
