@@ -183,37 +183,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RemovingTheDiscPausesPrintingAndClearsTheQueueAndExitEndsWithoutFault()
-		{
-			NewExam(SourceType.Cd);
-			var disc = Medium("cdrom");
-			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
-			var view = (PrintEvvetiaView)presenter.View;
-			PrintQueue.Instance.Clear();
-			PrintQueue.Instance.Add(new DataEvvetia { EvvetiaName = "7201", GuidEvvetia = Guid.NewGuid() });
-			Settle();
-
-			Directory.Delete(disc, true);
-
-			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
-
-			// Closing the station: the print step was never on screen.
-			PrintQueue.Instance.Add(new DataEvvetia { EvvetiaName = "7202", GuidEvvetia = Guid.NewGuid() });
-			typeof(Evvetia.Print.Infrastucture.Configurator).GetMethod("Application_ApplicationExit", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
-
-			// Broken off by the exit, then ended by the print loop once it sees the exit.
-			Assert.Contains(view.PrintEvvetiaState, new[] { PrintEvvetiaState.Breaked, PrintEvvetiaState.Exit });
-			Assert.Equal(0, PrintQueue.Instance.CountItem);
-		}
-
-		[Fact]
-		public void DiscPulledAsAVariantIsTakenAndPutBackIsReadAgainOnRepeatWithThatVariant()
+		public void RemovingTheDiscPausesAndClearsTheQueueRepeatReadsItBackWithThePeekedVariantAndExitEndsWithoutFault()
 		{
 			var exam = NewExam(SourceType.Cd);
-			var numbers = new[] { "7301", "7302", "7303" };
+			var numbers = new[] { "7201", "7202" };
 			Func<string> insert = () =>
 			{
-				var path = Medium("cdrom0");
+				var path = Medium("cdrom");
 				foreach (var number in numbers)
 					File.WriteAllBytes(Path.Combine(path, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
 				File.WriteAllLines(Path.Combine(path, "index"), numbers.Select(x => x + ".dat"));
@@ -235,13 +211,21 @@ namespace Tests
 			Settle();
 
 			Directory.Delete(disc, true);
-			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
-			insert();
 
-			// «Продолжить» finds the queue empty and asks for the disc: «Повторить».
+			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
+
+			// The disc put back, «Продолжить» finds the queue empty and asks for it: «Повторить».
+			insert();
 			var request = typeof(PrintEvvetiaPresenter).GetMethod("TryRequestEvvetiaFromCdWindow", BindingFlags.NonPublic | BindingFlags.Instance);
 			Assert.True(ClientCoreTests.Answer("Повторить", () => (bool)request.Invoke(presenter, new object[] { numbers.Length })));
 			Assert.Equal(numbers.Select(x => Path.Combine(disc, x + ".dat")), PrintQueue.Instance.ItemPath);
+
+			// Closing the station: the print step was never on screen.
+			typeof(Evvetia.Print.Infrastucture.Configurator).GetMethod("Application_ApplicationExit", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
+
+			// Broken off by the exit, then ended by the print loop once it sees the exit.
+			Assert.Contains(view.PrintEvvetiaState, new[] { PrintEvvetiaState.Breaked, PrintEvvetiaState.Exit });
+			Assert.Equal(0, PrintQueue.Instance.CountItem);
 		}
 
 		/// <summary>A new exam of the schedule in the room the tests use, made current.</summary>
