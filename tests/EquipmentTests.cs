@@ -209,22 +209,44 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RemovingTheDiscPausesPrintingAndClearsTheQueueAndExitEndsWithoutFault()
+		public void RemovingTheDiscPausesAndClearsTheQueueRepeatReadsItBackWithThePeekedVariantAndExitEndsWithoutFault()
 		{
-			NewExam(SourceType.Cd);
-			var disc = Medium("cdrom");
+			var exam = NewExam(SourceType.Cd);
+			var numbers = new[] { "7201", "7202" };
+			Func<string> insert = () =>
+			{
+				var path = Medium("cdrom");
+				foreach (var number in numbers)
+					File.WriteAllBytes(Path.Combine(path, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
+				File.WriteAllLines(Path.Combine(path, "index"), numbers.Select(x => x + ".dat"));
+				return path;
+			};
+			var disc = insert();
+			var key = new KeyExchangeMetadata
+			{
+				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
+				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = numbers.Select(x => new KeyPackageNumber { EvvetiaNumber = x }).ToArray() } }
+			};
+			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
 			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
 			var view = (PrintEvvetiaView)presenter.View;
 			PrintQueue.Instance.Clear();
-			PrintQueue.Instance.Add(new DataEvvetia { EvvetiaName = "7201", GuidEvvetia = Guid.NewGuid() });
+			AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Start(numbers.Length);
+			// The print loop has peeked the first variant, not yet taken it.
+			typeof(PrintEvvetiaPresenter).GetField("_currentEvvetia", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, PrintQueue.Instance.PeekItem());
 			Settle();
 
 			Directory.Delete(disc, true);
 
 			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
 
+			// The disc put back, «Продолжить» finds the queue empty and asks for it: «Повторить».
+			insert();
+			var request = typeof(PrintEvvetiaPresenter).GetMethod("TryRequestEvvetiaFromCdWindow", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(ClientCoreTests.Answer("Повторить", () => (bool)request.Invoke(presenter, new object[] { numbers.Length })));
+			Assert.Equal(numbers.Select(x => Path.Combine(disc, x + ".dat")), PrintQueue.Instance.ItemPath);
+
 			// Closing the station: the print step was never on screen.
-			PrintQueue.Instance.Add(new DataEvvetia { EvvetiaName = "7202", GuidEvvetia = Guid.NewGuid() });
 			typeof(Evvetia.Print.Infrastucture.Configurator).GetMethod("Application_ApplicationExit", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, EventArgs.Empty });
 
 			// Broken off by the exit, then ended by the print loop once it sees the exit.
