@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -9,6 +10,7 @@ using Evvetia.Common.AutofacImpl;
 using Evvetia.Common.Infrastructure.Enums;
 using Evvetia.Common.MVP.Wizard;
 using Evvetia.Creator;
+using Evvetia.Crypto.Infrastructure.KeyExchangeItems.KeyExchangeEntities;
 using Evvetia.Entities.Entity;
 using Evvetia.Print.Client.Core.Common;
 using Evvetia.Print.Client.Core.Core.Common;
@@ -21,6 +23,9 @@ using Evvetia.Print.Client.Core.Wizard.View;
 using Evvetia.Print.Client.Oge.Services;
 using Evvetia.Print.Datasource.Data;
 using Evvetia.Print.Datasource.Repository;
+using Evvetia.Serializer.Serializer;
+using Evvetia.ValidationMessage;
+using Evvetia.ValidationMessage.Enums;
 using Tests.Helpers;
 using Xunit;
 
@@ -198,6 +203,52 @@ namespace Tests
 
 			// A loaded key sets the room code, which the OGE station (no scanning) keeps to itself.
 			Events.ChangeAuditoryCode(12);
+		}
+
+		[Fact]
+		public void KeyStepShowsWhyAKeyForAnotherStationIsRefused()
+		{
+			var exam = _fixture.NewCurrentExam();
+			// As on the OGE station, whose exams read their package as OGE_20.
+			exam.AuditoriumInfo.Source = Evvetia.Print.Datasource.Enum.SourceType.OGE_20;
+			Events.SaveAuditoriumInfo(exam);
+			var file = Path.GetTempFileName();
+			File.WriteAllBytes(file, AutofacBuilder.Get<IBSerializer>().Serialize(new KeyExchangeMetadata
+			{
+				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 4321,
+				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode } }
+			}));
+			var view = new KeyUploadView(AutofacBuilder.Get<Evvetia.Print.Client.Core.Common.IFullPackageManager>()) { Dock = DockStyle.Fill };
+			var presenter = new KeyUploadPresenter(view, WizardType.Print);
+
+			using (var form = new Form { ClientSize = view.Size })
+			{
+				form.Controls.Add(view);
+				form.Show();
+				StartTests.CloseMessageBoxes(presenter.DisplayStep);
+				// The operator types the key's path in the file dialog and opens it.
+				using (var timer = new Timer { Interval = 300 })
+				{
+					timer.Tick += (s, e) =>
+					{
+						foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+						{
+							ClientCoreTests.Descendants(dialog).OfType<ComboBox>().First(x => x.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+							ClientCoreTests.Descendants(dialog).OfType<Button>().Single(x => x.Text == "Open").PerformClick();
+						}
+					};
+					timer.Start();
+					ClientCoreTests.Descendants(view).OfType<Button>().Single(x => x.Text == "Выбрать файл").PerformClick();
+				}
+
+				var reason = EvvetiaValidatorMessage.GetByCode(ValidatorMessageTypes.Error_DifferentStation).ToString();
+				Assert.True(System.Threading.SpinWait.SpinUntil(() =>
+				{
+					Application.DoEvents();
+					return ClientCoreTests.Descendants(view).OfType<Label>().Any(x => x.Text == reason);
+				}, 10000));
+				Assert.Contains(ClientCoreTests.Descendants(view).OfType<Label>(), x => x.Text.StartsWith("Ключ доступа к ЭМ не загружен: " + file));
+			}
 		}
 
 		private static void SetField(object target, Type type, string name, object value)

@@ -63,22 +63,29 @@ namespace Evvetia.Print.Client.Core
 				return true;
 			}
 
+			_lastMetadata = null;
 			Errors.Add(EvvetiaValidatorMessage.GetByCode(ValidatorMessageTypes.Error_InvalidKeyFile));
 			return false;
 		}
 
-		/// <summary>Checks the stored key again against the current exam.</summary>
+		/// <summary>
+		/// Checks the stored key again against the current exam; with no key stored, the reasons a
+		/// tried key file was refused for are kept.
+		/// </summary>
 		public static void RefreshKey()
 		{
-			Errors.Clear();
 			var container = Events.GetSymmetricKeyContainer();
 			if (container == null || container.Status == KeyLoadStatus.NotLoad)
 			{
 				if (_keyFileName == null)
+				{
+					Errors.Clear();
 					Errors.Add(EvvetiaValidatorMessage.GetByCode(ValidatorMessageTypes.Warning_KeyNotLoaded));
+				}
 				return;
 			}
 
+			Errors.Clear();
 			var metadata = GetContainerMetadata();
 			if (metadata != null)
 			{
