@@ -550,6 +550,13 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                     // a check failed and the operator chose Retry.
                     if (_newDisk || (planToGetNext && _sendToPrinter))
                     {
+                        // A document taken but not sent when the disc changed goes back to the
+                        // queue: its record keeps it out of the new reading, and it is still owed.
+                        if (_newDisk && !_sendToPrinter && _currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
+                        {
+                            _reactiveRead.Add(_currentEvvetia);
+                        }
+
                         this._newDisk = false;
                         _sendToPrinter = false;
 
