@@ -127,9 +127,9 @@ namespace Tests
 		}
 
 		/// <summary>A new exam of a seeded OGE exam, saved and made current, printing to CUPS' PDF printer.</summary>
-		public ExamInfo NewCurrentExam(int participants = 0)
+		public ExamInfo NewCurrentExam(int participants = 0, Exam scheduled = null)
 		{
-			var scheduled = AutofacBuilder.Get<ExamRepository>().GetAllExams().First(e => e.SubjectCode != 2);
+			scheduled = scheduled ?? AutofacBuilder.Get<ExamRepository>().GetAllExams().First(e => e.SubjectCode != 2);
 			var exam = new ExamInfo(scheduled.WaveCode, scheduled.SubjectCode, scheduled.ExamGlobalId) { ParticipantsCount = participants, SelectedPrinter = "PDF" };
 			exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1, Source = SourceType.Internet };
 			Events.SaveAuditoriumInfo(exam);
@@ -328,13 +328,13 @@ namespace Tests
 				.All(x => x.ExamGlobalId != e.ExamGlobalId)).Take(2).ToArray();
 			var exams = ids.Select(e =>
 			{
-				var exam = new ExamInfo(e.WaveCode, e.SubjectCode, e.ExamGlobalId) { SelectedPrinter = e == ids[0] ? "PDF" : "Other" };
-				exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
-				Events.SaveAuditoriumInfo(exam);
+				var exam = _fixture.NewCurrentExam(scheduled: e);
 				Events.SaveCurrentWizardStep("Evvetia.Print.Client.Core.Wizard.MVP.KeyUploadPresenter");
 				return exam;
 			}).ToArray();
 			var (deleted, resumed) = (exams[0], exams[1]);
+			resumed.SelectedPrinter = "Other";
+			Events.SaveAuditoriumInfo(resumed);
 
 			using (var form = new Form())
 			{
