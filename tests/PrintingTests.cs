@@ -212,7 +212,11 @@ namespace Tests
 			// As on the OGE station, whose exams read their package as OGE_20.
 			exam.AuditoriumInfo.Source = Evvetia.Print.Datasource.Enum.SourceType.OGE_20;
 			Events.SaveAuditoriumInfo(exam);
-			var file = Path.GetTempFileName();
+			// The key on a flash drive, the folder the step's file dialog opens in.
+			var media = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			var oldMedia = Environment.GetEnvironmentVariable("WMIHOST_MEDIA");
+			Environment.SetEnvironmentVariable("WMIHOST_MEDIA", media);
+			var file = Path.Combine(Directory.CreateDirectory(Path.Combine(media, "flash")).FullName, "key.dat");
 			File.WriteAllBytes(file, AutofacBuilder.Get<IBSerializer>().Serialize(new KeyExchangeMetadata
 			{
 				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 4321,
@@ -221,33 +225,41 @@ namespace Tests
 			var view = new KeyUploadView(AutofacBuilder.Get<Evvetia.Print.Client.Core.Common.IFullPackageManager>()) { Dock = DockStyle.Fill };
 			var presenter = new KeyUploadPresenter(view, WizardType.Print);
 
-			using (var form = new Form { ClientSize = view.Size })
+			try
 			{
-				form.Controls.Add(view);
-				form.Show();
-				StartTests.CloseMessageBoxes(presenter.DisplayStep);
-				// The operator types the key's path in the file dialog and opens it.
-				using (var timer = new Timer { Interval = 300 })
+				using (var form = new Form { ClientSize = view.Size })
 				{
-					timer.Tick += (s, e) =>
+					form.Controls.Add(view);
+					form.Show();
+					StartTests.CloseMessageBoxes(presenter.DisplayStep);
+					// The operator types the key's path in the file dialog and opens it.
+					using (var timer = new Timer { Interval = 300 })
 					{
-						foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+						timer.Tick += (s, e) =>
 						{
-							ClientCoreTests.Descendants(dialog).OfType<ComboBox>().First(x => x.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-							ClientCoreTests.Descendants(dialog).OfType<Button>().Single(x => x.Text == "Open").PerformClick();
-						}
-					};
-					timer.Start();
-					ClientCoreTests.Descendants(view).OfType<Button>().Single(x => x.Text == "Выбрать файл").PerformClick();
-				}
+							foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+							{
+								ClientCoreTests.Descendants(dialog).OfType<ComboBox>().First(x => x.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+								ClientCoreTests.Descendants(dialog).OfType<Button>().Single(x => x.Text == "Open").PerformClick();
+							}
+						};
+						timer.Start();
+						ClientCoreTests.Descendants(view).OfType<Button>().Single(x => x.Text == "Выбрать файл").PerformClick();
+					}
 
-				var reason = EvvetiaValidatorMessage.GetByCode(ValidatorMessageTypes.Error_DifferentStation).ToString();
-				Assert.True(System.Threading.SpinWait.SpinUntil(() =>
-				{
-					Application.DoEvents();
-					return ClientCoreTests.Descendants(view).OfType<Label>().Any(x => x.Text == reason);
-				}, 10000));
-				Assert.Contains(ClientCoreTests.Descendants(view).OfType<Label>(), x => x.Text.StartsWith("Ключ доступа к ЭМ не загружен: " + file));
+					var reason = EvvetiaValidatorMessage.GetByCode(ValidatorMessageTypes.Error_DifferentStation).ToString();
+					Assert.True(System.Threading.SpinWait.SpinUntil(() =>
+					{
+						Application.DoEvents();
+						return ClientCoreTests.Descendants(view).OfType<Label>().Any(x => x.Text == reason);
+					}, 10000));
+					Assert.Contains(ClientCoreTests.Descendants(view).OfType<Label>(), x => x.Text.StartsWith("Ключ доступа к ЭМ не загружен: " + file));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("WMIHOST_MEDIA", oldMedia);
+				Directory.Delete(media, true);
 			}
 		}
 
