@@ -104,7 +104,7 @@ namespace Tests
 		{
 			var scheduled = AutofacBuilder.Get<ExamRepository>().GetAllExams().First();
 			var exam = new ExamInfo(scheduled.WaveCode, scheduled.SubjectCode, scheduled.ExamGlobalId);
-			exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
+			exam.AuditoriumInfo = new AuditoriumInfo { ExamInfoId = exam.Key, RegionCode = 77, MsuCode = 5, StationCode = 1234, AuditoriumCode = 12, PositionNumber = 1 };
 			Events.SaveAuditoriumInfo(exam);
 		}
 
@@ -249,6 +249,33 @@ namespace Tests
 					Assert.Same(form, step.CurrentView.FindForm());
 					Assert.Contains(All(form), x => x is Label && x.Text == step.StepName);
 				}
+			}
+		}
+
+		[Fact]
+		public void BackFromTheEquipmentStepWithChecksMissingLeavesNextWorkingOnTheRoomStep()
+		{
+			PrepareExam();
+			var navigator = AutofacBuilder.Get<IWizardStepsBuilder>().Navigator;
+
+			using (var form = new WizardForm())
+			{
+				form.Start(navigator);
+				form.Show();
+				var buttons = ClientCoreTests.Descendants(form).OfType<Button>().ToList();
+				var next = buttons.Single(x => x.Text == "Далее >");
+				var back = buttons.Single(x => x.Text == "< Назад");
+				CloseMessageBoxes(next.PerformClick);
+				var equipment = navigator.Current;
+				Assert.IsType<CheckRequirementsPresenter>(equipment);
+				// No check has run on the new exam: the equipment step shows it is not complete.
+				Assert.False(next.Enabled);
+
+				CloseMessageBoxes(back.PerformClick);
+				Assert.IsType<AuditoriumInfoPresenter>(navigator.Current);
+				Assert.True(next.Enabled);
+				CloseMessageBoxes(next.PerformClick);
+				Assert.Same(equipment, navigator.Current);
 			}
 		}
 

@@ -104,6 +104,8 @@ namespace Evvetia.Print.Client.Core.Wizard
 				_lblStep.Text = step.StepName;
 				_lblDescription.Text = step.Description;
 				_btnBack.Visible = _btnNext.Visible = step.WizardButtonsIsVisible;
+				// A step that keeps no state of its own goes on by its TryToNext; the others set theirs as they fill.
+				_btnNext.Enabled = true;
 				_lblPrinter.Visible = step.ShowActivePrinter;
 				_lblPrinter.Text = "Принтер: " + AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter();
 				Core.Loggers.Events.SaveCurrentWizardStep(step.GetType().FullName);

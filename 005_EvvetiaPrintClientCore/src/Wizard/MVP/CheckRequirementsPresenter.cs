@@ -79,6 +79,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 			RefreshFullPackage();
 			View.SetListeningEnable(Events.UseListening());
 			View.RefresListeningState(Events.GetExamInfo());
+			View.RefreshVerification();
 		}
 
 		/// <summary>
