@@ -187,9 +187,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             else if (state == PrintEvvetiaState.Breaked)
             {
                 Logger.LoggerState(this, "ViewOnOnBreakPrint () - ", true, "Печать прервана");
-                // A document only peeked from the queue has no record yet; looking it up would
-                // create one and so count it as used, and no later reading would offer it again.
-                if (_currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
+                if (CurrentHasRecord())
                 {
                     var info = Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, _currentEvvetia.EvvetiaName);
                     // A document that failed while printing loses its in-progress picture so it is
@@ -216,7 +214,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             else if (state == PrintEvvetiaState.Paused)
             {
                 Logger.LoggerState(this, "ViewOnOnBreakPrint () - ", true, "Печать остановлена");
-                if (_currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
+                if (CurrentHasRecord())
                 {
                     var info = Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, _currentEvvetia.EvvetiaName);
                     if (info != null)
@@ -230,6 +228,16 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
                 RefreshEvvetiaCounts();
             }
+        }
+
+        /// <summary>
+        /// Whether the current document has a record. One only peeked from the queue has none yet;
+        /// looking it up would create one and so count it as used, and no later reading would offer
+        /// it again.
+        /// </summary>
+        private bool CurrentHasRecord()
+        {
+            return _currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName);
         }
 
         /// <summary>
@@ -552,7 +560,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                     {
                         // A document taken but not sent when the disc changed goes back to the
                         // queue: its record keeps it out of the new reading, and it is still owed.
-                        if (_newDisk && !_sendToPrinter && _currentEvvetia != null && Events.GetKimsProcessedExam().Contains(_currentEvvetia.EvvetiaName))
+                        if (_newDisk && !_sendToPrinter && CurrentHasRecord())
                         {
                             _reactiveRead.Add(_currentEvvetia);
                         }
