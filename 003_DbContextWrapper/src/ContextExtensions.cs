@@ -33,9 +33,9 @@ namespace DbContextWrapper
                 if (ctx.Database.Connection is SqlCeConnection)
                 {
                     ctx.Set<U>().AddRange(entity);
-                    // The returned task is not awaited, so the save runs after this method returns
-                    // and any failure never reaches the catch below.
-                    ctx.SaveChangesAsync();
+                    // The save completes before this method returns, so any failure reaches the
+                    // catch below.
+                    ctx.SaveChanges();
                 }
                 else
                 {
