@@ -60,7 +60,7 @@ namespace Evvetia.Print.Client.Core.Common
 				{
 					foreach (var path in pathes)
 					{
-						File.Delete(path);
+						RemovePack(path);
 					}
 				}
 				if (Directory.Exists(TempPackageFolder))
