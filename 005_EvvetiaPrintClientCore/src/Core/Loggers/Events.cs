@@ -140,7 +140,7 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 
 		public static bool? IsCryptoInstalled
 		{
-			get { return CurrentExam.CryptoInstalled; }
+			get { return CurrentExam?.CryptoInstalled; }
 			set
 			{
 				if (CurrentExam != null)
@@ -183,7 +183,7 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 		public static ExamInfo ResetCspContainer(ExamInfo exam)
 		{
 			CurrentExam = AutofacBuilder.Get<ExamInfoRepository>()
-				.SetCspContainer(CurrentExam, null, false);
+				.SetCspContainer(exam, null, false);
 			return CurrentExam;
 		}
 
@@ -276,7 +276,7 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 					.SetSymmetricKey(CurrentExam, key, fileName);
 			}
 
-			if (fileName == null)
+			if (fileName != null)
 				AutofacBuilder.Get<LoggerLournalRepository>().Add(LoggerLournal.Set(ActionEnum.FixedGetKeyFromServiceportal,
 					$"Успешно загружен ключ для экзамена {CurrentExam}\n Имя файла ключа {fileName} "));
 			else
