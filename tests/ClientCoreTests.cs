@@ -183,6 +183,24 @@ namespace Tests
 			Assert.Equal(PrintDocumentStatus.NotConfirmed, done.PrintDocumentStatus);
 			Assert.Equal("R5", Events.GetPrintDocumentInfo(ActionEnum.PrintEvvetia, "0000005").BlankRegistrationNumber);
 			Assert.DoesNotContain(_fixture.Logger.Errors, e => e.Message.Contains("0000005"));
+
+			// A job the printer refuses is reported as an error, not as sent.
+			done = null;
+			PrintDocumentInfo failed = null;
+			controller.OnPrintError += info => failed = info;
+			controller.InitJob("PDF");
+			System.Diagnostics.Process.Start("cupsreject", "PDF").WaitForExit();
+			try
+			{
+				controller.PrintDocument(Evvetia.Print.PdfHelper.PdfHelper.CreateEmpryDocument(false), "0000006", Guid.NewGuid().ToString(), 2, "value", "hash", null, "R6");
+			}
+			finally
+			{
+				System.Diagnostics.Process.Start("cupsaccept", "PDF").WaitForExit();
+			}
+
+			Assert.Null(done);
+			Assert.NotNull(failed);
 		}
 
 		[Fact]

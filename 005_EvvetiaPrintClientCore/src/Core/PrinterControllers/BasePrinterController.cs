@@ -114,8 +114,8 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
         }
 
         /// <summary>
-        /// A failed send is logged and cancelled, but completion is still raised as NotConfirmed
-        /// and true is returned.
+        /// A failed send is logged, cancelled and reported as an error, and false is returned
+        /// without raising completion.
         /// </summary>
         protected bool PrintDocument(string name)
         {
@@ -128,6 +128,8 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
                 Logger.Error(e);
                 BreakMonitorPrintQueue();
                 Logger.Error($"Документ {Document.DocumentName} отменен, ошибка при отправке");
+                RaiseOnErrorPrint(GetPrintDocumentInfo(ImageType.Failed));
+                return false;
             }
             // The status stays NotConfirmed because the job is not tracked to the physical print
             // here.
