@@ -50,9 +50,9 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
             }
             catch (Exception e)
             {
-                // A failure leaves _job null instead of throwing, and the message names the
-                // configured printer, not printerName.
-                Logger.Error($"Принтер {AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter()} недоступен", false);
+                // A failure leaves _job null instead of throwing, and the message names
+                // printerName.
+                Logger.Error($"Принтер {printerName} недоступен", false);
             }
             if (_job != null)
             {
