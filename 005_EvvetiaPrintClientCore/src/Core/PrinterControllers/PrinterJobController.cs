@@ -36,7 +36,7 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
         {
             if (_documentName.Any(x => x == args.Document))
             {
-                Logger.Info(_documentName + "wmi handle");
+                Logger.Info(string.Join(", ", _documentName) + "wmi handle");
                 _released = true;
                 Thread.Sleep(100);
                 _printerHandler.Set();
@@ -55,10 +55,10 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
             {
                 Thread.Sleep(2000);
                 res = documentName.All(x => WmiService.ExistPrintJob(x));
-                Logger.Info("ExistPrintJob  " + _documentName + " " + res);
+                Logger.Info("ExistPrintJob  " + string.Join(", ", _documentName) + " " + res);
             }
 
-            Logger.Info("ExistPrintJob return " + _documentName + " " + res);
+            Logger.Info("ExistPrintJob return " + string.Join(", ", _documentName) + " " + res);
             return res;
         }
 
@@ -73,13 +73,13 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
                 {
                     while (!_released)
                     {
-                        if (ExistPrintJob(_documentName))
+                        if (_documentName.Any(x => WmiService.ExistPrintJob(x)))
                         {
                             Thread.Sleep(2000);
                         }
                         else
                         {
-                            Logger.Info(_documentName + "wmi handle2");
+                            Logger.Info(string.Join(", ", _documentName) + "wmi handle2");
                             _released = true;
                             _printerHandler.Set();
                             return;
@@ -104,7 +104,7 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
             // The handler is removed here, so Start should run once for each instance.
             AutofacBuilder.Get<IWMIEvents>().OnPrintingChangeStatus -= ReleaseWait;
 
-            Logger.Info(_documentName + " " + _released + "return Value");
+            Logger.Info(string.Join(", ", _documentName) + " " + _released + "return Value");
         }
     }
 }
