@@ -75,7 +75,7 @@ namespace Evvetia.Print.Client.Core.Services
                         Value = Read(_evvetiaPathsEnumerator.Current);
                 }
             }
-            catch (AvailableFreeSpaceException e)
+            catch (Exception e) when (e is AvailableFreeSpaceException || (e is AggregateException && e.GetBaseException() is AvailableFreeSpaceException))
             {
                 Logger.Error(e, true);
                 DialogService.BuilderForm.BuildForm(new EnoughMemoryControl { Dock = System.Windows.Forms.DockStyle.Fill }, "Ошибка", false, null, false).ShowDialog();
