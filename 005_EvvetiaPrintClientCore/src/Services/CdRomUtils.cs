@@ -239,7 +239,8 @@ namespace Evvetia.Print.Client.Core.Services {
             }
 
             // A new list replaces the shared static one before reading starts.
-            _evvetiaOnDisk = new List<string>();
+            var onDisk = new List<string>();
+            _evvetiaOnDisk = onDisk;
             if (IndexPaths.Any()) {
                 try {
                     var cts = new CancellationTokenSource();
@@ -253,7 +254,7 @@ namespace Evvetia.Print.Client.Core.Services {
                                     var fileCnt = new DirectoryInfo(Path.GetDirectoryName(indexPath)).GetFiles("*.*").Select(x => x.Name);
                                     // Only names that are in the index and also present as files
                                     // beside it are kept, each once, even across several drives.
-                                    _evvetiaOnDisk.AddRange(index.Where(x => fileCnt.Contains(x) && (_evvetiaOnDisk == null || !_evvetiaOnDisk.Contains(x))));
+                                    onDisk.AddRange(index.Where(x => fileCnt.Contains(x) && !onDisk.Contains(x)));
                                 }
                             }
                         } catch (Exception e) {
