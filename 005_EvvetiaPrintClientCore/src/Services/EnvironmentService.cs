@@ -64,11 +64,11 @@ namespace Evvetia.Print.Client.Core.Services {
                         break;
                     }
                 case TypeTask.LongTask: {
-                        // A new Thread is foreground by default, so LongTask also keeps the
-                        // process alive.
+                        // A new Thread is foreground by default, so LongTask marks it as
+                        // background to let the process exit.
                         var workerThread = new Thread(() => {
                             action();
-                        });
+                        }) { IsBackground = true };
                         workerThread.Start();
                         break;
                     }
