@@ -115,7 +115,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             {
                 case KeyLoadStatus.Status1:
                     // Several keys may list the same variant number, so duplicates are removed.
-                    result = _fullPackageManager.GetKeys()
+                    result = (_fullPackageManager.GetKeys() ?? new KeyExchange[0])
                         .Where(x => x.PackageNumbers != null)
                         .SelectMany(x => x.PackageNumbers)
                         .Select(x => x.EvvetiaNumber).Distinct().ToList();
@@ -409,7 +409,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             switch (keyLoadStatus)
             {
                 case KeyLoadStatus.Status1:
-                    diskKims = _fullPackageManager.GetKeys()
+                    diskKims = (_fullPackageManager.GetKeys() ?? new KeyExchange[0])
                         .Where(x => x.PackageNumbers != null)
                         .SelectMany(x => x.PackageNumbers)
                         .GroupBy(x => x.EvvetiaNumber).Select(x => x.FirstOrDefault().EvvetiaNumber).ToList();
