@@ -34,8 +34,8 @@ namespace Evvetia.Print.Client.Core.Services
                     new CdDataReader(
                         files
                             .Except(except)
-                            .Take(count)
-                            .Where(x => !string.IsNullOrEmpty(Path.GetFileName(x))));
+                            .Where(x => !string.IsNullOrEmpty(Path.GetFileName(x)))
+                            .Take(count));
             }
             catch (CdRomNotFoundException e)
             {
