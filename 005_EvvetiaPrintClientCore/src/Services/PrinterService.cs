@@ -435,6 +435,8 @@ namespace Evvetia.Print.Client.Core.Services
 			catch (Exception ex)
 			{
 				_logger.Error(ex);
+				OnEvvetiaProtokolPrintError(
+					$"Печать выполнена с ошибками:\n\r{ex.Message}");
 			}
 		}
 
