@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using Evvetia.Common.AutofacImpl;
+using Evvetia.Common.Infrastructure;
 using Microsoft.Win32;
 
 namespace Evvetia.Print.Client.Core.Services
@@ -18,12 +20,13 @@ namespace Evvetia.Print.Client.Core.Services
 
             try
             {
-                RegistryKey sourceCode = Microsoft.Win32.Registry.LocalMachine
-                    .OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                sourceCode = sourceCode.CreateSubKey(examType, RegistryKeyPermissionCheck.Default);
-                sourceCode = sourceCode.CreateSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00"));
+                // Opened read-only, so an ordinary user can read them; a key not yet written reads as empty.
+                using (RegistryKey software = Microsoft.Win32.Registry.LocalMachine
+                    .OpenSubKey("Software"))
+                using (RegistryKey examKey = software.OpenSubKey(examType))
+                using (RegistryKey sourceCode = examKey?.OpenSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00")))
 
-                foreach (var name in sourceCode.GetValueNames())
+                foreach (var name in sourceCode?.GetValueNames() ?? new string[0])
                 {
                     var readEvvetia = sourceCode.GetValue(name);
                     if (readEvvetia != null)
@@ -43,23 +46,23 @@ namespace Evvetia.Print.Client.Core.Services
         {
             try
             {
-                Registry.LocalMachine.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree)
-                    .CreateSubKey(examType, RegistryKeyPermissionCheck.ReadWriteSubTree)
-                    .CreateSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00"))
-                    .SetValue(Guid.NewGuid().ToString(), Encrypt(evvetia));
+                using (RegistryKey software = Registry.LocalMachine.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey examKey = software.CreateSubKey(examType, RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey dataKey = examKey.CreateSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00")))
+                    dataKey.SetValue(Guid.NewGuid().ToString(), Encrypt(evvetia));
             }
-            catch (Exception)
-            { }
+            catch (Exception e)
+            { AutofacBuilder.Get<ILogger>().Error(e); }
         }
 
         public static void RemoveEvvetia(string removekim, int waveCode, DateTime examDate, string examType)
         {
             try
             {
-                RegistryKey sourceCode = Microsoft.Win32.Registry.LocalMachine
-                    .OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                sourceCode = sourceCode.CreateSubKey(examType, RegistryKeyPermissionCheck.Default);
-                sourceCode = sourceCode.CreateSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00"));
+                using (RegistryKey software = Microsoft.Win32.Registry.LocalMachine
+                    .OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey examKey = software.CreateSubKey(examType, RegistryKeyPermissionCheck.Default))
+                using (RegistryKey sourceCode = examKey.CreateSubKey("Data" + examDate.ToString("yy") + waveCode.ToString("00")))
                 foreach (var name in sourceCode.GetValueNames())
                 {
                     var readEvvetia = sourceCode.GetValue(name);
@@ -67,8 +70,8 @@ namespace Evvetia.Print.Client.Core.Services
                         sourceCode.DeleteValue(name, false);
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception e)
+            { AutofacBuilder.Get<ILogger>().Error(e); }
         }
 
         private static byte[] Encrypt(string value)
