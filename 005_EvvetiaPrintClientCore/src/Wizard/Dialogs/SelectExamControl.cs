@@ -130,6 +130,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 		/// </summary>
 		private void LoadExams()
         {
+	        foreach (var oldItem in container.Controls.Cast<Control>().ToArray())
+		        oldItem.Dispose();
 	        container.Controls.Clear();
 	
 	        var controlItems = new List<ExamItem>();
@@ -231,14 +233,14 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 
 		private void VersionPrint_DoubleClick(object sender, EventArgs e)
 		{
-			var typeform = new VersionForm();
-            typeform.ShowDialog();
+			using (var typeform = new VersionForm())
+				typeform.ShowDialog();
 		}
 
         private void VersionPrint_DoubleClick(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            var typeform = new VersionForm();
-            typeform.ShowDialog();
+            using (var typeform = new VersionForm())
+                typeform.ShowDialog();
         }
 
         private void linkLog_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -271,13 +273,15 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 				AutofacBuilder.Get<IBSerializer>(),
 				AutofacBuilder.Get<IStationInfoUiManager>()) { Dock = DockStyle.Fill };
             
-			var form = BuilderForm.BuildForm(stationInfoCtrl, formArg);
-			form.AutoSize = true;
-			form.ShowInTaskbar = true;
-			form.Icon = ParentForm?.Icon;
-			form.ShowIcon = true;
-			form.Owner = ParentForm;
-			form.ShowDialog(ParentForm);
+			using (var form = BuilderForm.BuildForm(stationInfoCtrl, formArg))
+			{
+				form.AutoSize = true;
+				form.ShowInTaskbar = true;
+				form.Icon = ParentForm?.Icon;
+				form.ShowIcon = true;
+				form.Owner = ParentForm;
+				form.ShowDialog(ParentForm);
+			}
 
 			return UpdateStationInfo();
 		}
