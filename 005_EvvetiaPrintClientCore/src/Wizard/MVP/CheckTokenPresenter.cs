@@ -204,10 +204,12 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                 CheckVoiceEvvetia(evvetia, ei);
 
                 // The continuation runs after this method has returned, so exceptions inside it
-                // are not caught by the surrounding try; they stay on the task.
+                // are not caught by the surrounding try; the continuation logs them itself.
                 new CryptoServiceCover(CurrentView).DescriptAsync(evvetia, isLisenning: true)
                     .ContinueWith(task1 =>
                 {
+                    try
+                    {
                     byte[] fileContent = task1.Result;
 
                     // Decryption counts as failed when there is no content or when its first four
@@ -263,6 +265,11 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                     // a decrypted file.
                     View.SkipPrintVisible(true);
                     View.SaveOggVisible(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Error(ex);
+                    }
                 });
 
             }
