@@ -23,19 +23,22 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
         {
             // On exit the stop flag is set before the wait is signalled, so the ticker wakes up
             // and skips ShowAdditional.
-            AutofacBuilder.Get<IApp>().OnExit += () =>
-            {
-                _stopTimer = true;
-                _waitHandler.Set();
-            };
+            AutofacBuilder.Get<IApp>().OnExit += OnAppExit;
 
             TaskPool.WorkItem(RunTicker);
+        }
+
+        private void OnAppExit()
+        {
+            _stopTimer = true;
+            _waitHandler.Set();
         }
 
         public void RunTicker()
         {
             // Waits up to 7 seconds, ending early only when the exit signal is set.
             _waitHandler.WaitEvent(TimeSpan.FromSeconds(7));
+            AutofacBuilder.Get<IApp>().OnExit -= OnAppExit;
             if (!_stopTimer)
             {
                 View.ShowAdditional();
