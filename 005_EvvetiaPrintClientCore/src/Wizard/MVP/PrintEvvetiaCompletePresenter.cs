@@ -50,9 +50,16 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             View.SetVisibleListening(Events.UseListening());
             View.SetScanVisible(Events.IsScanAllowed());
 
-            // async void: an exception thrown here is not caught by any caller, unlike the scan
-            // handler, which wraps the same call.
-            await UpdateScanExam();
+            // async void: an exception thrown here is not caught by any caller, so it is logged
+            // here, as the scan handler does for the same call.
+            try
+            {
+                await UpdateScanExam();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, true);
+            }
         }
 
         public PrintEvvetiaCompletePresenter(Type form, WizardType wizardType)
