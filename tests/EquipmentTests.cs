@@ -254,6 +254,46 @@ namespace Tests
 			Assert.Equal(0, PrintQueue.Instance.CountItem);
 		}
 
+		[Fact]
+		public void PrinterGoneBetweenVariantsIsReportedAndPrintingStopsWhenTheOperatorDoesNotGoOn()
+		{
+			var exam = NewExam(SourceType.Cd);
+			Events.ParticipantsCount = 1;
+			// A number of its own: the variant taken stays recorded on this room's exam.
+			var number = (Guid.NewGuid().GetHashCode() & 0xFFFFFF).ToString();
+			var disc = Medium("cdrom");
+			File.WriteAllBytes(Path.Combine(disc, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
+			File.WriteAllLines(Path.Combine(disc, "index"), new[] { number + ".dat" });
+			var key = new KeyExchangeMetadata
+			{
+				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
+				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = new[] { new KeyPackageNumber { EvvetiaNumber = number } } } }
+			};
+			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
+			// The print loops of the other tests' presenters wait on the shared handle: this one gets its own.
+			typeof(PrintEvvetiaPresenter).GetField("_printerHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Evvetia.Common.Helper.EventHandleLock());
+			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
+			var view = (PrintEvvetiaView)presenter.View;
+			PrintQueue.Instance.Clear();
+			AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>().Start(1);
+			Assert.True(Wait(() => PrintQueue.Instance.CountItem == 1));
+			// Printing started on the printer, which is gone when the variant is to be sent.
+			typeof(PrintEvvetiaPresenter).GetField("_printEvvetiaController", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, new Evvetia.Print.Client.Core.Core.PrinterControllers.PrintEvvetiaController("PDF"));
+			exam.SelectedPrinter = "Removed";
+
+			using (var form = new Form { ClientSize = view.Size })
+			{
+				form.Controls.Add(view);
+				form.Show();
+				// «Вы хотите продолжить печать?» answered No.
+				Assert.True(ClientCoreTests.Answer("No", () =>
+				{
+					view.SwithPrintMode(PrintEvvetiaState.Printing);
+					return Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Breaked);
+				}));
+			}
+		}
+
 		/// <summary>A new exam of the schedule in the room the tests use, made current.</summary>
 		private static ExamInfo NewExam(SourceType source)
 		{

@@ -586,6 +586,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                         if (!_currentEvvetia.VariantNotFound && !File.Exists(_currentEvvetia.DiskPathEvvetia))
                         {
                             _reactiveRead.Clear();
+                            planToGetNext = true;
+                            _sendToPrinter = true;
                             continue;
                         }
 
@@ -688,10 +690,9 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
                     // The printer is looked up again for every job, so a printer changed while
                     // paused is used for the next document.
-                    _printEvvetiaController.InitJob(AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter(true));
-
                     try
                     {
+                        _printEvvetiaController.InitJob(AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter(true));
                         if (_currentEvvetia != null)
                         {
                             View.Utils.Refresh();
@@ -757,7 +758,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                         if (this._currentEvvetia != null && TryBreakPrintOnError(_currentEvvetia.EvvetiaName, msg))
                         {
                             AutofacBuilder.Get<LoggerLournalRepository>().Add(LoggerLournal.Set(ActionEnum.PrintIsBreaked, "Принтер недоступен"));
-
+                            View.SwithPrintMode(PrintEvvetiaState.Breaked);
                             Logger.Error("Принтер недоступен", false);
                         }
                     }
