@@ -344,10 +344,12 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 
         private void llSkipPrinting_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            var dlg = new ListeningForceRequestForm();
-            // Audio playback is reached without printing only when the dialog returns OK.
-            if (dlg.ShowDialog(this) == DialogResult.OK)
-                OnGoToListening();
+            using (var dlg = new ListeningForceRequestForm())
+            {
+                // Audio playback is reached without printing only when the dialog returns OK.
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    OnGoToListening();
+            }
         }
 
         private void btnDecriptListening_Click(object sender, EventArgs e)
