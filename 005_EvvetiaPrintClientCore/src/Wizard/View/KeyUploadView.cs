@@ -232,7 +232,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     var examInfo = Core.Loggers.Events.GetExamInfo();
                     // This syncs the reserve-station box to the auditorium the key belongs to.
                     // Listeners are told only when the value actually changes.
-                    if (examInfo != null && this.tb_AuditoriumCode.Value != examInfo.AuditoriumInfo.AuditoriumCode)
+                    if (examInfo != null && examInfo.AuditoriumInfo != null && this.tb_AuditoriumCode.Value != examInfo.AuditoriumInfo.AuditoriumCode)
                     {
                         this.tb_AuditoriumCode.Value = examInfo.AuditoriumInfo.AuditoriumCode;
                         this.OnAuditoriumCodeChanged(this.tb_AuditoriumCode.Value);
