@@ -43,7 +43,10 @@ namespace Evvetia.Print.Client.Core.Wizard.Controls
         {
             this.BeginInvoke(() =>
             {
+                var removed = container.Controls.Cast<Control>().ToArray();
                 container.Controls.Clear();
+                foreach (var control in removed)
+                    control.Dispose();
                 foreach (var info in printings)
                     UpdateItem(info, refreshStatistic);
             });
