@@ -281,8 +281,9 @@ namespace Evvetia.Print.Client.Core.Wizard.View
             this.DoInvoke(() =>
             {
                     var validateEvvetiaOnCd = new CheckEvvetiaOnCdControl(evvetiaName) { Dock = DockStyle.Fill };
-                var f = UICommon.DialogService.BuilderForm.BuildForm(validateEvvetiaOnCd, "Чтение ЭМ", true);
-                result = f.ShowDialog(this);
+                using (validateEvvetiaOnCd)
+                using (var f = UICommon.DialogService.BuilderForm.BuildForm(validateEvvetiaOnCd, "Чтение ЭМ", true))
+                    result = f.ShowDialog(this);
             });
             return result;
         }
@@ -410,8 +411,8 @@ namespace Evvetia.Print.Client.Core.Wizard.View
             var dr = DialogResult.Yes;
             this.DoInvoke(() =>
             {
-                EvvetiaErrorForm ker = new EvvetiaErrorForm(title, redText, headerText, text);
-                dr = ker.ShowDialog(this);
+                using (EvvetiaErrorForm ker = new EvvetiaErrorForm(title, redText, headerText, text))
+                    dr = ker.ShowDialog(this);
             });
             return dr;
         }
