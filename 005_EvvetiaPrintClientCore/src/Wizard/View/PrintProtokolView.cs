@@ -224,7 +224,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				ExamInfo exam = Core.Loggers.Events.GetExamInfo();
 				IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
 				ExamView scanExam = await examService.GetExamAsync(exam.WaveCode, exam.SubjectCode, exam.ExamDateDate);
-				Auditory auditory = await examService.GetAuditoryAsync(scanExam.Id, exam.AuditoriumInfo.AuditoriumCode);
+				Auditory auditory = (scanExam == null) ? null : await examService.GetAuditoryAsync(scanExam.Id, exam.AuditoriumInfo.AuditoriumCode);
 				EndExamReason reason;
 				// No auditory gives Blank. An auditory with zero scanned items needs an
 				// operator-chosen reason, and cancelling that dialog aborts the whole print.
@@ -247,7 +247,10 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 				{
 					reason = EndExamReason.Normal;
 				}
-				await examService.EndExamAsync(scanExam, reason);
+				if (scanExam != null)
+				{
+					await examService.EndExamAsync(scanExam, reason);
+				}
 			}
 			string printer = Core.Loggers.Events.GetExamInfo().SelectedPrinter;
 			// The selected printer must be non-empty and exactly equal, case included, to one of
