@@ -119,7 +119,7 @@ namespace Evvetia.Print.Datasource.Data
         /// Информация о каждой печати
         /// </summary>
         [NotMapped]
-        public List<PrintDocumentInfo> SuccessPrintings => Printings.Where(c=>c.PrintDocumentStatus ==PrintDocumentStatus.Success).ToList();
+        public List<PrintDocumentInfo> SuccessPrintings => Printings?.Where(c=>c.PrintDocumentStatus ==PrintDocumentStatus.Success).ToList() ?? new List<PrintDocumentInfo>();
 
         /// <summary>
         /// Число бумаг формата А4 для 15 вариантов КИМ
