@@ -86,19 +86,9 @@ namespace Evvetia.Print.Datasource
         {
             Database.Delete();
 
-            using (var ctx = new EFDbContext())
-            {
-                var dbScheme = ctx.Database;
-                try
-                {
-                    // A failure to create the database is swallowed, so the caller cannot tell an
-                    // empty new database from a missing one.
-                    dbScheme.Create();
-                }
-                catch (Exception)
-                {
-                }
-            }
+            // A failure to create the database is passed on to the caller, so an
+            // empty new database can be told from a missing one.
+            Database.Create();
         }
     }
 }
