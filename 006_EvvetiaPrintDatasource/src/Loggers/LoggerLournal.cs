@@ -40,12 +40,12 @@ namespace Evvetia.Print.Datasource.Loggers
         }
 
         /// <summary>
-        /// Throws NullReferenceException when content is null; pass a string to use the string
+        /// Leaves Content null when content is null; pass a string to use the string
         /// overload instead.
         /// </summary>
         public LoggerLournal(ActionEnum action, object content) : this(action)
         {
-            Content = content.ToString();
+            Content = content?.ToString();
         }
 
         public static LoggerLournal Set(ActionEnum action) => new LoggerLournal(action);
