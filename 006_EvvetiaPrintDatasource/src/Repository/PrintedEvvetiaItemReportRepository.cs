@@ -36,7 +36,10 @@ namespace Evvetia.Print.Datasource.Repository
                     return;
 
                 // The report is linked through the exam's protocol data. If the exam has no
-                // EvvetiaProtokolData, this line throws a NullReferenceException.
+                // EvvetiaProtokolData, nothing is saved.
+                if (null == exam.EvvetiaProtokolData)
+                    return;
+
                 report.EvvetiaProtocolDataKey = exam.EvvetiaProtokolData.ExamInfoId;
                 c.PrintedEvvetiaItemReports.AddOrUpdate(r => r.Key, report);
                 c.SaveChanges();
