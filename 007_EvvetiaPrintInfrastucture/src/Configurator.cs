@@ -327,12 +327,19 @@ namespace Evvetia.Print.Infrastucture
                 var dbi = CommonServiceLocator.ServiceLocator.Current.GetInstance<ScanDbInitializer>() ;
                 
                 Database.SetInitializer<ScanDb>(dbi);
-                dbi.InitializeDatabase(new ScanDb());
+                using (var scanDb = new ScanDb())
+                {
+                    dbi.InitializeDatabase(scanDb);
+                }
 
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                if (AutofacBuilder.IsRegistered<ILogger>())
+                {
+                    AutofacBuilder.Get<ILogger>()?.Error("Ошибка инициализации БД.", ex);
+                }
                 return false;
             }
         }
@@ -371,7 +378,10 @@ namespace Evvetia.Print.Infrastucture
 
                 var database = new CustomMigrateDatabaseToLatestVersion();
                 Database.SetInitializer(database);
-                database.InitializeDatabase(new EFDbContext(ConnectionStringBuilder.Build()));
+                using (var context = new EFDbContext(ConnectionStringBuilder.Build()))
+                {
+                    database.InitializeDatabase(context);
+                }
                 return true;
             }
             catch (Exception ex)
