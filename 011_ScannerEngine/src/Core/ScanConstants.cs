@@ -57,9 +57,9 @@ namespace Scanner.Engine.Core
 
             if (x.BlankNumber == 0 || y.BlankNumber == 0)
             {
-                // Negated so that the 0 side compares as greater-first, placing zeros ahead of any
+                // The 0 side compares as less, placing zeros ahead of any
                 // positive number.
-                return x.BlankNumber.CompareTo(y.BlankNumber) * -1;
+                return x.BlankNumber.CompareTo(y.BlankNumber);
             }
 
             return x.BlankNumber.CompareTo(y.BlankNumber);
