@@ -149,6 +149,9 @@ namespace Tests
 			Assert.NotNull(read.PackageDateTime);
 			Assert.True(new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
 			Assert.Throws<InvalidOperationException>(() => service.Save(file, new Station { Region = 50 }, exam.Id));
+			// The refused file leaves the stored package as it was.
+			Assert.Equal(saved.Md5, service.Get().Result.Md5);
+			Assert.True(new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
 		}
 
 		[Fact]

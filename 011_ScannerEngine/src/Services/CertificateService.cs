@@ -35,35 +35,11 @@ namespace Scanner.Engine.Services
         {
             try
             {
-                // удаляем старый пакет
                 Scanner.Core.Entities.CertPackage dbPackage = null;
-                // The old package is removed and saved before the new file is parsed. If parsing
-                // or hashing then fails, the station is left with no package and the given exam's
-                // checklist shows it as not loaded.
-                _scanDb.Execute(c =>
-                {
-                    dbPackage = c.CertificatePackages.Include(p => p.Certificates).FirstOrDefault();
-                    if (dbPackage != null)
-                    {
-                        c.CertificatePackages.Remove(dbPackage);
-                        // Only the given exam's checklist is cleared here, but after a successful
-                        // load every checklist is set to loaded.
-                        if (examId != null)
-                        {
-                            var checkList = c.ExamCheckList.FirstOrDefault(l => l.ExamId == examId);
-                            if (checkList != null)
-                            {
-                                checkList.CertificatePackageLoaded = false;
-                            }
-                        }
+                // The old package is removed only after the new file is parsed and hashed, and in
+                // the same save that adds the new package.
 
-                        c.SaveChanges();
-                    }
-                });
-
-
-                // The station region is checked only after the old package has been deleted, so a
-                // call with no region still removes the stored package.
+                // The station region is checked before anything in the database is changed.
                 if (station?.Region == null)
                     throw new InvalidOperationException("Не указаны данные станции.");
                 // загружаем сертификаты из файла
@@ -86,6 +62,23 @@ namespace Scanner.Engine.Services
 
                 _scanDb.Execute(c =>
                 {
+                    // удаляем старый пакет
+                    var oldPackage = c.CertificatePackages.Include(p => p.Certificates).FirstOrDefault();
+                    if (oldPackage != null)
+                    {
+                        c.CertificatePackages.Remove(oldPackage);
+                        // Only the given exam's checklist is cleared here, but after a successful
+                        // load every checklist is set to loaded.
+                        if (examId != null)
+                        {
+                            var checkList = c.ExamCheckList.FirstOrDefault(l => l.ExamId == examId);
+                            if (checkList != null)
+                            {
+                                checkList.CertificatePackageLoaded = false;
+                            }
+                        }
+                    }
+
                     c.CertificatePackages.Add(dbPackage);
                     // The package is saved first, and the checklists are flagged in a second save.
                     // A failure between the two leaves a stored package with its checklists not
