@@ -255,7 +255,8 @@ namespace Scanner.Engine.Services
             }
 
             // The statistics are written in a separate save after the numbers are flagged.
-            await WriteStatistic(dbo2Key, nums);
+            if (dbo2Key != null)
+                await WriteStatistic(dbo2Key, nums);
         }
 
 
