@@ -44,10 +44,13 @@ namespace Scanner.Engine.Services
             var nums = new List<string>();
             try
             {
-                using (var regLm = Registry.LocalMachine.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (var regLm = Registry.LocalMachine.OpenSubKey("Software"))
                 {
-                    // CreateSubKey also creates the key on first read, which needs write access.
-                    var key = regLm.CreateSubKey("EPS2", RegistryKeyPermissionCheck.Default);
+                    // OpenSubKey opens the key read-only and returns null until the first write creates it.
+                    using (var key = regLm.OpenSubKey("EPS2"))
+                    {
+                    if (key == null)
+                        return Enumerable.Empty<string>();
                     var values = key.GetValueNames();
 
                     foreach (var valueName in values)
@@ -56,15 +59,22 @@ namespace Scanner.Engine.Services
                         if (val != null)
                         {
                             // A value that is not a byte array is passed as null to the
-                            // serializer. Any resulting exception makes the whole read return
-                            // empty.
-                            var serialized = _serializer.Deserialize<string[]>(val as byte[]);
-                            nums.AddRange(serialized);
+                            // serializer. A value that cannot be read this way is skipped.
+                            try
+                            {
+                                var serialized = _serializer.Deserialize<string[]>(val as byte[]);
+                                nums.AddRange(serialized);
+                            }
+                            catch (Exception)
+                            {
+                                // skip this value
+                            }
                         }
                         
                     }
                     
                     key.Close();
+                    }
 
                 }
             }
