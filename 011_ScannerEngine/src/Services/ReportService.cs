@@ -149,7 +149,7 @@ namespace Scanner.Engine.Services
             var checkList = await _checkRequirementsService.GetCheckList(exam.Id);
             var act = new ActScannerReport
             {
-                CertificateInfo = new CertificateInfo()
+                CertificateInfo = checkList == null ? new CertificateInfo() : new CertificateInfo()
                 {
                     RegNumber = checkList.RegNumber,
                     SerialNumber = checkList.SerialNumber,
