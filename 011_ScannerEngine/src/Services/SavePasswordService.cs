@@ -52,7 +52,7 @@ namespace Scanner.Engine.Services
             {
                 // A subject passes only when both types occur among its passwords; duplicates are
                 // folded by Distinct before the set comparison.
-                var allExists = validatedType.IsCollectionsEquals(s.Select(x => x.Type).Distinct());
+                var allExists = validatedType.IsCollectionsEquals(s.Select(x => x.Type.ToUpper()).Distinct());
 
                 if (!allExists)
                 {
