@@ -199,9 +199,8 @@ namespace Evvetia.Print.Client.Core.Services
 
 					_configurator.Application.Owner.DoInvoke(() =>
 					{
-						var form = new ContinueRetryForm(title, message, SystemIcons.Warning);
-
-						result = form.ShowDialog(_configurator.Application.Owner) == DialogResult.Retry;
+						using (var form = new ContinueRetryForm(title, message, SystemIcons.Warning))
+							result = form.ShowDialog(_configurator.Application.Owner) == DialogResult.Retry;
 					});
 
 					return result;
@@ -270,9 +269,8 @@ namespace Evvetia.Print.Client.Core.Services
 
 					_configurator.Application.Owner.DoInvoke(() =>
 					{
-						var form = new ContinueRetryForm(title, message, SystemIcons.Warning);
-
-						result = form.ShowDialog(_configurator.Application.Owner) == DialogResult.Retry;
+						using (var form = new ContinueRetryForm(title, message, SystemIcons.Warning))
+							result = form.ShowDialog(_configurator.Application.Owner) == DialogResult.Retry;
 					});
 
 					return result;

@@ -234,8 +234,8 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
                 var control = _configurator.Application.Owner;
                 control.DoInvoke((() =>
                 {
-                    var form = new ContinueRetryForm(title, message, System.Drawing.SystemIcons.Warning);
-                    result = form.ShowDialog(_configurator.Application.Owner) == System.Windows.Forms.DialogResult.Retry;
+                    using (var form = new ContinueRetryForm(title, message, System.Drawing.SystemIcons.Warning))
+                        result = form.ShowDialog(_configurator.Application.Owner) == System.Windows.Forms.DialogResult.Retry;
                 }));
                 return result;
             };

@@ -438,8 +438,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                         View as UserControl,
                         () =>
                             {
-                                var ladWindow = new ContinueRetryForm(title, message, SystemIcons.Warning);
-                                result = ladWindow.ShowDialog() == DialogResult.Retry;
+                                using (var ladWindow = new ContinueRetryForm(title, message, SystemIcons.Warning))
+                                    result = ladWindow.ShowDialog() == DialogResult.Retry;
                             });
 
                     return result;
