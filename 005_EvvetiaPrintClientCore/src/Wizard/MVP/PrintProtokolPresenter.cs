@@ -123,7 +123,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
         /// <summary>
         /// The handlers are taken off before they are added, so each click on the same printer
         /// service instance invokes them once. This is async void, so exceptions from the
-        /// exam service calls are not observed by the caller.
+        /// exam service calls are logged here, as no caller observes them.
         /// </summary>
         private async void ViewOnOnPrintProtokol()
         {
@@ -140,8 +140,15 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                 IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
                 // Marking the protocol as saved happens right after printing is requested, without
                 // waiting for the print outcome.
-                Scanner.Engine.Dto.ExamView view = await  examService.GetExamAsync(examInfo.WaveCode, examInfo.SubjectCode, examInfo.ExamDateDate);
-                await examService.SetProtocolWasSaved(view.Id, true);
+                try
+                {
+                    Scanner.Engine.Dto.ExamView view = await  examService.GetExamAsync(examInfo.WaveCode, examInfo.SubjectCode, examInfo.ExamDateDate);
+                    await examService.SetProtocolWasSaved(view.Id, true);
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex, true);
+                }
             }
 
            
