@@ -43,8 +43,8 @@ namespace Evvetia.Print.Client.Core.Common
 			{
 				_confirmDocumentName = info.DocumentName;
 				Logger.Info($"Запрашиваем у пользователя корректность печати кима {info.DocumentName}");
-				var errorpresenter = AutofacBuilder.Get<EvvetiaWindowPresenter>();
-				errorpresenter.SetText($"ЭМ с КИМ №{info.DocumentName} отправлен на печать", "Проверьте качество напечатанного экземпляра ЭМ после завершения печати.\nЭкземпляр напечатан корректно?\n\n",
+				var confirmPresenter = AutofacBuilder.Get<EvvetiaWindowPresenter>();
+				confirmPresenter.SetText($"ЭМ с КИМ №{info.DocumentName} отправлен на печать", "Проверьте качество напечатанного экземпляра ЭМ после завершения печати.\nЭкземпляр напечатан корректно?\n\n",
 					Resources.AdditionalEvvetiaError);
 				
 				// All dialog, status and journal work runs through DoInvoke on the control's
@@ -52,9 +52,9 @@ namespace Evvetia.Print.Client.Core.Common
 				// completes before returning.
 				ctrl.DoInvoke(() =>
 				{
-					result = FormViewer.ShowModal(ctrl, errorpresenter.ViewControl,
+					result = FormViewer.ShowModal(ctrl, confirmPresenter.ViewControl,
 						$"Подтверждение печати  №{info.DocumentName}", null,
-						FormBorderStyle.FixedSingle, errorpresenter.GetSize());
+						FormBorderStyle.FixedSingle, confirmPresenter.GetSize());
 
 				// Any answer other than Yes, including closing the dialog, marks the copy as
 				// rejected (Resend: printed, counted as a failed copy and printed again) and shows
@@ -110,21 +110,21 @@ namespace Evvetia.Print.Client.Core.Common
 
 		public static void LogPrintDone(PrintDocumentInfo info)
 		{
-			var addpi = Events.GetNotCompletedAdditionalPrintInfo();
+			var additionalPrintInfo = Events.GetNotCompletedAdditionalPrintInfo();
 			info.PrintDate = info.PrintStatusDate = DateTime.Now;
-			info.IsAdditionalPrint = addpi != null;
-			info.Reason = addpi?.Reason;
+			info.IsAdditionalPrint = additionalPrintInfo != null;
+			info.Reason = additionalPrintInfo?.Reason;
 			Events.LogPrintDone(ActionEnum.PrintEvvetia, info);
 
 			AutofacBuilder.Get<LoggerLournalRepository>()
-							.Add(LoggerLournal.Set(addpi == null ? ActionEnum.StudentPrinted : ActionEnum.StudentAdditionalPrinted, info));
+							.Add(LoggerLournal.Set(additionalPrintInfo == null ? ActionEnum.StudentPrinted : ActionEnum.StudentAdditionalPrinted, info));
 
 			// Only a confirmed copy counts against a pending additional-print request; rejected
 			// copies do not increase PrintedCount.
-			if (info.PrintDocumentStatus == PrintDocumentStatus.Total && addpi != null)
+			if (info.PrintDocumentStatus == PrintDocumentStatus.Total && additionalPrintInfo != null)
 			{
-				addpi.PrintedCount++;
-				Events.SaveAdditionalPrintInfo(addpi);
+				additionalPrintInfo.PrintedCount++;
+				Events.SaveAdditionalPrintInfo(additionalPrintInfo);
 			}
 		}
 

@@ -171,10 +171,10 @@ namespace Evvetia.Print.Client.Core.Services
 		/// </summary>
 		public void PrintCalibrationSheet()
 		{
-			var trieController = new PrintPdfController(OrientationType.orientationLandscape);
+			var printController = new PrintPdfController(OrientationType.orientationLandscape);
 
 			var pages = new List<byte[]> { CheckRequirementsPresenter.GetPrintRangePage(AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter(true)) };
-			trieController.PrintDocument(pages, @"Калибровочный лист", out _);
+			printController.PrintDocument(pages, @"Калибровочный лист", out _);
 		}
         
 		/// <summary>
@@ -187,13 +187,13 @@ namespace Evvetia.Print.Client.Core.Services
 			{
 				_logger.Info($" printRangePage.Length - {printRangePage.Length}");
 
-				var trieController = new PrintPdfController(OrientationType.orientationLandscape);
+				var printController = new PrintPdfController(OrientationType.orientationLandscape);
 
-				trieController.OnPrintComplete += Printer_OnPrintRangeComplete;
-				trieController.OnPrintError += Printer_OnPrintRangeError;
+				printController.OnPrintComplete += Printer_OnPrintRangeComplete;
+				printController.OnPrintError += Printer_OnPrintRangeError;
 				// The controller asks whether to retry; the dialog runs on the owner's UI thread
 				// and the answer is true only when Retry is chosen.
-				trieController.ActionMessage += (title, message) =>
+				printController.ActionMessage += (title, message) =>
 				{
 					var result = false;
 
@@ -210,7 +210,7 @@ namespace Evvetia.Print.Client.Core.Services
 
 				var pages = new List<byte[]> { printRangePage };
 
-				trieController.PrintDocument(pages, @"Проверка границ печати", out _);
+				printController.PrintDocument(pages, @"Проверка границ печати", out _);
 				_logger.LoggerState(this, nameof(TryTestRange), true, "Отправка на печать");
 
 				return true;
@@ -259,11 +259,11 @@ namespace Evvetia.Print.Client.Core.Services
 			{
 				var examInfo = Events.GetExamInfo();
 
-				var trieController = new PrintPdfController(OrientationType.orientationPortrait);
+				var printController = new PrintPdfController(OrientationType.orientationPortrait);
 
-				trieController.OnPrintComplete += Printer_OnPrintComplete;
-				trieController.OnPrintError += Printer_OnPrintError;
-				trieController.ActionMessage += (title, message) =>
+				printController.OnPrintComplete += Printer_OnPrintComplete;
+				printController.OnPrintError += Printer_OnPrintError;
+				printController.ActionMessage += (title, message) =>
 				{
 					var result = false;
 
@@ -280,7 +280,7 @@ namespace Evvetia.Print.Client.Core.Services
 
 				var pages = new List<byte[]> { page };
 
-				var printed = trieController.PrintDocument(pages, @"Тестовая страница", out _);
+				var printed = printController.PrintDocument(pages, @"Тестовая страница", out _);
 
 				return printed;
 			}
@@ -336,11 +336,11 @@ namespace Evvetia.Print.Client.Core.Services
 	                return false;
 	            }
 
-	            var trieController = new ProtocolPrintController(_configurator, this);
-	            trieController.OnPrintComplete += protokol_OnPrintComplete;
-	            trieController.OnPrintError += protokol_OnPrintError;
+	            var printController = new ProtocolPrintController(_configurator, this);
+	            printController.OnPrintComplete += protokol_OnPrintComplete;
+	            printController.OnPrintError += protokol_OnPrintError;
 
-	            return trieController.Print();
+	            return printController.Print();
 	        }
 	        catch (PrinterUnavailableException ex)
 	        {

@@ -111,10 +111,10 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
 
                 // OnPageDone must have a handler, or this line throws; returning false stops
                 // before anything is sent.
-                bool continUe = OnPageDone(GetPrintDocumentInfo(ImageType.NotBing, PrintDocumentStatus.NotConfirmed,
+                bool proceed = OnPageDone(GetPrintDocumentInfo(ImageType.NotBing, PrintDocumentStatus.NotConfirmed,
                     "Не подтвержден", computerUniqueValue,
                     computerUniqueHash, package, blankRegistrationNumber));
-                if (!continUe)
+                if (!proceed)
                     return;
 
                 Thread.Sleep(50);

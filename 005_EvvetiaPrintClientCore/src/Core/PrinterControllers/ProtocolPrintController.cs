@@ -51,8 +51,8 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
 				var result = false;
 				configurator.Application.Owner.DoInvoke(() =>
 				{
-					using (var testingForm = new ContinueRetryForm(title, message, SystemIcons.Warning))
-						result = testingForm.ShowDialog(configurator.Application.Owner) == DialogResult.Retry;
+					using (var retryForm = new ContinueRetryForm(title, message, SystemIcons.Warning))
+						result = retryForm.ShowDialog(configurator.Application.Owner) == DialogResult.Retry;
 				});
 				return result;
 			};

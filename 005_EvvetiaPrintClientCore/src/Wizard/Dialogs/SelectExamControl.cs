@@ -233,14 +233,14 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
 
 		private void VersionPrint_DoubleClick(object sender, EventArgs e)
 		{
-			using (var typeform = new VersionForm())
-				typeform.ShowDialog();
+			using (var versionForm = new VersionForm())
+				versionForm.ShowDialog();
 		}
 
         private void VersionPrint_DoubleClick(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            using (var typeform = new VersionForm())
-                typeform.ShowDialog();
+            using (var versionForm = new VersionForm())
+                versionForm.ShowDialog();
         }
 
         private void linkLog_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

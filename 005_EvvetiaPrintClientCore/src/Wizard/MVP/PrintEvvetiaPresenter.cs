@@ -170,8 +170,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                 }
 
                 // Zero documents to print means nothing to start, so the handle is left unset.
-                int breanMark = View.Utils.NeededToPrintSum;
-                if (breanMark == 0)
+                int neededToPrintSum = View.Utils.NeededToPrintSum;
+                if (neededToPrintSum == 0)
                 {
                     return;
                 }
@@ -179,7 +179,7 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                 Events.StartPrintTime = DateTime.Now.ToString("HH:mm");
                 View.Utils.Refresh();
 
-                View.SetProgressBar(breanMark);
+                View.SetProgressBar(neededToPrintSum);
                 // Releases the waiting print loop; this is the only place that resumes printing
                 // apart from OnExit.
                 _printerHandler.Set();
@@ -266,10 +266,10 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
             _isUsb = Events.IsUsb();
 
-            bool isCustomer = Events.IsInternet();
+            bool isInternet = Events.IsInternet();
             RefreshPackages();
 
-            View.ShowReservePackages(!isCustomer);
+            View.ShowReservePackages(!isInternet);
 
             var packageNames = PackageManager.GetPacks(Events.GetExamInfo());
             var failPackages = new List<string>();
@@ -438,8 +438,8 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
                         View as UserControl,
                         () =>
                             {
-                                using (var ladWindow = new ContinueRetryForm(title, message, SystemIcons.Warning))
-                                    result = ladWindow.ShowDialog() == DialogResult.Retry;
+                                using (var retryForm = new ContinueRetryForm(title, message, SystemIcons.Warning))
+                                    result = retryForm.ShowDialog() == DialogResult.Retry;
                             });
 
                     return result;

@@ -411,8 +411,8 @@ namespace Evvetia.Print.Client.Core.Wizard.View
             var dr = DialogResult.Yes;
             this.DoInvoke(() =>
             {
-                using (EvvetiaErrorForm ker = new EvvetiaErrorForm(title, redText, headerText, text))
-                    dr = ker.ShowDialog(this);
+                using (EvvetiaErrorForm errorForm = new EvvetiaErrorForm(title, redText, headerText, text))
+                    dr = errorForm.ShowDialog(this);
             });
             return dr;
         }

@@ -95,10 +95,10 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
                     _keyUploadPresenter.View.RefreshAuditorium(_examInfo);
 
                     var selectedDevice = AutofacBuilder.Get<IConfigurator>().Printer.GetPrinter();
-                    var usbprinters = AutofacBuilder.Get<IWmiService>().FindLocalPrinters().ToList();
+                    var localPrinters = AutofacBuilder.Get<IWmiService>().FindLocalPrinters().ToList();
                     // The second argument tells the page whether the saved printer is among the
                     // local printers that WMI found.
-                    _keyUploadPresenter.View.RefreshPrinterSection(selectedDevice, usbprinters.Contains(selectedDevice));
+                    _keyUploadPresenter.View.RefreshPrinterSection(selectedDevice, localPrinters.Contains(selectedDevice));
 
                     _view.SetStationInfo(regionCode, stationCode, Events.IsInternet(_examInfo));
                 }
@@ -248,8 +248,8 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs.MVP
             _printer.SetPrinter(deviceName);
             _view.SetDevice(deviceName);
 
-            var usbprinters = AutofacBuilder.Get<IWmiService>().FindLocalPrinters().ToList();
-            _keyUploadPresenter.View.RefreshPrinterSection(deviceName, usbprinters.Contains(deviceName));
+            var localPrinters = AutofacBuilder.Get<IWmiService>().FindLocalPrinters().ToList();
+            _keyUploadPresenter.View.RefreshPrinterSection(deviceName, localPrinters.Contains(deviceName));
         }
     }
 }
