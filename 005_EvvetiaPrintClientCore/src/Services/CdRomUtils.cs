@@ -147,10 +147,10 @@ namespace Evvetia.Print.Client.Core.Services {
         /// </summary>
         public int EvvetiaPrintedOnExamWithErrorsCountOnThisDisk {
             get {
-                var toComo = new HashSet<string>(_kimsProcessedOnExam);
-                toComo.ExceptWith(_kimsPrintedSuccessfully);
-                toComo.ExceptWith(_kimsNotUsed);
-                return Kims.Count(toComo.Contains);
+                var failedOnExam = new HashSet<string>(_kimsProcessedOnExam);
+                failedOnExam.ExceptWith(_kimsPrintedSuccessfully);
+                failedOnExam.ExceptWith(_kimsNotUsed);
+                return Kims.Count(failedOnExam.Contains);
             }
         }
 
@@ -197,8 +197,8 @@ namespace Evvetia.Print.Client.Core.Services {
         /// </summary>
         public int PrintedEvvetiaCountOnThisDisk {
             get {
-                var toComo = new HashSet<string>(_kimsPrintedSuccessfully);
-                return Kims.Count(toComo.Contains);
+                var printed = new HashSet<string>(_kimsPrintedSuccessfully);
+                return Kims.Count(printed.Contains);
             }
         }
 

@@ -36,11 +36,11 @@ namespace Evvetia.Print.Client.Core.Core.KeyFullPackageValidators
 		}
 
 		public Item InvalidMetadata(KeyValuePair<string, FullPackageMetadata> file, string invalidParamsMessage, string errorsMessage,
-			string recomendationMessage, CheckRuleResult crr)
+			string recomendationMessage, CheckRuleResult checkResult)
 		{
 			return new Item(Path.GetFileName(file.Key))
 			{
-				CheckResult = crr,
+				CheckResult = checkResult,
 				Text = invalidParamsMessage,
 				DataError = new DataError
 				{

@@ -19,7 +19,7 @@ namespace Evvetia.Print.Client.Core.Core.KeyFullPackageValidators
 
 		Item NotExistType(KeyValuePair<string, FullPackageMetadata> file);
 
-		Item InvalidMetadata(KeyValuePair<string, FullPackageMetadata> file, string invalidParamsMessage, string errorsMessage, string recomendationMessage, CheckRuleResult crr);
+		Item InvalidMetadata(KeyValuePair<string, FullPackageMetadata> file, string invalidParamsMessage, string errorsMessage, string recomendationMessage, CheckRuleResult checkResult);
 
 		FullPackageValidateResult ValidateMetadata(FullPackageMetadata packageMetadata, string packagePath,
 			DateTime examDate, int regionCode, int stationCode, int subjectCode);

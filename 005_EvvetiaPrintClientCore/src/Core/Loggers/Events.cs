@@ -420,11 +420,11 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 
 			return list
 				.Where(x => x.Action == ActionEnum.PrintAgainCompleted)
-				.Aggregate(new List<PrintDocumentInfo>(), (workingSentence, next) =>
+				.Aggregate(new List<PrintDocumentInfo>(), (total, next) =>
 				{
-					workingSentence.AddRange(next.Printings.Where(x =>
+					total.AddRange(next.Printings.Where(x =>
 						statuses == null || statuses.Any(s => s == x.PrintDocumentStatus)));
-					return workingSentence;
+					return total;
 				}).Distinct().ToArray();
 		}
 
@@ -542,12 +542,12 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 					total.AddRange(next.PrintedDocuments);
 					return total;
 				}).Where(x => x.Action == ActionEnum.PrintAgainCompleted)
-				.Aggregate(new List<string>(), (workingSentence, next) =>
+				.Aggregate(new List<string>(), (total, next) =>
 				{
-					workingSentence.AddRange(next.Printings
+					total.AddRange(next.Printings
 						.Where(x => x.PrintDocumentStatus != PrintDocumentStatus.Deleted)
 						.Select(x => x.DocumentName));
-					return workingSentence;
+					return total;
 				});
 
 			return list.ToArray();
@@ -559,16 +559,16 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 			var pds = GetPrintDocuments(GetExamInfo())
 				.Where(x => x.Action == ActionEnum.PrintAgainCompleted).ToList();
 			if (!pds.Any()) return Enumerable.Empty<string>();
-			var list = pds.Aggregate(new List<string>(), (workingSentence, next) =>
+			var list = pds.Aggregate(new List<string>(), (total, next) =>
 				{
 					// A null status or main means no filtering on that field. main true selects
 					// main prints, where IsAdditionalPrint is false, and main false selects
 					// additional prints.
-					workingSentence.AddRange(next.Printings.Where(x =>
+					total.AddRange(next.Printings.Where(x =>
 							(!status.HasValue || x.PrintDocumentStatus == status) &&
 							(!main.HasValue || main != x.IsAdditionalPrint))
 						.Select(x => x.DocumentName));
-					return workingSentence;
+					return total;
 				})
 				.Distinct();
 			return list.ToArray();
@@ -585,11 +585,11 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 			// With no PrintAgainCompleted records the maximum is 0, so the first package gets
 			// number 1.
 			if (!pds.Any()) return 0;
-			var kims = pds.Aggregate(new List<int>(), (workingSentence, next) =>
+			var kims = pds.Aggregate(new List<int>(), (total, next) =>
 					{
-						workingSentence.AddRange(next.Printings
+						total.AddRange(next.Printings
 								.Select(x => x.EvvetiaNumber));
-						return workingSentence;
+						return total;
 					});
 			if (kims != null && kims.Any())
 				return kims.Max();

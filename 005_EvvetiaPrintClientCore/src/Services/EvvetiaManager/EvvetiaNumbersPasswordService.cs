@@ -51,17 +51,17 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             allEvvetiaNumberFromPackage = (fullPackageMetadata?.EvvetiaNumbers?.Select((item, index) => new { Item = item, Position = index })
                 .ToDictionary(x => x.Position, y => y.Item)) ?? new System.Collections.Generic.Dictionary<System.Int32, System.String>();
 
-            System.Collections.Generic.List<System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>> getResultDictionaries = new System.Collections.Generic.List<System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>>();
+            System.Collections.Generic.List<System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>> positionBlocks = new System.Collections.Generic.List<System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>>();
 
-            ExamInfo au = Events.GetCurrentExamInfo();
+            ExamInfo currentExamInfo = Events.GetCurrentExamInfo();
 
             DecodedPasswordArgument arg = new DecodedPasswordArgument
             { 
-                ExamDate = au.ExamDateDate, 
-                RegionCode = au.AuditoriumInfo.RegionCode, 
-                StationCode = au.AuditoriumInfo.StationCode, 
-                SubjectCode = au.SubjectCode,
-                ComputerPosition = au.AuditoriumInfo.PositionNumber 
+                ExamDate = currentExamInfo.ExamDateDate, 
+                RegionCode = currentExamInfo.AuditoriumInfo.RegionCode, 
+                StationCode = currentExamInfo.AuditoriumInfo.StationCode, 
+                SubjectCode = currentExamInfo.SubjectCode,
+                ComputerPosition = currentExamInfo.AuditoriumInfo.PositionNumber 
             };
 
             DecodedPasswordPassword pswItem = _symmetricKeyContainerService.GetPasswordItem(
@@ -81,25 +81,25 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
             // three lookups.
             if (pswItem == null) { return Array.Empty<System.String>(); }
 
-            System.Int64 tempEvvetiaNumber = pswItem.FirstEvvetiaNumber;
+            System.Int64 nextEvvetiaNumber = pswItem.FirstEvvetiaNumber;
 
-            foreach (var osn in keyDist)
+            foreach (var distribution in keyDist)
             {
                 // If no entry matches, the default pair gives position 0, so the block is counted
                 // from the start of the list.
-                var first = allEvvetiaNumberFromPackage.FirstOrDefault(x => tryConvert(x.Value) == tempEvvetiaNumber);
+                var first = allEvvetiaNumberFromPackage.FirstOrDefault(x => tryConvert(x.Value) == nextEvvetiaNumber);
                 System.Int32 pos = first.Key;
 
                 // Takes EvvetiaNumbersCount entries starting SkipDelta places after the matched one,
                 // e.g. match at 4 with SkipDelta 2 and count 3 gives positions 6, 7, 8.
-                var items = allEvvetiaNumberFromPackage.Where(x => x.Key >= pos + osn.SkipDelta).Take(osn.EvvetiaNumbersCount).ToArray();
+                var items = allEvvetiaNumberFromPackage.Where(x => x.Key >= pos + distribution.SkipDelta).Take(distribution.EvvetiaNumbersCount).ToArray();
 
-                getResultDictionaries.Add(
-                    new System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>(osn.ComputerPosition, items?.Select(z => z.Key)));
+                positionBlocks.Add(
+                    new System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>(distribution.ComputerPosition, items?.Select(z => z.Key)));
 
                 // The next block starts at the number of the first package entry after this
                 // block's last one.
-                tempEvvetiaNumber = tryConvert(allEvvetiaNumberFromPackage.Where(x => x.Key > items.Last().Key).Take(1).FirstOrDefault().Value);
+                nextEvvetiaNumber = tryConvert(allEvvetiaNumberFromPackage.Where(x => x.Key > items.Last().Key).Take(1).FirstOrDefault().Value);
             }
 
             foreach (var res in keyReserve)
@@ -109,7 +109,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
                 var first = allEvvetiaNumberFromPackage.FirstOrDefault(x => tryConvert(x.Value) == res.FirstEvvetiaNumber);
                 System.Int32 pos = first.Key;
 
-                getResultDictionaries.Add(
+                positionBlocks.Add(
                     new System.Tuple<System.Int32, System.Collections.Generic.IEnumerable<System.Int32>>(
                         res.ComputerPosition, 
                         allEvvetiaNumberFromPackage
@@ -121,7 +121,7 @@ namespace Evvetia.Print.Client.Core.Services.EvvetiaManager
 
             // Collects every block, distribution then reserve, whose position equals this
             // workstation's and turns positions back into package numbers in that order.
-            return getResultDictionaries
+            return positionBlocks
                 .Where(x => x.Item1 == examInfo.AuditoriumInfo.PositionNumber)
                 .Select(x => x.Item2.Select(z => allEvvetiaNumberFromPackage[z]))
                 .SelectMany(x => x).ToArray();

@@ -21,8 +21,8 @@ namespace Evvetia.Print.Client.Core.Services.RegionSourceManagers
 
             foreach (var line in lines)
             {
-                var rrs = new RegionSource(line);
-                result.Add(rrs.RegionCode, rrs);
+                var regionSource = new RegionSource(line);
+                result.Add(regionSource.RegionCode, regionSource);
             }
 
             return result;

@@ -189,7 +189,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                 if (additionalPrintInfo != null)
                 {
                     lbl_Additional.Visible = false;
-                    var excelParticipantCount = Convert.ToInt32(tb_AdditionalPrint.Value);
+                    var additionalPrintCount = Convert.ToInt32(tb_AdditionalPrint.Value);
                     // The additional limit is what the configured maximum leaves after both runs.
                     // For example, 15 - 10 - 3 gives 2. If the result is 0 or less, the limit
                     // falls back to 15.
@@ -199,7 +199,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     if (maxCount <= 0)
                         maxCount = 15;
                     // The valid range is 1..maxCount inclusive.
-                    if (excelParticipantCount < 1 || excelParticipantCount > maxCount)
+                    if (additionalPrintCount < 1 || additionalPrintCount > maxCount)
                     {
                         lbl_Additional.Visible = true;
                         lbl_Additional.Text = string.Format("В соответствии с рассадкой " + 

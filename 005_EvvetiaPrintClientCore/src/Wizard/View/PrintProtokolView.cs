@@ -125,7 +125,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			AutofacBuilder.Get<IEnvironmentService>().AsyncRun(delegate
 			{
 				AutofacBuilder.Get<LoggerLournalRepository>().Add(LoggerLournal.Set(ActionEnum.PrintProtokol, "Отмена печати протокола"));
-				Logger.LoggerState<string>(this, "WaitingOnBreakProcess()", isPdqk: false, "Отмена печати протокола");
+				Logger.LoggerState<string>(this, "WaitingOnBreakProcess()", state: false, "Отмена печати протокола");
 			});
 			DisableButtons(disable: false);
 		}
@@ -286,8 +286,8 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 		/// </summary>
 		private async void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			ExamInfo au = Core.Loggers.Events.GetExamInfo();
-			if (!au.ProtocolPrinted)
+			ExamInfo examInfo = Core.Loggers.Events.GetExamInfo();
+			if (!examInfo.ProtocolPrinted)
 			{
 				MessageBox.Show(this, "Перед сохранением журнала работы станции необходимо сформировать протокол проведения экзамена по кнопке \"Печать протокола\".", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				base.Logger.Error("Формирование журнала возможно только после формирования протокола.", isFileLogging: false);
@@ -295,7 +295,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			}
 			string computerUniqueValue;
 			string computerUniqueHash = WmiUtility.GetNewUniqueHash(out computerUniqueValue);
-			EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData(au.Key);
+			EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData(examInfo.Key);
 			// Without stored protocol data the reason defaults to Normal.
 			EndExamReason endExamReason = evvetiaProtokolData?.Reason ?? EndExamReason.Normal;
 			ProtocolScannerReport scanProtocol = null;
@@ -303,7 +303,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			{
 				IReportService reportService = ServiceLocator.Current.GetInstance<IReportService>();
 				IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
-				ExamView exam = await examService.GetExamAsync(au.WaveCode, au.SubjectCode, au.ExamDateDate);
+				ExamView exam = await examService.GetExamAsync(examInfo.WaveCode, examInfo.SubjectCode, examInfo.ExamDateDate);
 				// With no scanning exam found, scanProtocol stays null. NoScanReason then becomes
 				// None and ScanSessions and Auditoriums stay null.
 				if (exam != null)
@@ -315,26 +315,26 @@ namespace Evvetia.Print.Client.Core.Wizard.View
 			}
 			PrintProtocol protocol = new PrintProtocol
 			{
-				RegionCode = au.AuditoriumInfo.RegionCode,
-				AuditoryCode = au.AuditoriumInfo.AuditoriumCode,
-				StationCode = au.AuditoriumInfo.StationCode,
-				PositionNumber = au.AuditoriumInfo.PositionNumber,
-				IsReserve = au.AuditoriumInfo.IsReserve,
-				SubjectCode = au.SubjectCode,
-				SubjectName = au.GetSubjectName(),
-				WaveCode = au.WaveCode,
-				ExamDate = au.ExamDateDate,
+				RegionCode = examInfo.AuditoriumInfo.RegionCode,
+				AuditoryCode = examInfo.AuditoriumInfo.AuditoriumCode,
+				StationCode = examInfo.AuditoriumInfo.StationCode,
+				PositionNumber = examInfo.AuditoriumInfo.PositionNumber,
+				IsReserve = examInfo.AuditoriumInfo.IsReserve,
+				SubjectCode = examInfo.SubjectCode,
+				SubjectName = examInfo.GetSubjectName(),
+				WaveCode = examInfo.WaveCode,
+				ExamDate = examInfo.ExamDateDate,
 				SoftVersion = VersionHelper.ApplicationVersionFull(Assembly.GetEntryAssembly()),
 				ComputerInfo = await AutofacBuilder.Get<IWmiService>().GetComputerInfo(),
 				KeyUploadDate = Core.Loggers.Events.GetKeyUploadTime,
 				ComputerUniqueValue = computerUniqueValue,
 				ComputerUniqueHash = computerUniqueHash,
 				Reason = endExamReason,
-				PlaybackDevice = au.ListeningDevice,
-				FirstPlaybackTime = au.FirstPlaybackTime,
-				LastPlaybackTime = au.LastPlaybackTime,
-				StopPlaybackTime = au.StopPlaybackTime,
-				ReservePacks = (from x in au.Packages
+				PlaybackDevice = examInfo.ListeningDevice,
+				FirstPlaybackTime = examInfo.FirstPlaybackTime,
+				LastPlaybackTime = examInfo.LastPlaybackTime,
+				StopPlaybackTime = examInfo.StopPlaybackTime,
+				ReservePacks = (from x in examInfo.Packages
 					select new ReservePack
 					{
 						Name = x.PackageFileName,

@@ -20,6 +20,6 @@ namespace Evvetia.Common.MVP.Wizard
 
         public void Error(string message, bool isFileLogging) => Log.Error(message, !isFileLogging);
 
-        public void LoggerState<T>(object sender, string name, bool isPdqk, T value) => Log.LoggerState(sender, name, isPdqk, value?.ToString());
+        public void LoggerState<T>(object sender, string name, bool state, T value) => Log.LoggerState(sender, name, state, value?.ToString());
     }
 }
