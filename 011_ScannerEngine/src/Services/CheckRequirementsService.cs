@@ -122,13 +122,13 @@ namespace Scanner.Engine.Services
 
         public async Task<ExamCheckList> GetCheckList(Guid examId)
         {
-            var dbX = await _scanDb.ExecuteAsync(async c =>
+            var checkList = await _scanDb.ExecuteAsync(async c =>
             {
                 // AsNoTracking is used because the result is mapped to a DTO and written back
                 // later through AddOrUpdate, not through this context.
                 return await c.ExamCheckList.AsNoTracking().FirstOrDefaultAsync(ch => ch.ExamId == examId);
             });
-            return _mapper.Map<ExamCheckList>(dbX);
+            return _mapper.Map<ExamCheckList>(checkList);
         }
 
         public async Task<ExamCheckList> ResetScanner(ExamView exam)

@@ -21,10 +21,10 @@ namespace Scanner.Engine.Services
                 // that data is not kept once the revise is undone.
                 if (!carriedOut)
                 {
-                    var payments = await c.VoiceAuditories.Include(a => a.Kims).Where(a => a.ExamId == exam.Id).ToListAsync();
-                    if (payments.Any())
+                    var voiceAuditories = await c.VoiceAuditories.Include(a => a.Kims).Where(a => a.ExamId == exam.Id).ToListAsync();
+                    if (voiceAuditories.Any())
                     {
-                        c.VoiceAuditories.RemoveRange(payments);
+                        c.VoiceAuditories.RemoveRange(voiceAuditories);
                     }
                 }
                 await c.SaveChangesAsync();
