@@ -32,7 +32,7 @@ namespace Scanner.Engine.Attributes
             var otherValue = otherPropertyInfo.GetValue(validationContext.ObjectInstance, null) as IEnumerable<int>;
             // value is compared with the code collection itself, so the second condition holds for
             // any int and 7777 is always rejected here.
-            if (Equals(value, 7777) && !Equals(value, otherValue))
+            if (Equals(value, Core.ScanConstants.StaffCode) && !Equals(value, otherValue))
             {
                 return new ValidationResult("Код 7777 зарезервирован для Штаба! Введите другой код аудитории.");
             }

@@ -40,9 +40,9 @@ namespace Scanner.Engine.Dto
         /// Code 7777 marks a staff room; it counts as ready to scan regardless of the journal
         /// fields.
         /// </summary>
-        public bool IsStaff => Code == 7777;
+        public bool IsStaff => Code == Core.ScanConstants.StaffCode;
 
-        public bool IsTestAuditory => Code == 10000;
+        public bool IsTestAuditory => Code == Core.ScanConstants.TestScanCode;
 
         /// <summary>
         /// Null parts count as zero, e.g. 3, null, 1 gives 4.

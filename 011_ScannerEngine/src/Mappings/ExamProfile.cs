@@ -22,7 +22,7 @@ namespace Scanner.Engine.Mappings
                 {
                     // Deleted rooms and the room with code 10000 are left out of every figure
                     // below, including the room count.
-                    var auditories = s.Auditories.Where(a => !a.IsDeleted && a.Code != 10000).ToList();
+                    var auditories = s.Auditories.Where(a => !a.IsDeleted && a.Code != ScanConstants.TestScanCode).ToList();
 
                     d.AuditoryCount = auditories.Count;
                     // Sum over an empty list already returns zero; each counted room must have a

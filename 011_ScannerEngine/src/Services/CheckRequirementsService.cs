@@ -191,7 +191,7 @@ namespace Scanner.Engine.Services
 
                         // Test scans belong to the auditorium with code 10000 for this exam. If
                         // that auditorium does not exist, only the checklist reset is committed.
-                        var testAuditory = await c.Auditories.FirstOrDefaultAsync(a => a.ExamId == exam.Id && a.Code == 10000);
+                        var testAuditory = await c.Auditories.FirstOrDefaultAsync(a => a.ExamId == exam.Id && a.Code == Core.ScanConstants.TestScanCode);
                         if (testAuditory == null)
                         {
                             tran.Commit();

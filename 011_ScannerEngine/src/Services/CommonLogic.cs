@@ -28,7 +28,7 @@ namespace Scanner.Engine.Services
                 IsReserve = isReserv,
                 examType = examType,
                 BarcodeC = "0000000000000", // ШК Черновика, обязательно нужен для ЕГЭ, с 2020. Для ОГЭ - шаблон
-                AuditoriumCode = 7777 // данные для 10 бланка
+                AuditoriumCode = Core.ScanConstants.StaffCode // данные для 10 бланка
             });
         }
 

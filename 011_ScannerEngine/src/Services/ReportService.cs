@@ -130,7 +130,7 @@ namespace Scanner.Engine.Services
         {
             // The 10000 passed here appears to select the test-scan sessions; every session in
             // this act is labelled "TestScan" below.
-            var sessions = await _scanService.GetScanSessionsAsync(exam.Id, 10000);
+            var sessions = await _scanService.GetScanSessionsAsync(exam.Id, ScanConstants.TestScanCode);
             var computerUniqueHash = WmiUtility.GetNewUniqueHash(out string computerUniqueValue);
             ComputerInfo computerInfo;
             // Hardware info is optional for the act: a WMI failure leaves an empty ComputerInfo
@@ -248,7 +248,7 @@ namespace Scanner.Engine.Services
                 var aud = notification.Key;
                 // Room code 7777 is printed as the staff room heading; ordering puts staff rooms
                 // first.
-                res.AppendLine("    " + (aud.Code == 7777 ? @"Штаб" : $@"Аудитория - {aud.Code:0000}"));
+                res.AppendLine("    " + (aud.Code == ScanConstants.StaffCode ? @"Штаб" : $@"Аудитория - {aud.Code:0000}"));
                 foreach (var item in notification.Value.OrderBy(x => x.Code))
                 {
                     res.AppendLine(item.Message);

@@ -206,8 +206,8 @@ namespace Scanner.Engine.Services
                                     // a key entry with one of those codes gets a new row.
                                     var newAuditories = await c.Auditories.Where(a =>
                                         a.ExamId == examId &&
-                                        a.Code != 7777 &&
-                                        a.Code != 10000 &&
+                                        a.Code != Core.ScanConstants.StaffCode &&
+                                        a.Code != Core.ScanConstants.TestScanCode &&
                                         !a.IsDeleted).ToListAsync();
                                     // Rooms with zero or negative counts are skipped here and when
                                     // storing key rooms.
