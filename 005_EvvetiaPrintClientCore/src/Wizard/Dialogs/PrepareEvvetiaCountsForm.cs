@@ -54,7 +54,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       // Maxima must be raised before the stored counts are assigned below, because NumericUpDown
       // throws when Value exceeds Maximum. The default Maximum is 100. No rejected or used count
       // can exceed the printed total.
-      this.tb_Defected.Maximum = this.tb_Other.Maximum = (decimal) this.tb_PrintedCount.Value;
+      this.tb_Defected.Maximum = this.tb_Other.Maximum = this.tb_PrintedCount.Value;
       this.tb_Damaged.Maximum = this.tb_Defected.Maximum;
       this.tb_UsedCount.Maximum = this.tb_NotPrinted.Maximum = this.tb_Damaged.Maximum;
       EvvetiaProtokolData evvetiaProtokolData = Core.Loggers.Events.GetEvvetiaProtokolData();
@@ -62,17 +62,17 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       {
                 // With no saved protocol, used defaults to the main plus additional printed
                 // counts.
-                tb_UsedCount.Value = (decimal) (cdRomUtils.PrintedMainEvvetiaCount + cdRomUtils.PrintedAdditionalEvvetiaCount);
+                tb_UsedCount.Value = cdRomUtils.PrintedMainEvvetiaCount + cdRomUtils.PrintedAdditionalEvvetiaCount;
       }
       else
       {
                 // Stored counts are strings, and null or empty means 0. Convert.ToInt32 throws on
                 // non-numeric text.
-                tb_UsedCount.Value = (decimal) (string.IsNullOrEmpty(evvetiaProtokolData.UsedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.UsedCount));
-                tb_Damaged.Value = (decimal) (string.IsNullOrEmpty(evvetiaProtokolData.KimsDamagedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsDamagedCount));
-                tb_Defected.Value = (decimal) (string.IsNullOrEmpty(evvetiaProtokolData.KimsDefectedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsDefectedCount));
-                tb_Other.Value = (decimal) (string.IsNullOrEmpty(evvetiaProtokolData.KimsOtherCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsOtherCount));
-                tb_NotPrinted.Value = (decimal) (string.IsNullOrEmpty(evvetiaProtokolData.NotPrintedKimsCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.NotPrintedKimsCount));
+                tb_UsedCount.Value = string.IsNullOrEmpty(evvetiaProtokolData.UsedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.UsedCount);
+                tb_Damaged.Value = string.IsNullOrEmpty(evvetiaProtokolData.KimsDamagedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsDamagedCount);
+                tb_Defected.Value = string.IsNullOrEmpty(evvetiaProtokolData.KimsDefectedCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsDefectedCount);
+                tb_Other.Value = string.IsNullOrEmpty(evvetiaProtokolData.KimsOtherCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.KimsOtherCount);
+                tb_NotPrinted.Value = string.IsNullOrEmpty(evvetiaProtokolData.NotPrintedKimsCount) ? 0 : Convert.ToInt32(evvetiaProtokolData.NotPrintedKimsCount);
       }
       this.ValidateCalculation();
     }
@@ -97,12 +97,12 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       // Save is marked valid only when the four rejected counts add up exactly to printed minus
       // used. For example, printed 30 and used 25 give 5 rejected; 2+1+0+3 = 6 shows "1 extra
       // distributed".
-      bool flag = num < 0M || (decimal) this.tb_BrakCount.Value != num || num > (decimal) this.tb_PrintedCount.Value;
+      bool flag = num < 0M || this.tb_BrakCount.Value != num || num > this.tb_PrintedCount.Value;
             this.btn_Save.BackColor = flag ? SystemColors.Control : Color.FromArgb(192, (int) byte.MaxValue, 192);
             this.tb_BrakCount.BackColor = flag ? Color.Salmon : Color.WhiteSmoke;
       if (flag)
       {
-        decimal d = num - (decimal) this.tb_BrakCount.Value;
+        decimal d = num - this.tb_BrakCount.Value;
         if (d > 0M)
         {
           this.lbl_EvvetiaErrCount.Text = d.ToString();
@@ -303,9 +303,9 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.label8.Size = new Size(464, 41);
       this.label8.TabIndex = 61;
       this.label8.Text = "Перед печатью протокола необходимо указать результат печати и использования ЭМ:";
-      this.pnl_CountErr.Controls.Add((Control) this.label10);
-      this.pnl_CountErr.Controls.Add((Control) this.lbl_EvvetiaErrCount);
-      this.pnl_CountErr.Controls.Add((Control) this.lbl_ErrMessage);
+      this.pnl_CountErr.Controls.Add(this.label10);
+      this.pnl_CountErr.Controls.Add(this.lbl_EvvetiaErrCount);
+      this.pnl_CountErr.Controls.Add(this.lbl_ErrMessage);
       this.pnl_CountErr.Font = new Font("Tahoma", 9f, FontStyle.Regular, GraphicsUnit.Point, (byte) 204);
       this.pnl_CountErr.Location = new Point(64, 305);
       this.pnl_CountErr.Name = "pnl_CountErr";
@@ -345,7 +345,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.tb_BrakCount.MaxValue = 0;
       this.tb_BrakCount.Name = "tb_BrakCount";
       this.tb_BrakCount.NullValue = "0";
-      this.tb_BrakCount.Pattern = (string) null;
+      this.tb_BrakCount.Pattern = null;
       this.tb_BrakCount.ReadOnly = true;
       this.tb_BrakCount.Size = new Size(81, 26);
       this.tb_BrakCount.TabIndex = 60;
@@ -357,7 +357,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.tb_PrintedCount.MaxValue = 0;
       this.tb_PrintedCount.Name = "tb_PrintedCount";
       this.tb_PrintedCount.NullValue = "0";
-      this.tb_PrintedCount.Pattern = (string) null;
+      this.tb_PrintedCount.Pattern = null;
       this.tb_PrintedCount.ReadOnly = true;
       this.tb_PrintedCount.Size = new Size(81, 26);
       this.tb_PrintedCount.TabIndex = 59;
@@ -376,24 +376,24 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.AutoScaleMode = AutoScaleMode.Font;
       this.BackColor = Color.WhiteSmoke;
       this.ClientSize = new Size(522, 400);
-      this.Controls.Add((Control) this.pnl_CountErr);
-      this.Controls.Add((Control) this.label8);
-      this.Controls.Add((Control) this.tb_BrakCount);
-      this.Controls.Add((Control) this.tb_PrintedCount);
-      this.Controls.Add((Control) this.tb_NotPrinted);
-      this.Controls.Add((Control) this.tb_Other);
-      this.Controls.Add((Control) this.tb_Damaged);
-      this.Controls.Add((Control) this.tb_Defected);
-      this.Controls.Add((Control) this.tb_UsedCount);
-      this.Controls.Add((Control) this.button1);
-      this.Controls.Add((Control) this.btn_Save);
-      this.Controls.Add((Control) this.label7);
-      this.Controls.Add((Control) this.label6);
-      this.Controls.Add((Control) this.label5);
-      this.Controls.Add((Control) this.label4);
-      this.Controls.Add((Control) this.label3);
-      this.Controls.Add((Control) this.label2);
-      this.Controls.Add((Control) this.label1);
+      this.Controls.Add(this.pnl_CountErr);
+      this.Controls.Add(this.label8);
+      this.Controls.Add(this.tb_BrakCount);
+      this.Controls.Add(this.tb_PrintedCount);
+      this.Controls.Add(this.tb_NotPrinted);
+      this.Controls.Add(this.tb_Other);
+      this.Controls.Add(this.tb_Damaged);
+      this.Controls.Add(this.tb_Defected);
+      this.Controls.Add(this.tb_UsedCount);
+      this.Controls.Add(this.button1);
+      this.Controls.Add(this.btn_Save);
+      this.Controls.Add(this.label7);
+      this.Controls.Add(this.label6);
+      this.Controls.Add(this.label5);
+      this.Controls.Add(this.label4);
+      this.Controls.Add(this.label3);
+      this.Controls.Add(this.label2);
+      this.Controls.Add(this.label1);
       this.Font = new Font("Tahoma", 9f, FontStyle.Regular, GraphicsUnit.Point, (byte) 204);
       this.FormBorderStyle = FormBorderStyle.FixedDialog;
       this.MaximizeBox = false;

@@ -69,7 +69,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     btn_CompleteExam.Enabled = e == ButtonStateEnum.Paused;
                     btnBack.Enabled = e == ButtonStateEnum.Paused;
                     btnToScan.Enabled = e == ButtonStateEnum.Paused;
-                    var settings = (IAccessSettings)(object)this.ParentForm;
+                    var settings = (IAccessSettings)this.ParentForm;
                     // A null ParentForm gives null here, and then the settings toggle is skipped.
                     if (settings != null)
                     {
