@@ -93,29 +93,29 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
     {
       this.pnl_CountErr.Visible = false;
             this.tb_BrakCount.Value = Convert.ToInt32(this.tb_PrintedCount.Value - this.tb_UsedCount.Value);
-      decimal num = this.tb_Damaged.Value + this.tb_Defected.Value + this.tb_Other.Value + this.tb_NotPrinted.Value;
+      decimal rejectedSum = this.tb_Damaged.Value + this.tb_Defected.Value + this.tb_Other.Value + this.tb_NotPrinted.Value;
       // Save is marked valid only when the four rejected counts add up exactly to printed minus
       // used. For example, printed 30 and used 25 give 5 rejected; 2+1+0+3 = 6 shows "1 extra
       // distributed".
-      bool flag = num < 0M || this.tb_BrakCount.Value != num || num > this.tb_PrintedCount.Value;
-            this.btn_Save.BackColor = flag ? SystemColors.Control : Color.FromArgb(192, (int) byte.MaxValue, 192);
-            this.tb_BrakCount.BackColor = flag ? Color.Salmon : Color.WhiteSmoke;
-      if (flag)
+      bool countsMismatch = rejectedSum < 0M || this.tb_BrakCount.Value != rejectedSum || rejectedSum > this.tb_PrintedCount.Value;
+            this.btn_Save.BackColor = countsMismatch ? SystemColors.Control : Color.FromArgb(192, byte.MaxValue, 192);
+            this.tb_BrakCount.BackColor = countsMismatch ? Color.Salmon : Color.WhiteSmoke;
+      if (countsMismatch)
       {
-        decimal d = num - this.tb_BrakCount.Value;
-        if (d > 0M)
+        decimal difference = rejectedSum - this.tb_BrakCount.Value;
+        if (difference > 0M)
         {
-          this.lbl_EvvetiaErrCount.Text = d.ToString();
+          this.lbl_EvvetiaErrCount.Text = difference.ToString();
           this.lbl_ErrMessage.Text = "* распределены лишние";
         }
-        else if (d < 0M)
+        else if (difference < 0M)
         {
-          this.lbl_EvvetiaErrCount.Text = (-d).ToString();
+          this.lbl_EvvetiaErrCount.Text = (-difference).ToString();
           this.lbl_ErrMessage.Text = "* необходимо распределить";
         }
         this.pnl_CountErr.Visible = true;
       }
-      return !flag;
+      return !countsMismatch;
     }
 
     /// <summary>
@@ -258,7 +258,7 @@ namespace Evvetia.Print.Client.Core.Wizard.Dialogs
       this.button1.Text = "Отмена";
       this.button1.UseVisualStyleBackColor = false;
       this.btn_Save.Anchor = AnchorStyles.None;
-      this.btn_Save.BackColor = Color.FromArgb(192, (int) byte.MaxValue, 192);
+      this.btn_Save.BackColor = Color.FromArgb(192, byte.MaxValue, 192);
       this.btn_Save.Font = new Font("Tahoma", 10f, FontStyle.Regular, GraphicsUnit.Point, (byte) 204);
       this.btn_Save.Location = new Point(265, 348);
       this.btn_Save.Margin = new Padding(3, 3, 3, 5);
