@@ -74,12 +74,12 @@ namespace Evvetia.Print.Client.Core.Services
 
         private static string[] GetFilesNames(string[] cdRoms)
         {
-            var ss = new List<string>();
+            var fileNames = new List<string>();
             foreach (var cdRom in cdRoms)
             {
-                ss.AddRange(GetFilesNames(cdRom));
+                fileNames.AddRange(GetFilesNames(cdRom));
             }
-            return ss.ToArray();
+            return fileNames.ToArray();
         }
 
         private static string[] GetFilesNames(string cdRom)

@@ -105,8 +105,8 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
                     Logger.Info(
                         $"Сформирован КИМ с номером {evvetiaName} и экземпляром {kimindex} DocumentName {Document.DocumentName} на принтер {_printerName}");
 
-                    InputPdf childCharacterFile = new InputPdf(page);
-                    _job.Pages.Add(childCharacterFile);
+                    InputPdf variantPdf = new InputPdf(page);
+                    _job.Pages.Add(variantPdf);
                 }
 
                 // OnPageDone must have a handler, or this line throws; returning false stops

@@ -341,12 +341,12 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
 
             // A left join on package key: packages with no printed documents still appear with a
             // count of 0, and the list is ordered by package date.
-            var ss = Events.GetCurrentExamInfo().Packages
+            var reservedPackages = Events.GetCurrentExamInfo().Packages
                 .GroupJoin(printedDocuments, p => p.Key, c => c.package, (p, r) => new { p, r })
                 .SelectMany(p => p.r.DefaultIfEmpty(), (b, c) => new ReservedPackage(b.p, c == null ? 0 : c.count))
                 .OrderBy(x => x.Package.Date)
                 .ToArray();
-            View.InitPackages(ss);
+            View.InitPackages(reservedPackages);
         }
 
         /// <summary>

@@ -225,7 +225,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
         private void StopPrint()
         {
             // The previous mode is kept so that answering "No" resumes exactly where printing was.
-            PrintEvvetiaState mem = PrintEvvetiaState;
+            PrintEvvetiaState previousState = PrintEvvetiaState;
             // Printing is paused before the confirmation dialog opens, so nothing proceeds while
             // the operator decides.
             SwithPrintMode(PrintEvvetiaState.Paused);
@@ -238,7 +238,7 @@ namespace Evvetia.Print.Client.Core.Wizard.View
                     SwithPrintMode(PrintEvvetiaState.Breaked);
                 }
                 else
-                    SwithPrintMode(mem);
+                    SwithPrintMode(previousState);
             }
             catch (Exception ex)
             {
