@@ -80,7 +80,7 @@ namespace Evvetia.Print.Client.Core.Core.Readers
 
         #endregion
 
-        #region KzToPrintImageFactory implementation
+        #region IPdfReader implementation
 
         /// <summary>
         /// Resets the page counter and fixes PageCount to the pages still queued.
