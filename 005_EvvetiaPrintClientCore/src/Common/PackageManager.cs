@@ -156,8 +156,7 @@ namespace Evvetia.Print.Client.Core.Common
 		{
 			// Reading is eager, so any failure to open or parse a package throws here. There is no
 			// catch.
-			var kims = GetPacks(exam).SelectMany(y => ReadKims(y)).ToArray();
-			return kims;
+			return GetPacks(exam).SelectMany(y => ReadKims(y)).ToArray();
 		}
 		#endregion
 

@@ -229,8 +229,7 @@ namespace Scanner.Engine.Services
         {
             var protocolName = string.Format(@"PROTOCOL_SCAN_EGE_{0:00}_{1:0000}_{2:yyyyMMdd}_{3:00}-{4}_{5:000}{6}.pdf",
                 station.Region, station.Ppe, exam.ExamDate, exam.Subject.Code, exam.Subject.Name.Substring(0, Math.Min(3, exam.Subject.Name.Length)).ToUpper(), station.ComputerNumber, station.IsReserve ? "_Резерв" : "");
-            var file = Path.Combine(dir, protocolName);
-            return file;
+            return Path.Combine(dir, protocolName);
         }
 
         #endregion
@@ -386,8 +385,7 @@ namespace Scanner.Engine.Services
         {
             var qrData = GenerateQrData(reason == EndExamReason.Complete ? FormStationCodes.ScanEnd : FormStationCodes.ScanEndViaApp, exam, station);
             var template = reason != EndExamReason.Complete ? Protocol1501Souce : Protocol15Source;
-            var data = BaseBuilder.CreateProtocol(protocol, template, qrData);
-            return data;
+            return BaseBuilder.CreateProtocol(protocol, template, qrData);
         }
 
         protected virtual string GetEndExamProtocolFileName(Station station, ExamView exam, string directory)
@@ -396,8 +394,7 @@ namespace Scanner.Engine.Services
                                $"{station.Ppe:0000}_{exam.ExamDate:yyyyMMdd}_" +
                                $"{exam.Subject.Code:00}-{exam.Subject.Name.Substring(0, Math.Min(3, exam.Subject.Name.Length)).ToUpper()}_{station.ComputerNumber:000}" +
                                $"{(station.IsReserve ? "_Резерв" : "")}.pdf";
-            var protocolFileName = Path.Combine(directory, protocolName);
-            return protocolFileName;
+            return Path.Combine(directory, protocolName);
         }
 
         protected virtual string GetActDboFileName(Station station, string directory)
@@ -405,8 +402,7 @@ namespace Scanner.Engine.Services
             var actName = $"ACT_DBO2_EGE_{station.Region:00}_" +
                                $"{station.Ppe:0000}_{station.ComputerNumber:000}" +
                                $"{(station.IsReserve ? "_Резерв" : "")}.dat";
-            var actFileName = Path.Combine(directory, actName);
-            return actFileName;
+            return Path.Combine(directory, actName);
         }
 
         /// <summary>

@@ -249,8 +249,7 @@ namespace Evvetia.Print.Client.Core.Core.Loggers
 			var ser = AutofacBuilder.Get<IBSerializer>();
 			try
 			{
-				var passwordExchanges = ser.Deserialize<PasswordExchange[]>(pass);
-				return passwordExchanges;
+				return ser.Deserialize<PasswordExchange[]>(pass);
 			}
 			catch (Exception)
 			{

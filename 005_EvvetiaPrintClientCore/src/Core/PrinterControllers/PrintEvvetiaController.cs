@@ -247,8 +247,7 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
 
         public PrintDocumentInfo GetDocumentInfo(string evvetiaName)
         {
-            var data = Core.Loggers.Events.GetPrintDocumentInfo(ActionEnum.Print, evvetiaName);
-            return data;
+            return Core.Loggers.Events.GetPrintDocumentInfo(ActionEnum.Print, evvetiaName);
         }
 
         /// <summary>
