@@ -60,11 +60,11 @@ namespace Tests
 
 	public class ScannerTests : IClassFixture<ScanDbFixture>
 	{
-		private readonly ScanDbFixture _f;
+		private readonly ScanDbFixture _fixture;
 
 		public ScannerTests(ScanDbFixture fixture)
 		{
-			_f = fixture;
+			_fixture = fixture;
 		}
 
 		private static ExamView Exam(BlankSetType blankSetType = BlankSetType.Full) => new ExamView
@@ -77,28 +77,28 @@ namespace Tests
 		[Fact]
 		public void ScanDbHoldsTheScheduleAndASecondRunAddsOnlyMissingRows()
 		{
-			int Count() => _f.Db.Execute(c => c.Regions.Count() + c.Subjects.Count() + c.Waves.Count() + c.Schedules.Count());
-			var expected = _f.Schedule.GetRegions().Count + _f.Schedule.GetSubjects().Count + _f.Schedule.GetWaves().Count + _f.Schedule.GetExams().Count;
+			int Count() => _fixture.Db.Execute(c => c.Regions.Count() + c.Subjects.Count() + c.Waves.Count() + c.Schedules.Count());
+			var expected = _fixture.Schedule.GetRegions().Count + _fixture.Schedule.GetSubjects().Count + _fixture.Schedule.GetWaves().Count + _fixture.Schedule.GetExams().Count;
 			Assert.Equal(expected, Count());
-			Assert.Equal("Москва", _f.Db.Execute(c => c.Regions.Find(77).Name));
+			Assert.Equal("Москва", _fixture.Db.Execute(c => c.Regions.Find(77).Name));
 
-			_f.Db.Execute(c =>
+			_fixture.Db.Execute(c =>
 			{
 				c.Regions.Remove(c.Regions.Find(77));
 				c.Schedules.Remove(c.Schedules.OrderBy(s => s.Date).First());
 				c.SaveChanges();
 			});
-			new ScanDbInitializer(_f.Schedule, _f.Mapper, _f.Logger).InitializeDatabase(new ScanDb());
+			new ScanDbInitializer(_fixture.Schedule, _fixture.Mapper, _fixture.Logger).InitializeDatabase(new ScanDb());
 
 			Assert.Equal(expected, Count());
-			Assert.Equal("Москва", _f.Db.Execute(c => c.Regions.Find(77).Name));
+			Assert.Equal("Москва", _fixture.Db.Execute(c => c.Regions.Find(77).Name));
 		}
 
 		[Fact]
 		public void CheckListIsCreatedSetAndResetWithItsCalibrationFlag()
 		{
 			var exam = Exam();
-			var service = new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper);
+			var service = new CheckRequirementsService(_fixture.Db, _fixture.Logger, _fixture.Mapper);
 			Assert.Null(service.LoadCheckList(exam).Result.ScannerName);
 
 			service.SetScanner(exam, "Scanner 1").Wait();
@@ -129,13 +129,13 @@ namespace Tests
 		public void CertificatePackageIsLoadedFromAFileAndReadBack()
 		{
 			var exam = Exam();
-			new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper).LoadCheckList(exam).Wait();
+			new CheckRequirementsService(_fixture.Db, _fixture.Logger, _fixture.Mapper).LoadCheckList(exam).Wait();
 			var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 			File.WriteAllBytes(Path.Combine(dir, "scan.cer"), Convert.FromBase64String(Certificate));
 			var file = Path.Combine(Path.GetTempPath(), "77_certificates.zip");
 			File.Delete(file);
 			ZipFile.CreateFromDirectory(dir, file);
-			var service = new CertificateService(_f.Db, _f.Logger, _f.Mapper);
+			var service = new CertificateService(_fixture.Db, _fixture.Logger, _fixture.Mapper);
 
 			var saved = service.Save(file, new Station { Region = 77 }, exam.Id);
 			var read = service.Get().Result;
@@ -147,18 +147,18 @@ namespace Tests
 			Assert.Equal(saved.Md5, read.Md5);
 			Assert.Equal("CN=Scan Test", read.Certificates.Single().Certificate2.Subject);
 			Assert.NotNull(read.PackageDateTime);
-			Assert.True(new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
+			Assert.True(new CheckRequirementsService(_fixture.Db, _fixture.Logger, _fixture.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
 			Assert.Throws<InvalidOperationException>(() => service.Save(file, new Station { Region = 50 }, exam.Id));
 			// The refused file leaves the stored package as it was.
 			Assert.Equal(saved.Md5, service.Get().Result.Md5);
-			Assert.True(new CheckRequirementsService(_f.Db, _f.Logger, _f.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
+			Assert.True(new CheckRequirementsService(_fixture.Db, _fixture.Logger, _fixture.Mapper).GetCheckList(exam.Id).Result.CertificatePackageLoaded);
 		}
 
 		[Fact]
 		public void PasswordsOfAnExamDateAreAddedCheckedAndDeleted()
 		{
 			var date = new DateTime(2027, 6, 3);
-			var service = new KeyPasswordService(_f.Logger, _f.Db, _f.Mapper);
+			var service = new KeyPasswordService(_fixture.Logger, _fixture.Db, _fixture.Mapper);
 			service.SetPassword(date, "ab12cd").Wait();
 
 			Assert.True(service.HasPassword(date, "AB12cd").Result);
@@ -286,7 +286,7 @@ namespace Tests
 			File.WriteAllBytes(other, serializer.Serialize(new PrintProtocol { ExamDate = exam.ExamDate.AddDays(1), RegionCode = 7, StationCode = 12, SubjectCode = 2 }));
 			File.WriteAllBytes(empty, serializer.Serialize<PrintProtocol>(null));
 
-			var result = new JournalService(null, null, serializer, _f.Db, _f.Mapper, _f.Logger).LoadJournalAsync(station, exam, new List<string> { other, empty }).Result;
+			var result = new JournalService(null, null, serializer, _fixture.Db, _fixture.Mapper, _fixture.Logger).LoadJournalAsync(station, exam, new List<string> { other, empty }).Result;
 
 			Assert.True(result.HasWrongExam);
 			Assert.False(result.HasWrongFormat);
