@@ -35,17 +35,13 @@ namespace Scanner.Engine.Services
         {
             try
             {
-                Scanner.Core.Entities.CertPackage dbPackage = null;
-                // The old package is removed only after the new file is parsed and hashed, and in
-                // the same save that adds the new package.
-
                 // The station region is checked before anything in the database is changed.
                 if (station?.Region == null)
                     throw new InvalidOperationException("Не указаны данные станции.");
                 // загружаем сертификаты из файла
                 var package = CertificateManager.Parse(fileName, station.Region.Value, out var region, out var packageDateTime);
                 // Маппим загруженный пакет сертификатов
-                dbPackage = _mapper.Map<Scanner.Core.Entities.CertPackage>(package);
+                var dbPackage = _mapper.Map<Scanner.Core.Entities.CertPackage>(package);
                 dbPackage.Region = region;
                 dbPackage.PackageDateTime = packageDateTime;
                 
@@ -60,6 +56,8 @@ namespace Scanner.Engine.Services
 
                 dbPackage.Md5 = md5;
 
+                // The old package is removed only after the new file is parsed and hashed, and in
+                // the same save that adds the new package.
                 _scanDb.Execute(c =>
                 {
                     // удаляем старый пакет
