@@ -115,12 +115,7 @@ namespace Tests
 				Assert.Equal("package.evf", State(form, "Интернет-пакет"));
 			}
 
-			var key = new KeyExchangeMetadata
-			{
-				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
-				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = new[] { new KeyPackageNumber { EvvetiaNumber = "7101" } } } }
-			};
-			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
+			LoadKey(exam, "7101");
 			PrintQueue.Instance.Clear();
 			var reader = AutofacBuilder.Get<IReactiveReadService<DataEvvetia>>();
 			reader.Start(1);
@@ -213,21 +208,8 @@ namespace Tests
 		{
 			var exam = NewExam(SourceType.Cd);
 			var numbers = new[] { "7201", "7202" };
-			Func<string> insert = () =>
-			{
-				var path = Medium("cdrom");
-				foreach (var number in numbers)
-					File.WriteAllBytes(Path.Combine(path, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
-				File.WriteAllLines(Path.Combine(path, "index"), numbers.Select(x => x + ".dat"));
-				return path;
-			};
-			var disc = insert();
-			var key = new KeyExchangeMetadata
-			{
-				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
-				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = numbers.Select(x => new KeyPackageNumber { EvvetiaNumber = x }).ToArray() } }
-			};
-			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
+			var disc = InsertDisc(exam, numbers);
+			LoadKey(exam, numbers);
 			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
 			var view = (PrintEvvetiaView)presenter.View;
 			PrintQueue.Instance.Clear();
@@ -241,7 +223,7 @@ namespace Tests
 			Assert.True(Wait(() => view.PrintEvvetiaState == PrintEvvetiaState.Paused && PrintQueue.Instance.CountItem == 0));
 
 			// The disc put back, «Продолжить» finds the queue empty and asks for it: «Повторить».
-			insert();
+			InsertDisc(exam, numbers);
 			var request = typeof(PrintEvvetiaPresenter).GetMethod("TryRequestEvvetiaFromCdWindow", BindingFlags.NonPublic | BindingFlags.Instance);
 			Assert.True(ClientCoreTests.Answer("Повторить", () => (bool)request.Invoke(presenter, new object[] { numbers.Length })));
 			Assert.Equal(numbers.Select(x => Path.Combine(disc, x + ".dat")), PrintQueue.Instance.ItemPath);
@@ -261,15 +243,8 @@ namespace Tests
 			Events.ParticipantsCount = 1;
 			// A number of its own: the variant taken stays recorded on this room's exam.
 			var number = (Guid.NewGuid().GetHashCode() & 0xFFFFFF).ToString();
-			var disc = Medium("cdrom");
-			File.WriteAllBytes(Path.Combine(disc, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
-			File.WriteAllLines(Path.Combine(disc, "index"), new[] { number + ".dat" });
-			var key = new KeyExchangeMetadata
-			{
-				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
-				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = new[] { new KeyPackageNumber { EvvetiaNumber = number } } } }
-			};
-			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
+			InsertDisc(exam, number);
+			LoadKey(exam, number);
 			// The print loops of the other tests' presenters wait on the shared handle: this one gets its own.
 			typeof(PrintEvvetiaPresenter).GetField("_printerHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Evvetia.Common.Helper.EventHandleLock());
 			var presenter = new PrintEvvetiaPresenter(typeof(PrintEvvetiaView), WizardType.Print);
@@ -303,6 +278,27 @@ namespace Tests
 			Events.SaveAuditoriumInfo(exam);
 			AutofacBuilder.Get<IConfigurator>().CdRom.SetCdRom(null);
 			return exam;
+		}
+
+		/// <summary>A disc inserted with the exam's variants of these numbers, listed in its index.</summary>
+		private string InsertDisc(ExamInfo exam, params string[] numbers)
+		{
+			var path = Medium("cdrom");
+			foreach (var number in numbers)
+				File.WriteAllBytes(Path.Combine(path, number + ".dat"), EvvetiaFileWriter.Variant(1, 77, exam.SubjectCode, exam.ExamDateDate, new[] { number }, new byte[16], new byte[32]));
+			File.WriteAllLines(Path.Combine(path, "index"), numbers.Select(x => x + ".dat"));
+			return path;
+		}
+
+		/// <summary>The station's key for the exam's variants of these numbers, loaded.</summary>
+		private static void LoadKey(ExamInfo exam, params string[] numbers)
+		{
+			var key = new KeyExchangeMetadata
+			{
+				ExamDate = exam.ExamDateDate, RegionCode = 77, StationCode = 1234,
+				KeyExchanges = new[] { new KeyExchange { SubjectCode = exam.SubjectCode, PackageNumbers = numbers.Select(x => new KeyPackageNumber { EvvetiaNumber = x }).ToArray() } }
+			};
+			Assert.True(AppConfigContainer.SetKey(AutofacBuilder.Get<IBSerializer>().Serialize(key), "key.dat", true));
 		}
 
 		/// <summary>A medium inserted: a folder with a file under the media root.</summary>
