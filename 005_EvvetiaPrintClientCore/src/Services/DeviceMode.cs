@@ -74,115 +74,115 @@ internal struct DeviceMode
     public ushort dmDriverExtra;
 
     [FieldOffset(32 + 40)]
-    public ushort dmFields;
-
-    [FieldOffset(32 + 42)]
-    public short dmOrientation;
+    public uint dmFields;
 
     [FieldOffset(32 + 44)]
-    public short dmPaperSize;
+    public short dmOrientation;
 
     [FieldOffset(32 + 46)]
-    public short dmPaperLength;
+    public short dmPaperSize;
 
     [FieldOffset(32 + 48)]
-    public short dmPaperWidth;
+    public short dmPaperLength;
 
     [FieldOffset(32 + 50)]
-    public short dmScale;
+    public short dmPaperWidth;
 
     [FieldOffset(32 + 52)]
-    public short dmCopies;
+    public short dmScale;
 
     [FieldOffset(32 + 54)]
-    public short dmDefaultSource;
+    public short dmCopies;
 
     [FieldOffset(32 + 56)]
+    public short dmDefaultSource;
+
+    [FieldOffset(32 + 58)]
     public short dmPrintQuality;
 
     /// <summary>
-    /// Shares offset 32 + 42 with dmOrientation and the fields after it, as the members of a union;
+    /// Shares offset 32 + 44 with dmOrientation and the fields after it, as the members of a union;
     /// writing one overwrites the others.
     /// </summary>
-    [FieldOffset(32 + 42)]
+    [FieldOffset(32 + 44)]
     public Point dmPosition;
 
     /// <summary>
-    /// Overlaps the printer fields at 32 + 42; only meaningful for display devices.
+    /// Overlaps the printer fields at 32 + 44; only meaningful for display devices.
     /// </summary>
-    [FieldOffset(32 + 42)]
+    [FieldOffset(32 + 44)]
     public int dmDisplayOrientation;
 
-    [FieldOffset(32 + 42)]
+    [FieldOffset(32 + 44)]
     public int dmDisplayFixedOutput;
 
-    [FieldOffset(32 + 58)]
+    [FieldOffset(32 + 60)]
     public short dmColor;
 
-    [FieldOffset(32 + 60)]
+    [FieldOffset(32 + 62)]
     public short dmDuplex;
 
-    [FieldOffset(32 + 62)]
+    [FieldOffset(32 + 64)]
     public short dmYResolution;
 
-    [FieldOffset(32 + 64)]
+    [FieldOffset(32 + 66)]
     public short dmTTOption;
 
-    [FieldOffset(32 + 66)]
+    [FieldOffset(32 + 68)]
     public short dmCollate;
 
     /// <summary>
-    /// A second 32-character string of 64 bytes, so the next field is at 32 + 68 + 64 = 32 + 132.
+    /// A second 32-character string of 64 bytes, so the next field is at 32 + 70 + 64 = 32 + 134.
     /// </summary>
-    [FieldOffset(32 + 68)]
+    [FieldOffset(32 + 70)]
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
     public string dmFormName;
 
-    [FieldOffset(32 + 132)]
+    [FieldOffset(32 + 134)]
     public ushort dmLogPixels;
 
-    [FieldOffset(32 + 134)]
+    [FieldOffset(32 + 136)]
     public int dmBitsPerPel;
 
-    [FieldOffset(32 + 138)]
+    [FieldOffset(32 + 140)]
     public int dmPelsWidth;
 
-    [FieldOffset(32 + 142)]
+    [FieldOffset(32 + 144)]
     public int dmPelsHeight;
 
-    [FieldOffset(32 + 146)]
+    [FieldOffset(32 + 148)]
     public int dmDisplayFlags;
 
     /// <summary>
-    /// Shares 32 + 146 with dmDisplayFlags, so only one of the two can hold a value at a time.
+    /// Shares 32 + 148 with dmDisplayFlags, so only one of the two can hold a value at a time.
     /// </summary>
-    [FieldOffset(32 + 146)]
+    [FieldOffset(32 + 148)]
     public int dmNup;
 
-    [FieldOffset(32 + 150)]
+    [FieldOffset(32 + 152)]
     public int dmDisplayFrequency;
 
-    [FieldOffset(32 + 154)]
+    [FieldOffset(32 + 156)]
     public int dmICMMethod;
 
-    [FieldOffset(32 + 158)]
+    [FieldOffset(32 + 160)]
     public int dmICMIntent;
 
-    [FieldOffset(32 + 162)]
+    [FieldOffset(32 + 164)]
     public int dmMediaType;
 
-    [FieldOffset(32 + 166)]
+    [FieldOffset(32 + 168)]
     public int dmDitherType;
 
-    [FieldOffset(32 + 170)]
+    [FieldOffset(32 + 172)]
     public int dmReserved1;
 
-    [FieldOffset(32 + 174)]
+    [FieldOffset(32 + 176)]
     public int dmReserved2;
 
-    [FieldOffset(32 + 178)]
+    [FieldOffset(32 + 180)]
     public int dmPanningWidth;
 
-    [FieldOffset(32 + 182)]
+    [FieldOffset(32 + 184)]
     public int dmPanningHeight;
 };
