@@ -286,11 +286,15 @@ namespace Tests
 			File.WriteAllBytes(other, serializer.Serialize(new PrintProtocol { ExamDate = exam.ExamDate.AddDays(1), RegionCode = 7, StationCode = 12, SubjectCode = 2 }));
 			File.WriteAllBytes(empty, serializer.Serialize<PrintProtocol>(null));
 
-			var result = new JournalService(null, null, serializer, _fixture.Db, _fixture.Mapper, _fixture.Logger).LoadJournalAsync(station, exam, new List<string> { other, empty }).Result;
+			var service = new JournalService(null, null, serializer, _fixture.Db, _fixture.Mapper, _fixture.Logger);
+			var result = service.LoadJournalAsync(station, exam, new List<string> { other, empty }).Result;
 
 			Assert.True(result.HasWrongExam);
 			Assert.False(result.HasWrongFormat);
 			Assert.Equal((CheckRuleResult.Failed, 2, 0), (result.Result, result.TotalFiles, result.LoadedFiles));
+			// A file that cannot be opened is flagged alone; the file after it is still read.
+			var withMissing = service.LoadJournalAsync(station, exam, new List<string> { other + ".missing", other }).Result;
+			Assert.Equal((true, true), (withMissing.HasWrongFormat, withMissing.HasWrongExam));
 		}
 
 		[Fact]

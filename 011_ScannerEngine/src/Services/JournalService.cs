@@ -65,9 +65,9 @@ namespace Scanner.Engine.Services
             var notUsed = new Dictionary<string, PrintProtocol>();
             foreach (var file in files)
             {
-                using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read))
+                try
                 {
-                    try
+                    using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read))
                     {
                         var journal = await _serializer.DeserializeAsync<PrintProtocol>(fs);
                         // A journal whose exam, region, station or subject differs is skipped and
@@ -91,11 +91,11 @@ namespace Scanner.Engine.Services
                             items.Add(journal);
                         }
                     }
-                    catch (Exception e)
-                    {
-                        result.HasWrongFormat = true;
-                        _logger.Error(e, true);
-                    }
+                }
+                catch (Exception e)
+                {
+                    result.HasWrongFormat = true;
+                    _logger.Error(e, true);
                 }
             }
 
