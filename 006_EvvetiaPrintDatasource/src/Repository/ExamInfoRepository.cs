@@ -81,8 +81,7 @@ namespace Evvetia.Print.Datasource.Repository
                         c.SaveChanges();
                         exam.SelectedCspContainer = null;
                         exam.IsConfirmedCspContainer = false;
-                        // This path returns before the exam row is written, so only the in-memory
-                        // exam has its container and confirmation flag cleared.
+                        c.ExamInfo.AddOrUpdate(exam);
                         return;
                     }
                 }
@@ -374,7 +373,7 @@ namespace Evvetia.Print.Datasource.Repository
                 }
                 catch (Exception)
                 {
-                    
+                    throw;
                 }
             });
         }
@@ -480,7 +479,7 @@ namespace Evvetia.Print.Datasource.Repository
                 }
                 catch (Exception)
                 {
-                    
+                    throw;
                 }
             });
         }
