@@ -30,11 +30,12 @@ namespace Evvetia.Print.Client.Core.Core.PrinterControllers
         }
 
         /// <summary>
-        /// A WMI print-status event for one of the documents ends the wait.
+        /// A WMI print-status event for one of the documents ends the wait once none of them is
+        /// still queued.
         /// </summary>
         private void ReleaseWait(object sender, WmiEventArrivedEventArgs args)
         {
-            if (_documentName.Any(x => x == args.Document))
+            if (_documentName.Any(x => x == args.Document) && !_documentName.Any(x => WmiService.ExistPrintJob(x)))
             {
                 Logger.Info(string.Join(", ", _documentName) + "wmi handle");
                 _released = true;
