@@ -134,12 +134,12 @@ namespace Evvetia.Print.Client.Core.Wizard.MVP
             printerService.OnEvvetiaProtokolPrintError += printerService_OnProtokolPrintError;
             printerService.PrintEvvetiaProtocol();
 
-            if (Events.IsScanAllowed())
+            // The print has ended by now (its result handlers run before PrintEvvetiaProtocol
+            // returns), so the protocol is marked as saved only when it was printed.
+            if (Events.IsScanAllowed() && Events.GetExamInfo().ProtocolPrinted)
             {
                 ExamInfo examInfo = Events.GetExamInfo();
                 IExamService examService = ServiceLocator.Current.GetInstance<IExamService>();
-                // Marking the protocol as saved happens right after printing is requested, without
-                // waiting for the print outcome.
                 try
                 {
                     Scanner.Engine.Dto.ExamView view = await  examService.GetExamAsync(examInfo.WaveCode, examInfo.SubjectCode, examInfo.ExamDateDate);
